@@ -39,7 +39,7 @@ namespace GM_330
   double di11 = 100000.0, di12 = 100000.0, di21 = 100000.0, di22 = 100000.0;
   Z1 = zz; Z2 = zz; Z3 = zz; Z4 = zz;
   double x = xx, y = yy;
-  System.Threading.Tasks.Parallel.For(0, li_top, jj =>
+  for (int jj = 0; jj < li_top; jj++)
   {
    double di;
    if (lst_top[jj].cox - x < dimin11 &&
@@ -106,11 +106,11 @@ namespace GM_330
     di = Math.Pow(Math.Pow(x - lst_top[jj].cox, 2.0) + Math.Pow(y - lst_top[jj].coy, 2.0), 0.5);
     ass_val(ref di22, di);
    }
-  });
+  }
   if (dimin11 + dimin12 + dimin21 + dimin22 <= di11 + di12 + di21 + di22)
   {
    dimin11 = 100000.0; dimin12 = 100000.0; dimin21 = 100000.0; dimin22 = 100000.0;
-   System.Threading.Tasks.Parallel.For(0, li_top, jj =>
+   for (int jj = 0; jj < li_top; jj++)
    {
     if (Math.Pow(Math.Pow(x - lst_top[jj].cox, 2.0) + Math.Pow(y - lst_top[jj].coy, 2.0), 0.5) < 0.1)
     {
@@ -172,12 +172,12 @@ namespace GM_330
         }
       }
     }
-   });
+   }
   }
   else
   {
    dimin11 = 100000.0; dimin12 = 100000.0; dimin21 = 100000.0; dimin22 = 100000.0;
-   System.Threading.Tasks.Parallel.For(0, li_top, jj =>
+   for (int jj = 0; jj < li_top; jj++)
    {
     if (Math.Pow(Math.Pow(x - lst_top[jj].cox, 2.0) + Math.Pow(y - lst_top[jj].coy, 2.0), 0.5) < 0.1)
     {
@@ -239,7 +239,7 @@ namespace GM_330
         }
       }
     }
-   });
+   }
   }
   if (dimin11 == 0.0 || dimin12 == 0.0 || dimin21 == 0.0 || dimin22 == 0.0)
   {

@@ -3,7 +3,7 @@ using System.IO;
 
 namespace GM_330
 {
-    class Program
+    partial class Program
     {
         public void exc_rell_v2(string name1, coor_er[] list_cor_in_o, double slop, double overd, string hor_sur, double in_elev, double ap1, double bp1, double cp1, double dp1, string ch_ex_re, int ncor,string opt_snap, string opt_sm_in, string[] li_sm_in)
         {

@@ -84,6 +84,7 @@ namespace GM_330
                 string[] l5 = File.ReadAllLines(name7);
                 foreach (string l6 in l5)
                 {
+                    li_cor_in[y] = new coor();
                     li_cor_in[y].cid = Convert.ToInt32(l6.Split(' ')[0]);
                     li_cor_in[y].cox = Convert.ToDouble(l6.Split(' ')[1]);
                     li_cor_in[y].coy = Convert.ToDouble(l6.Split(' ')[2]);

@@ -1,0 +1,163 @@
+namespace GM_330
+{
+    using System;
+
+    partial class Program
+    {
+        public CaRa CalcRatio(double zmin, double zmax, double hei, double rat)
+        {
+            CaRa res = new CaRa();
+            double lev = zmin, h = hei, lo = 0, hi = rat, r, sum, pw;
+            res.rat = rat;
+            res.siz = 0;
+            res.nzo = 0;
+            if (zmax <= zmin)
+            {
+                return res;
+            }
+            while (lev < zmax - 1e-9 * (zmax - zmin) && res.nzo < 4999)
+            {
+                lev = lev + h;
+                res.siz = h;
+                h = h * rat;
+                res.nzo = res.nzo + 1;
+            }
+            if (lev < zmax - 1e-9 * (zmax - zmin))
+            {
+                res.nzo = 0;
+                return res;
+            }
+            if (res.nzo > 1 && lev > zmax + 1e-9 * (zmax - zmin))
+            {
+                for (int it = 0; it < 200; it++)
+                {
+                    r = (lo + hi) / 2;
+                    sum = 0;
+                    pw = 1;
+                    for (int k = 0; k < res.nzo; k++)
+                    {
+                        sum = sum + hei * pw;
+                        pw = pw * r;
+                    }
+                    if (sum < zmax - zmin) { lo = r; } else { hi = r; }
+                }
+                res.rat = (lo + hi) / 2;
+                res.siz = hei * Math.Pow(res.rat, res.nzo - 1);
+            }
+            return res;
+        }
+
+        public void set_min(int f, int d)
+        {
+            int t = 0, u = 0, v = 0, s = 0;
+            for (int c1 = 0; c1 < f; c1 = c1 + 1)
+            {
+                for (int d1 = 0; d1 < d; d1 = d1 + 1)
+                {
+                    if (li_tr[c1].p1 == li_pu[d1].puid) { t = li_pu[d1].nuse; }
+                    if (li_tr[c1].p2 == li_pu[d1].puid) { u = li_pu[d1].nuse; }
+                    if (li_tr[c1].p3 == li_pu[d1].puid) { v = li_pu[d1].nuse; }
+                }
+                if (t <= u) if (t <= v) s = 1;
+                if (u <= t) if (u <= v) s = 2;
+                if (v <= t) if (v <= u) s = 3;
+                li_tr[c1].idmise = s;
+            }
+        }
+
+        public void che_min(int f, int d)
+        {
+            int t = 0, u = 0, v = 0, p = 0;
+            cond = false;
+            for (int c1 = 0; c1 < f; c1 = c1 + 1)
+            {
+                if (li_tr[c1].idmise == 1) { p = li_tr[c1].p1; }
+                if (li_tr[c1].idmise == 2) { p = li_tr[c1].p2; }
+                if (li_tr[c1].idmise == 3) { p = li_tr[c1].p3; }
+                for (int d1 = 0; d1 < d; d1 = d1 + 1)
+                {
+                    if (li_tr[c1].p1 == li_pu[d1].puid) { t = li_pu[d1].nuse; }
+                    if (li_tr[c1].p2 == li_pu[d1].puid) { u = li_pu[d1].nuse; }
+                    if (li_tr[c1].p3 == li_pu[d1].puid) { v = li_pu[d1].nuse; }
+                }
+                for (int d1 = 0; d1 < d; d1 = d1 + 1)
+                {
+                    if (li_pu[d1].puid == p && Math.Max(t, Math.Max(u, v)) - li_pu[d1].nuse > 1)
+                    {
+                        li_pu[d1].nuse = li_pu[d1].nuse + 1;
+                        cond = true;
+                    }
+                }
+            }
+        }
+
+        public void make_mesh(double x1, double y1, double z1, double x2, double y2, double z2, double x3, double y3, double z3, int n, double d1, double d2, double d3, string name, bool gr_bo, int pp, string typ)
+        {
+            double[] cx = { x1, x2, x3 };
+            double[] cy = { y1, y2, y3 };
+            double[] cz = { z1, z2, z3 };
+            double[] dz = { d1, d2, d3 };
+            int[,] id = new int[3, 2];
+            double zz;
+            for (int k = 0; k < n; k = k + 1)
+            {
+                for (int a = 0; a < 3; a = a + 1)
+                {
+                    for (int l = 0; l < 2; l = l + 1)
+                    {
+                        zz = cz[a] + (k + l) * dz[a];
+                        id[a, l] = 0;
+                        for (int j = 0; j < cont5; j = j + 1)
+                        {
+                            if (li_cor[j].cox == cx[a] && li_cor[j].coy == cy[a] && li_cor[j].coz == zz)
+                            {
+                                id[a, l] = li_cor[j].cid;
+                                break;
+                            }
+                        }
+                        if (id[a, l] == 0)
+                        {
+                            puid_2 = puid_2 + 1;
+                            li_cor[cont5] = new coor();
+                            li_cor[cont5].cid = puid_2;
+                            li_cor[cont5].cox = cx[a];
+                            li_cor[cont5].coy = cy[a];
+                            li_cor[cont5].coz = zz;
+                            id[a, l] = puid_2;
+                            cont5 = cont5 + 1;
+                        }
+                    }
+                }
+                zonu++;
+                li_con[cont6] = new conect();
+                li_con[cont6].nam = typ;
+                li_con[cont6].gro1 = name;
+                if (gr_bo)
+                {
+                    li_con[cont6].gro2 = name + "_" + pp.ToString();
+                }
+                li_con[cont6].zoid = zonu;
+                if (typ == "T4")
+                {
+                    li_con[cont6].p0 = id[0, 0];
+                    li_con[cont6].p1 = id[0, 1];
+                    li_con[cont6].p2 = id[1, 0];
+                    li_con[cont6].p3 = id[2, 0];
+                }
+                else
+                {
+                    li_con[cont6].p0 = id[0, 0];
+                    li_con[cont6].p1 = id[1, 0];
+                    li_con[cont6].p2 = id[0, 1];
+                    li_con[cont6].p3 = id[2, 0];
+                    li_con[cont6].p4 = id[1, 1];
+                }
+                if (typ == "W6")
+                {
+                    li_con[cont6].p5 = id[2, 1];
+                }
+                cont6 = cont6 + 1;
+            }
+        }
+    }
+}
