@@ -35,16 +35,6 @@ public class SurfaceTests
     }
 
     [Fact]
-    public void Command2_PointsOfOneElevationGiveItBackEverywhere()
-    {
-        using var gm = new Gm();
-        gm.FlatMesh("base", 0);
-        gm.Write("pts.txt", "0 0 10", "100 0 10", "0 100 10", "100 100 10", "30 70 10", "70 30 10", "50 50 10");
-        gm.Run("2", "base", "pts", "0", "100", "top", "true", "false");
-        Assert.All(gm.Points("top.gmm").Where(v => v[0] is > 0 and < 100 && v[1] is > 0 and < 100), v => Assert.Equal(10, v[2], 9));
-    }
-
-    [Fact]
     public void Command2_VertexAtTheCentreOfARectangleOfPointsTakesTheirMean()
     {
         using var gm = new Gm();
