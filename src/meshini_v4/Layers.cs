@@ -7,7 +7,7 @@ namespace GM_330
         public CaRa CalcRatio(double zmin, double zmax, double hei, double rat)
         {
             CaRa res = new CaRa();
-            double lev = zmin, h = hei, lo = 0, hi = rat, r, sum, pw;
+            double lev = zmin, h = hei, lo = 0, hi = rat, tol = 1e-9 * (zmax - zmin), r, sum, pw;
             res.rat = rat;
             res.siz = 0;
             res.nzo = 0;
@@ -15,19 +15,19 @@ namespace GM_330
             {
                 return res;
             }
-            while (lev < zmax - 1e-9 * (zmax - zmin) && res.nzo < 4999)
+            while (lev < zmax - tol && res.nzo < 4999)
             {
                 lev = lev + h;
                 res.siz = h;
                 h = h * rat;
                 res.nzo = res.nzo + 1;
             }
-            if (lev < zmax - 1e-9 * (zmax - zmin))
+            if (lev < zmax - tol)
             {
                 res.nzo = 0;
                 return res;
             }
-            if (res.nzo > 1 && lev > zmax + 1e-9 * (zmax - zmin))
+            if (res.nzo > 1 && lev > zmax + tol)
             {
                 for (int it = 0; it < 200; it++)
                 {
