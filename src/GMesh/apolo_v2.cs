@@ -26,6 +26,8 @@ namespace GM_330
 
             coor_er[] bord_3d = new coor_er[22];
 
+            System.Globalization.CultureInfo.DefaultThreadCurrentCulture = System.Globalization.CultureInfo.InvariantCulture;
+
             argument = args[0];
 
 

@@ -8,6 +8,9 @@ public sealed class Gm : IDisposable
 {
     public readonly string Dir = Directory.CreateTempSubdirectory("gm330_").FullName;
 
+    // The locale the program runs under, when set (LC_ALL), else the machine's.
+    public string Locale;
+
     public void Write(string name, params string[] lines) => File.WriteAllLines(Path.Combine(Dir, name), lines);
 
     public string[] Read(string name) => File.ReadAllLines(Path.Combine(Dir, name));
@@ -17,6 +20,7 @@ public sealed class Gm : IDisposable
     public string Run(params string[] args)
     {
         var psi = new ProcessStartInfo(Environment.ProcessPath) { WorkingDirectory = Dir, RedirectStandardOutput = true, RedirectStandardError = true };
+        if (Locale != null) psi.Environment["LC_ALL"] = Locale;
         psi.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "GM_330.dll"));
         foreach (var a in args) psi.ArgumentList.Add(a);
         using var p = Process.Start(psi);

@@ -143,7 +143,7 @@ public class SurfaceTests
     [Fact]
     public void Command10_GidMeshBecomesATriangleSoup()
     {
-        using var gm = new Gm();
+        using var gm = new Gm { Locale = "de_DE.UTF-8" };
         gm.Write("g.msh", "MESH dimension 3 ElemType Triangle Nnode 3", "Coordinates", "    1 0 0 1", "    2 10 0 2", "    3 0 10 3", "    4 10.5 10 4",
             "end coordinates", "", "Elements", "1 1 2 4", "2 1 4 3", "end elements");
         gm.Run("10", "g", "out");
@@ -153,7 +153,7 @@ public class SurfaceTests
     [Fact]
     public void Command11_EachTriangleBecomesAClosed3DFace()
     {
-        using var gm = new Gm();
+        using var gm = new Gm { Locale = "de_DE.UTF-8" };
         gm.Write("s.gmm", "0 0 1", "10 0 2", "10.5 10 4", "0 0 1", "10.5 10 4", "0 10 3");
         gm.Run("11", "s", "cad");
         Assert.Equal(new[] { "3DFace", "0,0,1", "10,0,2", "10.5,10,4", "0,0,1", "", "3DFace", "0,0,1", "10.5,10,4", "0,10,3", "0,0,1", "" }, gm.Read("cad.scr"));
