@@ -481,6 +481,9 @@ namespace GM_330
                                     if (li_con[ji].p1 == li_cor[k].cid)
                                     {
 
+                                        a15 = li_cor[k].cox;
+                                        a16 = li_cor[k].coy;
+                                        n8 = li_cor[k].coz;
                                         iz17 = li_cor[k].cid;
                                         z5 = true;
                                     }
@@ -547,6 +550,16 @@ namespace GM_330
                                 aa1 = a19;
                                 aa2 = a20;
                                 aa3 = n10;
+                            }
+                        }
+                        if (iz18 == iz5 || iz18 == iz2)
+                        {
+                            if (iz19 == iz5 || iz19 == iz2)
+                            {
+                                iz6 = iz17;
+                                aa1 = a15;
+                                aa2 = a16;
+                                aa3 = n8;
                             }
                         }
 
@@ -681,6 +694,9 @@ namespace GM_330
                                 {
                                     if (li_con[ji].p1 == li_cor[k].cid)
                                     {
+                                        a15 = li_cor[k].cox;
+                                        a16 = li_cor[k].coy;
+                                        n8 = li_cor[k].coz;
                                         iz17 = li_cor[k].cid;
                                         z5 = true;
 
@@ -747,6 +763,16 @@ namespace GM_330
                                 aa1 = a19;
                                 aa2 = a20;
                                 aa3 = n10;
+                            }
+                        }
+                        if (iz18 == iz6 || iz18 == iz35)
+                        {
+                            if (iz19 == iz6 || iz19 == iz35)
+                            {
+                                iz5 = iz17;
+                                aa1 = a15;
+                                aa2 = a16;
+                                aa3 = n8;
                             }
                         }
 

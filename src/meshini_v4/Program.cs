@@ -253,34 +253,6 @@ namespace GM_330
                         if (Math.Abs(li_pu_mo_top[ii].p3.coz - li_pu_mo_bot[ii].p3.coz) < h_max2) { li_pu_mo_top[ii].p3.coz = li_pu_mo_bot[ii].p3.coz; }
                     }
                     else { li_pu_mo_top[ii].p3.coz = li_pu_mo_bot[ii].p3.coz; }
-
-                    if (pp == nu_h)
-                    {
-                        for (int rr = 0; rr < cont1; rr = rr + 1)
-                        {
-                            if (li_pu_mo_top[ii].p0.cox == li_pu_out[rr].p0.cox)
-                            {
-                                if (li_pu_mo_top[ii].p0.coy == li_pu_out[rr].p0.coy)
-                                {
-                                    li_pu_out[rr].p0.coz = li_pu_mo_top[ii].p0.coz;
-                                }
-                            }
-                            if (li_pu_mo_top[ii].p1.cox == li_pu_out[rr].p1.cox)
-                            {
-                                if (li_pu_mo_top[ii].p1.coy == li_pu_out[rr].p1.coy)
-                                {
-                                    li_pu_out[rr].p1.coz = li_pu_mo_top[ii].p1.coz;
-                                }
-                            }
-                            if (li_pu_mo_top[ii].p3.cox == li_pu_out[rr].p3.cox)
-                            {
-                                if (li_pu_mo_top[ii].p3.coy == li_pu_out[rr].p3.coy)
-                                {
-                                    li_pu_out[rr].p3.coz = li_pu_mo_top[ii].p3.coz;
-                                }
-                            }
-                        }
-                    }
                 }
                 );
 
@@ -316,6 +288,33 @@ namespace GM_330
                 }
                 if (pp == nu_h)
                 {
+                    for (int ii = 0; ii < c; ii = ii + 1)
+                    {
+                        for (int rr = 0; rr < cont1; rr = rr + 1)
+                        {
+                            if (li_pu_mo_top[ii].p0.cox == li_pu_out[rr].p0.cox)
+                            {
+                                if (li_pu_mo_top[ii].p0.coy == li_pu_out[rr].p0.coy)
+                                {
+                                    li_pu_out[rr].p0.coz = li_pu_mo_top[ii].p0.coz;
+                                }
+                            }
+                            if (li_pu_mo_top[ii].p1.cox == li_pu_out[rr].p1.cox)
+                            {
+                                if (li_pu_mo_top[ii].p1.coy == li_pu_out[rr].p1.coy)
+                                {
+                                    li_pu_out[rr].p1.coz = li_pu_mo_top[ii].p1.coz;
+                                }
+                            }
+                            if (li_pu_mo_top[ii].p3.cox == li_pu_out[rr].p3.cox)
+                            {
+                                if (li_pu_mo_top[ii].p3.coy == li_pu_out[rr].p3.coy)
+                                {
+                                    li_pu_out[rr].p3.coz = li_pu_mo_top[ii].p3.coz;
+                                }
+                            }
+                        }
+                    }
                     using (StreamWriter writer = File.CreateText(path1))
                     {
                         for (int rr = 0; rr < cont1; rr = rr + 1)

@@ -75,13 +75,15 @@ public class ZoneTests
     public void Command3_FixFileSetsAPointInItsLayer()
     {
         using var gm = BottomAndTop((x, y) => 10);
-        gm.Write("fix.txt", "1 40 40 3");
+        gm.Write("fix.txt", "1 40 40 3", "2 60 60 8");
         gm.Run(Meshing("5", "false", "false", "0", "10", "1", "fix.txt", "0", "1"));
         var g = gm.ReadGrid("out_Grid.FLAC3D");
         var at = g.Points.Values.Where(p => p[0] == 40 && p[1] == 40).Select(p => p[2]).Distinct().OrderBy(v => v);
         Assert.Equal(new double[] { 0, 3, 10 }, at);
         Assert.True(g.AllPositive);
-        Assert.Equal(100 * 100 * 10, g.Volume, 6);
+        // The last layer's fix lowers the top at (60, 60) by 2 over its 8 triangles of 200 m2, in the grid and in the saved top.
+        Assert.Equal(100 * 100 * 10 - 2 * 1600 / 3.0, g.Volume, 6);
+        Assert.Equal(8, gm.ZAt("out_mesh.gmm", 60, 60));
     }
 
     [Fact]
