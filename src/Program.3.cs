@@ -909,7 +909,7 @@ namespace GM_330
                                     t++;
                                 }
 
-                                if (opt_int == "true")
+                                if (name4 == "true" && opt_int == "true")
                                 {
                                     sw.WriteLine(co_t[10].cox + " " + co_t[10].coy + " " + co_t[10].coz);
                                     sw.WriteLine(co_t[9].cox + " " + co_t[9].coy + " " + co_t[9].coz);
@@ -1215,7 +1215,7 @@ namespace GM_330
                                     t++;
                                 }
 
-                                if (opt_int == "true")
+                                if (name4 == "true" && opt_int == "true")
                                 {
                                     sw.WriteLine(co_t[10].cox + " " + co_t[10].coy + " " + co_t[10].coz);
                                     sw.WriteLine(co_t[9].cox + " " + co_t[9].coy + " " + co_t[9].coz);
@@ -1521,7 +1521,7 @@ namespace GM_330
                                     t++;
                                 }
 
-                                if (opt_int == "true")
+                                if (name4 == "true" && opt_int == "true")
                                 {
                                     sw.WriteLine(co_t[10].cox + " " + co_t[10].coy + " " + co_t[10].coz);
                                     sw.WriteLine(co_t[9].cox + " " + co_t[9].coy + " " + co_t[9].coz);
@@ -1728,7 +1728,7 @@ namespace GM_330
                                     t++;
                                 }
 
-                                if (opt_int == "true")
+                                if (name4 == "true" && opt_int == "true")
                                 {
                                     sw.WriteLine(co_t[8].cox + " " + co_t[8].coy + " " + co_t[8].coz);
                                     sw.WriteLine(co_t[9].cox + " " + co_t[9].coy + " " + co_t[9].coz);
@@ -1926,7 +1926,7 @@ namespace GM_330
                                     t++;
                                 }
 
-                                if (opt_int == "true")
+                                if (name4 == "true" && opt_int == "true")
                                 {
                                     sw.WriteLine(co_t[8].cox + " " + co_t[8].coy + " " + co_t[8].coz);
                                     sw.WriteLine(co_t[9].cox + " " + co_t[9].coy + " " + co_t[9].coz);
@@ -2124,7 +2124,7 @@ namespace GM_330
                                     t++;
                                 }
 
-                                if (opt_int == "true")
+                                if (name4 == "true" && opt_int == "true")
                                 {
                                     sw.WriteLine(co_t[8].cox + " " + co_t[8].coy + " " + co_t[8].coz);
                                     sw.WriteLine(co_t[9].cox + " " + co_t[9].coy + " " + co_t[9].coz);

@@ -134,6 +134,20 @@ public class ZoneTests
         Assert.Contains(g.Points.Values, p => p[0] == 50 && p[1] == 50 && Math.Abs(p[2] - 25) < 1e-9);
     }
 
+    [Fact]
+    public void Command9_InterpolationWithoutSplitWritesEachTrianglesOwnTop()
+    {
+        using var gm = new Gm();
+        gm.FlatMesh("g", 10);
+        gm.Write("pts.txt", "0 0 20", "100 0 20", "0 100 20", "100 100 20", "50 50 20");
+        gm.Run("9", "g", "d", "fi", "false", "3", "2", "false", "false", "100", "true", "pts", "5", "2", "32", "35", "65", "35", "65", "68");
+        var top = gm.Points("d\\finer_fi.gmm").Chunk(3).ToArray();
+        Assert.Equal(100 * 100, top.Sum(t => Math.Abs((t[1][0] - t[0][0]) * (t[2][1] - t[0][1]) - (t[2][0] - t[0][0]) * (t[1][1] - t[0][1])) / 2), 9);
+        // A triangle at the polygon's edge is raised by hei, to 12; one inside lies on the interpolated layer, at ground plus offset (15) or above.
+        Assert.All(top, t => Assert.True(t.All(p => p[2] <= 12) || t.All(p => p[2] >= 15)));
+        Assert.True(gm.ReadGrid("d\\finer_fi_Grid.FLAC3D").AllPositive);
+    }
+
     [Theory]
     [InlineData("2", "zone interface '7' create by-face range id @zo_id_int plane ori ", "zone.containing(", "echo off")]
     [InlineData("1", "interface 7 face range id @zo_id_int plane ori ", "z_containing(", "set echo off")]
