@@ -2767,7 +2767,10 @@ namespace GM_330
                     }
                 }
 
-                sw.WriteLine("ZGROUP '" + co[0].gro1 + "' slot 1");
+                if (t > 0)
+                {
+                    sw.WriteLine("ZGROUP '" + co[0].gro1 + "' slot 1");
+                }
                 p = 0;
                 aq = "";
                 for (int int_for = 0; int_for < t; int_for++)

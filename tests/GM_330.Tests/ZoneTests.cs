@@ -120,6 +120,17 @@ public class ZoneTests
     }
 
     [Fact]
+    public void Command9_PolygonAroundNoVertexLeavesTheMeshAndWritesNoZones()
+    {
+        using var gm = new Gm();
+        gm.FlatMesh("g", 10);
+        gm.Run("9", "g", "d", "fe", "false", "4", "2", "false", "false", "100", "false", "none", "2", "2", "42", "42", "58", "42", "58", "58", "42", "58");
+        Assert.Equal(gm.Read("g.gmm"), gm.Read("d\\finer_fe.gmm"));
+        Assert.Empty(gm.ReadGrid("d\\finer_fe_Grid.FLAC3D").Zones);
+        Assert.Equal("zone import \"finer_fe_Grid.FLAC3D\"", gm.Read("d\\finer_fe.dat")[0]);
+    }
+
+    [Fact]
     public void Command9_InterpolatedNodesTakeZFromThePoints()
     {
         using var gm = new Gm();
