@@ -7,84 +7,83 @@ namespace GM_330
     {
         public void dam(string name1,double c_ele,double c_wid,double upst,double dwst,double x1,double y1,double x2,double y2,double x3,double y3,double x4,double y4,int cpar,string opt)
         {
-            double a = 0, b, c = 0, d = 0, f = 0, g = 0;
-            int p = 0;
-            double q, r, s=0, t, u, v, w, x;
-            double y = 0, z = 0, aa = 0, ab = 0, ac = 0, ad = 0, ae = 0, af = 0;
-            int ag = 0;
-            int ah;
+            double axisY = 0, ang1, ang2 = 0, ang3 = 0, bis2 = 0, bis3 = 0;
+            double px, py, elev=0, dist, min1, min2, min3, min4;
+            double nx1 = 0, ny1 = 0, nx2 = 0, ny2 = 0, nx3 = 0, ny3 = 0, nx4 = 0, ny4 = 0;
+            int nPoints = 0;
+            int k;
 
             coor[] cor_pp = new coor[3000000];
 
             string[] lines1 = System.IO.File.ReadAllLines(name1 + ".gmm");
 
             Console.WriteLine("Generating mesh...(Dam)");
-            for (ah = 0; ah < lines1.Length; ah++)
+            for (k = 0; k < lines1.Length; k++)
             {
-                cor_pp[ag] = new coor();
-                cor_pp[ag].cox = Convert.ToDouble(lines1[ah].Split(' ')[0]);
-                cor_pp[ag].coy = Convert.ToDouble(lines1[ah].Split(' ')[1]);
-                cor_pp[ag].coz = Convert.ToDouble(lines1[ah].Split(' ')[2]);
-                ag = ag + 1;
+                cor_pp[nPoints] = new coor();
+                cor_pp[nPoints].cox = Convert.ToDouble(lines1[k].Split(' ')[0]);
+                cor_pp[nPoints].coy = Convert.ToDouble(lines1[k].Split(' ')[1]);
+                cor_pp[nPoints].coz = Convert.ToDouble(lines1[k].Split(' ')[2]);
+                nPoints = nPoints + 1;
             }
 
 
             if (opt == "true")
             {
-                u = 10000000000;
-                v = 10000000000;
-                w = 10000000000;
-                x = 10000000000;
-                for (ah = 0; ah < ag; ah++)
+                min1 = 10000000000;
+                min2 = 10000000000;
+                min3 = 10000000000;
+                min4 = 10000000000;
+                for (k = 0; k < nPoints; k++)
                 {
-                    t = Math.Pow(Math.Pow((x1 - cor_pp[ah].cox), 2) + Math.Pow((y1 - cor_pp[ah].coy), 2), 0.5);
-                    if (u > t)
+                    dist = Math.Pow(Math.Pow((x1 - cor_pp[k].cox), 2) + Math.Pow((y1 - cor_pp[k].coy), 2), 0.5);
+                    if (min1 > dist)
                     {
-                        y = cor_pp[ah].cox;
-                        z = cor_pp[ah].coy;
-                        u = t;
+                        nx1 = cor_pp[k].cox;
+                        ny1 = cor_pp[k].coy;
+                        min1 = dist;
                     }
-                    t = Math.Pow(Math.Pow((x2 - cor_pp[ah].cox), 2) + Math.Pow((y2 - cor_pp[ah].coy), 2), 0.5);
-                    if (v > t)
+                    dist = Math.Pow(Math.Pow((x2 - cor_pp[k].cox), 2) + Math.Pow((y2 - cor_pp[k].coy), 2), 0.5);
+                    if (min2 > dist)
                     {
-                        aa = cor_pp[ah].cox;
-                        ab = cor_pp[ah].coy;
-                        v = t;
+                        nx2 = cor_pp[k].cox;
+                        ny2 = cor_pp[k].coy;
+                        min2 = dist;
                     }
                     if (cpar == 1 || cpar == 2)
                     {
-                        t = Math.Pow(Math.Pow((x3 - cor_pp[ah].cox), 2) + Math.Pow((y3 - cor_pp[ah].coy), 2), 0.5);
-                        if (w > t)
+                        dist = Math.Pow(Math.Pow((x3 - cor_pp[k].cox), 2) + Math.Pow((y3 - cor_pp[k].coy), 2), 0.5);
+                        if (min3 > dist)
                         {
-                            ac = cor_pp[ah].cox;
-                            ad = cor_pp[ah].coy;
-                            w = t;
+                            nx3 = cor_pp[k].cox;
+                            ny3 = cor_pp[k].coy;
+                            min3 = dist;
                         }
                     }
                     if (cpar == 2)
                     {
-                        t = Math.Pow(Math.Pow((x4 - cor_pp[ah].cox), 2) + Math.Pow((y4 - cor_pp[ah].coy), 2), 0.5);
-                        if (x > t)
+                        dist = Math.Pow(Math.Pow((x4 - cor_pp[k].cox), 2) + Math.Pow((y4 - cor_pp[k].coy), 2), 0.5);
+                        if (min4 > dist)
                         {
-                            ae = cor_pp[ah].cox;
-                            af = cor_pp[ah].coy;
-                            x = t;
+                            nx4 = cor_pp[k].cox;
+                            ny4 = cor_pp[k].coy;
+                            min4 = dist;
                         }
                     }
                 }
-                x1 = y;
-                y1 = z;
-                x2 = aa;
-                y2 = ab;
+                x1 = nx1;
+                y1 = ny1;
+                x2 = nx2;
+                y2 = ny2;
                 if (cpar == 1 || cpar == 2)
                 {
-                    x3 = ac;
-                    y3 = ad;
+                    x3 = nx3;
+                    y3 = ny3;
                 }
                 if (cpar == 2)
                 {
-                    x4 = ae;
-                    y4 = af;
+                    x4 = nx4;
+                    y4 = ny4;
                 }
             }
 
@@ -92,33 +91,33 @@ namespace GM_330
             {
                 if ((y2 - y1) < 0)
                 {
-                    b = 1.5707950e0 * 3;
+                    ang1 = 1.5707950e0 * 3;
                 }
                 else
                 {
-                    b = 1.5707950e0;
+                    ang1 = 1.5707950e0;
                 }
             }
             else
             {
-                b = Math.Atan((y2 - y1) / (x2 - x1));
+                ang1 = Math.Atan((y2 - y1) / (x2 - x1));
             }
             if ((y2 - y1) < 0)
             {
                 if ((x2 - x1) < 0)
                 {
-                    b = b + 3.14159;
+                    ang1 = ang1 + 3.14159;
                 }
                 else
                 {
-                    b = b + (3.14159 * 2);
+                    ang1 = ang1 + (3.14159 * 2);
                 }
             }
             else
             {
                 if ((x2 - x1) < 0)
                 {
-                    b = b + 3.14159;
+                    ang1 = ang1 + 3.14159;
                 }
             }
 
@@ -128,47 +127,47 @@ namespace GM_330
                 {
                     if ((y3 - y2) < 0)
                     {
-                        c = 1.5707950e0 * 3;
+                        ang2 = 1.5707950e0 * 3;
                     }
                     else
                     {
-                        c = 1.5707950e0;
+                        ang2 = 1.5707950e0;
                     }
                 }
                 else
                 {
-                    c = Math.Atan((y3 - y2) / (x3 - x2));
+                    ang2 = Math.Atan((y3 - y2) / (x3 - x2));
                 }
                 if ((y3 - y2) < 0)
                 {
                     if ((x3 - x2) < 0)
                     {
-                        c = c + 3.14159;
+                        ang2 = ang2 + 3.14159;
                     }
                     else
                     {
-                        c = c + (3.14159 * 2);
+                        ang2 = ang2 + (3.14159 * 2);
                     }
                 }
                 else
                 {
                     if ((x3 - x2) < 0)
                     {
-                        c = c + 3.14159;
+                        ang2 = ang2 + 3.14159;
                     }
                 }
-                f = (3.14159 - b - c) / 2;
-                if (f < (-3.14159))
+                bis2 = (3.14159 - ang1 - ang2) / 2;
+                if (bis2 < (-3.14159))
                 {
-                    f = 3.14159 + f;
+                    bis2 = 3.14159 + bis2;
                 }
-                if (f < (-1.5707950e0))
+                if (bis2 < (-1.5707950e0))
                 {
-                    f = 3.14159 + f;
+                    bis2 = 3.14159 + bis2;
                 }
-                if (f > 1.5707950e0)
+                if (bis2 > 1.5707950e0)
                 {
-                    f = f - 3.14159;
+                    bis2 = bis2 - 3.14159;
                 }
             }
 
@@ -178,51 +177,51 @@ namespace GM_330
                 {
                     if ((y4 - y3) < 0)
                     {
-                        d = 1.5707950e0 * 3;
+                        ang3 = 1.5707950e0 * 3;
                     }
                     else
                     {
-                        d = 1.5707950e0;
+                        ang3 = 1.5707950e0;
                     }
                 }
                 else
                 {
-                    d = Math.Atan((y4 - y3) / (x4 - x3));
+                    ang3 = Math.Atan((y4 - y3) / (x4 - x3));
                 }
                 if ((y4 - y3) < 0)
                 {
                     if ((x4 - x3) < 0)
                     {
-                        d = d + 3.14159;
+                        ang3 = ang3 + 3.14159;
                     }
                     else
                     {
-                        d = d + (3.14159 * 2);
+                        ang3 = ang3 + (3.14159 * 2);
                     }
                 }
                 else
                 {
                     if ((x4 - x3) < 0)
                     {
-                        d = d + 3.14159;
+                        ang3 = ang3 + 3.14159;
                     }
                 }
-                g = (3.14159 - c - d) / 2;
-                if (g < (-3.14159))
+                bis3 = (3.14159 - ang2 - ang3) / 2;
+                if (bis3 < (-3.14159))
                 {
-                    g = 3.14159 + g;
+                    bis3 = 3.14159 + bis3;
                 }
-                if (g < (-1.5707950e0))
+                if (bis3 < (-1.5707950e0))
                 {
-                    g = 3.14159 + g;
+                    bis3 = 3.14159 + bis3;
                 }
-                if (g > 1.5707950e0)
+                if (bis3 > 1.5707950e0)
                 {
-                    g = g - 3.14159;
+                    bis3 = bis3 - 3.14159;
                 }
             }
 
-            if (f > 1.5707950e0 && cpar == 1)
+            if (bis2 > 1.5707950e0 && cpar == 1)
             {
                 Console.WriteLine("ERROR: Not Possible Geometry");
                 Console.ReadKey();
@@ -231,378 +230,377 @@ namespace GM_330
 
             using (StreamWriter arc1 = File.CreateText(name1 + "_dam.gmm"))
             {
-                for (int i = 0; i < ag; i++)
+                for (int i = 0; i < nPoints; i++)
                 {
-                    p = i;
-                    q = cor_pp[p].cox;
-                    r = cor_pp[p].coy;
+                    px = cor_pp[i].cox;
+                    py = cor_pp[i].coy;
                     if (cpar == 1)
                     {
-                        if (((x2 - q) * Math.Tan(f) + y2) > r)
+                        if (((x2 - px) * Math.Tan(bis2) + y2) > py)
                         {
-                            if (f < 0)
+                            if (bis2 < 0)
                             {
-                                a = (q - x2) * Math.Tan(c) + y2;
-                                if (r < a)
+                                axisY = (px - x2) * Math.Tan(ang2) + y2;
+                                if (py < axisY)
                                 {
-                                    s = c_ele - (a - r) * Math.Cos(c) / upst;
+                                    elev = c_ele - (axisY - py) * Math.Cos(ang2) / upst;
                                 }
-                                if (a <= r && r <= a + c_wid / Math.Cos(c))
+                                if (axisY <= py && py <= axisY + c_wid / Math.Cos(ang2))
                                 {
-                                    s = c_ele;
+                                    elev = c_ele;
                                 }
-                                if (r > a + c_wid / Math.Cos(c))
+                                if (py > axisY + c_wid / Math.Cos(ang2))
                                 {
-                                    s = c_ele - (r - a - c_wid / Math.Cos(c)) * Math.Cos(c) / dwst;
+                                    elev = c_ele - (py - axisY - c_wid / Math.Cos(ang2)) * Math.Cos(ang2) / dwst;
                                 }
-                                if (s > cor_pp[i].coz)
+                                if (elev > cor_pp[i].coz)
                                 {
-                                    cor_pp[i].coz = s;
+                                    cor_pp[i].coz = elev;
                                 }
                             }
                             else
                             {
-                                a = (q - x1) * Math.Tan(b) + y1;
-                                if (r < a)
+                                axisY = (px - x1) * Math.Tan(ang1) + y1;
+                                if (py < axisY)
                                 {
-                                    s = c_ele - (a - r) * Math.Cos(b) / upst;
+                                    elev = c_ele - (axisY - py) * Math.Cos(ang1) / upst;
                                 }
-                                if (a <= r && r <= a + c_wid / Math.Cos(b))
+                                if (axisY <= py && py <= axisY + c_wid / Math.Cos(ang1))
                                 {
-                                    s = c_ele;
+                                    elev = c_ele;
                                 }
-                                if (r > a + c_wid / Math.Cos(b))
+                                if (py > axisY + c_wid / Math.Cos(ang1))
                                 {
-                                    s = c_ele - (r - a - c_wid / Math.Cos(b)) * Math.Cos(b) / dwst;
+                                    elev = c_ele - (py - axisY - c_wid / Math.Cos(ang1)) * Math.Cos(ang1) / dwst;
                                 }
-                                if (s > cor_pp[i].coz)
+                                if (elev > cor_pp[i].coz)
                                 {
-                                    cor_pp[i].coz = s;
+                                    cor_pp[i].coz = elev;
                                 }
 
                             }
                         }
                         else
                         {
-                            if (f < 0)
+                            if (bis2 < 0)
                             {
-                                a = (q - x1) * Math.Tan(b) + y1;
-                                if (r < a)
+                                axisY = (px - x1) * Math.Tan(ang1) + y1;
+                                if (py < axisY)
                                 {
-                                    s = c_ele - (a - r) * Math.Cos(b) / upst;
+                                    elev = c_ele - (axisY - py) * Math.Cos(ang1) / upst;
                                 }
-                                if (a <= r && r <= a + c_wid / Math.Cos(b))
+                                if (axisY <= py && py <= axisY + c_wid / Math.Cos(ang1))
                                 {
-                                    s = c_ele;
+                                    elev = c_ele;
                                 }
-                                if (r > a + c_wid / Math.Cos(b))
+                                if (py > axisY + c_wid / Math.Cos(ang1))
                                 {
-                                    s = c_ele - (r - a - c_wid / Math.Cos(b)) * Math.Cos(b) / dwst;
+                                    elev = c_ele - (py - axisY - c_wid / Math.Cos(ang1)) * Math.Cos(ang1) / dwst;
                                 }
-                                if (s > cor_pp[i].coz)
+                                if (elev > cor_pp[i].coz)
                                 {
-                                    cor_pp[i].coz = s;
+                                    cor_pp[i].coz = elev;
                                 }
                             }
                             else
                             {
-                                a = (q - x2) * Math.Tan(c) + y2;
-                                if (r < a)
+                                axisY = (px - x2) * Math.Tan(ang2) + y2;
+                                if (py < axisY)
                                 {
-                                    s = c_ele - (a - r) * Math.Cos(c) / upst;
+                                    elev = c_ele - (axisY - py) * Math.Cos(ang2) / upst;
                                 }
-                                if (a <= r && r <= a + c_wid / Math.Cos(c))
+                                if (axisY <= py && py <= axisY + c_wid / Math.Cos(ang2))
                                 {
-                                    s = c_ele;
+                                    elev = c_ele;
                                 }
-                                if (r > a + c_wid / Math.Cos(c))
+                                if (py > axisY + c_wid / Math.Cos(ang2))
                                 {
-                                    s = c_ele - (r - a - c_wid / Math.Cos(c)) * Math.Cos(c) / dwst;
+                                    elev = c_ele - (py - axisY - c_wid / Math.Cos(ang2)) * Math.Cos(ang2) / dwst;
                                 }
-                                if (s > cor_pp[i].coz)
+                                if (elev > cor_pp[i].coz)
                                 {
-                                    cor_pp[i].coz = s;
+                                    cor_pp[i].coz = elev;
                                 }
                             }
                         }
                     }
                     if (cpar == 2)
                     {
-                        if (f < 0 && g < 0)
+                        if (bis2 < 0 && bis3 < 0)
                         {
-                            if ((((x2 - q) * Math.Tan(f) + y2) < r) && (((x3 - q) * Math.Tan(g) + y3) < r))
+                            if ((((x2 - px) * Math.Tan(bis2) + y2) < py) && (((x3 - px) * Math.Tan(bis3) + y3) < py))
                             {
-                                a = (q - x1) * Math.Tan(b) + y1;
-                                if (r < a)
+                                axisY = (px - x1) * Math.Tan(ang1) + y1;
+                                if (py < axisY)
                                 {
-                                    s = c_ele - (a - r) * Math.Cos(b) / upst;
+                                    elev = c_ele - (axisY - py) * Math.Cos(ang1) / upst;
                                 }
-                                if (a <= r && r <= a + c_wid / Math.Cos(b))
+                                if (axisY <= py && py <= axisY + c_wid / Math.Cos(ang1))
                                 {
-                                    s = c_ele;
+                                    elev = c_ele;
                                 }
-                                if (r > a + c_wid / Math.Cos(b))
+                                if (py > axisY + c_wid / Math.Cos(ang1))
                                 {
-                                    s = c_ele - (r - a - c_wid / Math.Cos(b)) * Math.Cos(b) / dwst;
+                                    elev = c_ele - (py - axisY - c_wid / Math.Cos(ang1)) * Math.Cos(ang1) / dwst;
                                 }
-                                if (s > cor_pp[i].coz)
+                                if (elev > cor_pp[i].coz)
                                 {
-                                    cor_pp[i].coz = s;
+                                    cor_pp[i].coz = elev;
                                 }
                             }
-                            if ((((x2 - q) * Math.Tan(f) + y2) >= r) && (((x3 - q) * Math.Tan(g) + y3) <= r))
+                            if ((((x2 - px) * Math.Tan(bis2) + y2) >= py) && (((x3 - px) * Math.Tan(bis3) + y3) <= py))
                             {
-                                a = (q - x2) * Math.Tan(c) + y2;
-                                if (r < a)
+                                axisY = (px - x2) * Math.Tan(ang2) + y2;
+                                if (py < axisY)
                                 {
-                                    s = c_ele - (a - r) * Math.Cos(c) / upst;
+                                    elev = c_ele - (axisY - py) * Math.Cos(ang2) / upst;
                                 }
-                                if (a <= r && r <= a + c_wid / Math.Cos(c))
+                                if (axisY <= py && py <= axisY + c_wid / Math.Cos(ang2))
                                 {
-                                    s = c_ele;
+                                    elev = c_ele;
                                 }
-                                if (r > a + c_wid / Math.Cos(c))
+                                if (py > axisY + c_wid / Math.Cos(ang2))
                                 {
-                                    s = c_ele - (r - a - c_wid / Math.Cos(c)) * Math.Cos(c) / dwst;
+                                    elev = c_ele - (py - axisY - c_wid / Math.Cos(ang2)) * Math.Cos(ang2) / dwst;
                                 }
-                                if (s > cor_pp[i].coz)
+                                if (elev > cor_pp[i].coz)
                                 {
-                                    cor_pp[i].coz = s;
+                                    cor_pp[i].coz = elev;
                                 }
                             }
-                            if ((((x2 - q) * Math.Tan(f) + y2) > r) && (((x3 - q) * Math.Tan(g) + y3) > r))
+                            if ((((x2 - px) * Math.Tan(bis2) + y2) > py) && (((x3 - px) * Math.Tan(bis3) + y3) > py))
                             {
-                                a = (q - x3) * Math.Tan(d) + y3;
-                                if (r < a)
+                                axisY = (px - x3) * Math.Tan(ang3) + y3;
+                                if (py < axisY)
                                 {
-                                    s = c_ele - (a - r) * Math.Cos(d) / upst;
+                                    elev = c_ele - (axisY - py) * Math.Cos(ang3) / upst;
                                 }
-                                if (a <= r && r <= a + c_wid / Math.Cos(d))
+                                if (axisY <= py && py <= axisY + c_wid / Math.Cos(ang3))
                                 {
-                                    s = c_ele;
+                                    elev = c_ele;
                                 }
-                                if (r > a + c_wid / Math.Cos(d))
+                                if (py > axisY + c_wid / Math.Cos(ang3))
                                 {
-                                    s = c_ele - (r - a - c_wid / Math.Cos(d)) * Math.Cos(d) / dwst;
+                                    elev = c_ele - (py - axisY - c_wid / Math.Cos(ang3)) * Math.Cos(ang3) / dwst;
                                 }
-                                if (s > cor_pp[i].coz)
+                                if (elev > cor_pp[i].coz)
                                 {
-                                    cor_pp[i].coz = s;
+                                    cor_pp[i].coz = elev;
                                 }
                             }
                         }
-                        if (f < 0 && g > 0)
+                        if (bis2 < 0 && bis3 > 0)
                         {
-                            if ((((x2 - q) * Math.Tan(f) + y2) < r) && (((x3 - q) * Math.Tan(g) + y3) > r))
+                            if ((((x2 - px) * Math.Tan(bis2) + y2) < py) && (((x3 - px) * Math.Tan(bis3) + y3) > py))
                             {
-                                a = (q - x1) * Math.Tan(b) + y1;
-                                if (r < a)
+                                axisY = (px - x1) * Math.Tan(ang1) + y1;
+                                if (py < axisY)
                                 {
-                                    s = c_ele - (a - r) * Math.Cos(b) / upst;
+                                    elev = c_ele - (axisY - py) * Math.Cos(ang1) / upst;
                                 }
-                                if (a <= r && r <= a + c_wid / Math.Cos(b))
+                                if (axisY <= py && py <= axisY + c_wid / Math.Cos(ang1))
                                 {
-                                    s = c_ele;
+                                    elev = c_ele;
                                 }
-                                if (r > a + c_wid / Math.Cos(b))
+                                if (py > axisY + c_wid / Math.Cos(ang1))
                                 {
-                                    s = c_ele - (r - a - c_wid / Math.Cos(b)) * Math.Cos(b) / dwst;
+                                    elev = c_ele - (py - axisY - c_wid / Math.Cos(ang1)) * Math.Cos(ang1) / dwst;
                                 }
-                                if (s > cor_pp[i].coz)
+                                if (elev > cor_pp[i].coz)
                                 {
-                                    cor_pp[i].coz = s;
+                                    cor_pp[i].coz = elev;
                                 }
                             }
-                            if ((((x2 - q) * Math.Tan(f) + y2) >= r) && (((x3 - q) * Math.Tan(g) + y3) >= r))
+                            if ((((x2 - px) * Math.Tan(bis2) + y2) >= py) && (((x3 - px) * Math.Tan(bis3) + y3) >= py))
                             {
-                                a = (q - x2) * Math.Tan(c) + y2;
-                                if (r < a)
+                                axisY = (px - x2) * Math.Tan(ang2) + y2;
+                                if (py < axisY)
                                 {
-                                    s = c_ele - (a - r) * Math.Cos(c) / upst;
+                                    elev = c_ele - (axisY - py) * Math.Cos(ang2) / upst;
                                 }
-                                if (a <= r && r <= a + c_wid / Math.Cos(c))
+                                if (axisY <= py && py <= axisY + c_wid / Math.Cos(ang2))
                                 {
-                                    s = c_ele;
+                                    elev = c_ele;
                                 }
-                                if (r > a + c_wid / Math.Cos(c))
+                                if (py > axisY + c_wid / Math.Cos(ang2))
                                 {
-                                    s = c_ele - (r - a - c_wid / Math.Cos(c)) * Math.Cos(c) / dwst;
+                                    elev = c_ele - (py - axisY - c_wid / Math.Cos(ang2)) * Math.Cos(ang2) / dwst;
                                 }
-                                if (s > cor_pp[i].coz)
+                                if (elev > cor_pp[i].coz)
                                 {
-                                    cor_pp[i].coz = s;
+                                    cor_pp[i].coz = elev;
                                 }
                             }
-                            if ((((x2 - q) * Math.Tan(f) + y2) > r) && (((x3 - q) * Math.Tan(g) + y3) < r))
+                            if ((((x2 - px) * Math.Tan(bis2) + y2) > py) && (((x3 - px) * Math.Tan(bis3) + y3) < py))
                             {
-                                a = (q - x3) * Math.Tan(d) + y3;
-                                if (r < a)
+                                axisY = (px - x3) * Math.Tan(ang3) + y3;
+                                if (py < axisY)
                                 {
-                                    s = c_ele - (a - r) * Math.Cos(d) / upst;
+                                    elev = c_ele - (axisY - py) * Math.Cos(ang3) / upst;
                                 }
-                                if (a <= r && r <= a + c_wid / Math.Cos(d))
+                                if (axisY <= py && py <= axisY + c_wid / Math.Cos(ang3))
                                 {
-                                    s = c_ele;
+                                    elev = c_ele;
                                 }
-                                if (r > a + c_wid / Math.Cos(d))
+                                if (py > axisY + c_wid / Math.Cos(ang3))
                                 {
-                                    s = c_ele - (r - a - c_wid / Math.Cos(d)) * Math.Cos(d) / dwst;
+                                    elev = c_ele - (py - axisY - c_wid / Math.Cos(ang3)) * Math.Cos(ang3) / dwst;
                                 }
-                                if (s > cor_pp[i].coz)
+                                if (elev > cor_pp[i].coz)
                                 {
-                                    cor_pp[i].coz = s;
+                                    cor_pp[i].coz = elev;
                                 }
                             }
                         }
-                        if (f > 0 && g < 0)
+                        if (bis2 > 0 && bis3 < 0)
                         {
-                            if ((((x2 - q) * Math.Tan(f) + y2) > r) && (((x3 - q) * Math.Tan(g) + y3) < r))
+                            if ((((x2 - px) * Math.Tan(bis2) + y2) > py) && (((x3 - px) * Math.Tan(bis3) + y3) < py))
                             {
-                                a = (q - x1) * Math.Tan(b) + y1;
-                                if (r < a)
+                                axisY = (px - x1) * Math.Tan(ang1) + y1;
+                                if (py < axisY)
                                 {
-                                    s = c_ele - (a - r) * Math.Cos(b) / upst;
+                                    elev = c_ele - (axisY - py) * Math.Cos(ang1) / upst;
                                 }
-                                if (a <= r && r <= a + c_wid / Math.Cos(b))
+                                if (axisY <= py && py <= axisY + c_wid / Math.Cos(ang1))
                                 {
-                                    s = c_ele;
+                                    elev = c_ele;
                                 }
-                                if (r > a + c_wid / Math.Cos(b))
+                                if (py > axisY + c_wid / Math.Cos(ang1))
                                 {
-                                    s = c_ele - (r - a - c_wid / Math.Cos(b)) * Math.Cos(b) / dwst;
+                                    elev = c_ele - (py - axisY - c_wid / Math.Cos(ang1)) * Math.Cos(ang1) / dwst;
                                 }
-                                if (s > cor_pp[i].coz)
+                                if (elev > cor_pp[i].coz)
                                 {
-                                    cor_pp[i].coz = s;
+                                    cor_pp[i].coz = elev;
                                 }
                             }
-                            if ((((x2 - q) * Math.Tan(f) + y2) <= r) && (((x3 - q) * Math.Tan(g) + y3) <= r))
+                            if ((((x2 - px) * Math.Tan(bis2) + y2) <= py) && (((x3 - px) * Math.Tan(bis3) + y3) <= py))
                             {
-                                a = (q - x2) * Math.Tan(c) + y2;
-                                if (r < a)
+                                axisY = (px - x2) * Math.Tan(ang2) + y2;
+                                if (py < axisY)
                                 {
-                                    s = c_ele - (a - r) * Math.Cos(c) / upst;
+                                    elev = c_ele - (axisY - py) * Math.Cos(ang2) / upst;
                                 }
-                                if (a <= r && r <= a + c_wid / Math.Cos(c))
+                                if (axisY <= py && py <= axisY + c_wid / Math.Cos(ang2))
                                 {
-                                    s = c_ele;
+                                    elev = c_ele;
                                 }
-                                if (r > a + c_wid / Math.Cos(c))
+                                if (py > axisY + c_wid / Math.Cos(ang2))
                                 {
-                                    s = c_ele - (r - a - c_wid / Math.Cos(c)) * Math.Cos(c) / dwst;
+                                    elev = c_ele - (py - axisY - c_wid / Math.Cos(ang2)) * Math.Cos(ang2) / dwst;
                                 }
-                                if (s > cor_pp[i].coz)
+                                if (elev > cor_pp[i].coz)
                                 {
-                                    cor_pp[i].coz = s;
+                                    cor_pp[i].coz = elev;
                                 }
                             }
-                            if ((((x2 - q) * Math.Tan(f) + y2) < r) && (((x3 - q) * Math.Tan(g) + y3) > r))
+                            if ((((x2 - px) * Math.Tan(bis2) + y2) < py) && (((x3 - px) * Math.Tan(bis3) + y3) > py))
                             {
-                                a = (q - x3) * Math.Tan(d) + y3;
-                                if (r < a)
+                                axisY = (px - x3) * Math.Tan(ang3) + y3;
+                                if (py < axisY)
                                 {
-                                    s = c_ele - (a - r) * Math.Cos(d) / upst;
+                                    elev = c_ele - (axisY - py) * Math.Cos(ang3) / upst;
                                 }
-                                if (a <= r && r <= a + c_wid / Math.Cos(d))
+                                if (axisY <= py && py <= axisY + c_wid / Math.Cos(ang3))
                                 {
-                                    s = c_ele;
+                                    elev = c_ele;
                                 }
-                                if (r > a + c_wid / Math.Cos(d))
+                                if (py > axisY + c_wid / Math.Cos(ang3))
                                 {
-                                    s = c_ele - (r - a - c_wid / Math.Cos(d)) * Math.Cos(d) / dwst;
+                                    elev = c_ele - (py - axisY - c_wid / Math.Cos(ang3)) * Math.Cos(ang3) / dwst;
                                 }
-                                if (s > cor_pp[i].coz)
+                                if (elev > cor_pp[i].coz)
                                 {
-                                    cor_pp[i].coz = s;
+                                    cor_pp[i].coz = elev;
                                 }
                             }
                         }
-                        if (f > 0 && g > 0)
+                        if (bis2 > 0 && bis3 > 0)
                         {
-                            if ((((x2 - q) * Math.Tan(f) + y2) > r) && (((x3 - q) * Math.Tan(g) + y3) > r))
+                            if ((((x2 - px) * Math.Tan(bis2) + y2) > py) && (((x3 - px) * Math.Tan(bis3) + y3) > py))
                             {
-                                a = (q - x1) * Math.Tan(b) + y1;
-                                if (r < a)
+                                axisY = (px - x1) * Math.Tan(ang1) + y1;
+                                if (py < axisY)
                                 {
-                                    s = c_ele - (a - r) * Math.Cos(b) / upst;
+                                    elev = c_ele - (axisY - py) * Math.Cos(ang1) / upst;
                                 }
-                                if (a <= r && r <= a + c_wid / Math.Cos(b))
+                                if (axisY <= py && py <= axisY + c_wid / Math.Cos(ang1))
                                 {
-                                    s = c_ele;
+                                    elev = c_ele;
                                 }
-                                if (r > a + c_wid / Math.Cos(b))
+                                if (py > axisY + c_wid / Math.Cos(ang1))
                                 {
-                                    s = c_ele - (r - a - c_wid / Math.Cos(b)) * Math.Cos(b) / dwst;
+                                    elev = c_ele - (py - axisY - c_wid / Math.Cos(ang1)) * Math.Cos(ang1) / dwst;
                                 }
-                                if (s > cor_pp[i].coz)
+                                if (elev > cor_pp[i].coz)
                                 {
-                                    cor_pp[i].coz = s;
+                                    cor_pp[i].coz = elev;
                                 }
                             }
-                            if ((((x2 - q) * Math.Tan(f) + y2) <= r) && (((x3 - q) * Math.Tan(g) + y3) >= r))
+                            if ((((x2 - px) * Math.Tan(bis2) + y2) <= py) && (((x3 - px) * Math.Tan(bis3) + y3) >= py))
                             {
-                                a = (q - x2) * Math.Tan(c) + y2;
-                                if (r < a)
+                                axisY = (px - x2) * Math.Tan(ang2) + y2;
+                                if (py < axisY)
                                 {
-                                    s = c_ele - (a - r) * Math.Cos(c) / upst;
+                                    elev = c_ele - (axisY - py) * Math.Cos(ang2) / upst;
                                 }
-                                if (a <= r && r <= a + c_wid / Math.Cos(c))
+                                if (axisY <= py && py <= axisY + c_wid / Math.Cos(ang2))
                                 {
-                                    s = c_ele;
+                                    elev = c_ele;
                                 }
-                                if (r > a + c_wid / Math.Cos(c))
+                                if (py > axisY + c_wid / Math.Cos(ang2))
                                 {
-                                    s = c_ele - (r - a - c_wid / Math.Cos(c)) * Math.Cos(c) / dwst;
+                                    elev = c_ele - (py - axisY - c_wid / Math.Cos(ang2)) * Math.Cos(ang2) / dwst;
                                 }
-                                if (s > cor_pp[i].coz)
+                                if (elev > cor_pp[i].coz)
                                 {
-                                    cor_pp[i].coz = s;
+                                    cor_pp[i].coz = elev;
                                 }
                             }
-                            if ((((x2 - q) * Math.Tan(f) + y2) < r) && (((x3 - q) * Math.Tan(g) + y3) < r))
+                            if ((((x2 - px) * Math.Tan(bis2) + y2) < py) && (((x3 - px) * Math.Tan(bis3) + y3) < py))
                             {
-                                a = (q - x3) * Math.Tan(d) + y3;
-                                if (r < a)
+                                axisY = (px - x3) * Math.Tan(ang3) + y3;
+                                if (py < axisY)
                                 {
-                                    s = c_ele - (a - r) * Math.Cos(d) / upst;
+                                    elev = c_ele - (axisY - py) * Math.Cos(ang3) / upst;
                                 }
-                                if (a <= r && r <= a + c_wid / Math.Cos(d))
+                                if (axisY <= py && py <= axisY + c_wid / Math.Cos(ang3))
                                 {
-                                    s = c_ele;
+                                    elev = c_ele;
                                 }
-                                if (r > a + c_wid / Math.Cos(d))
+                                if (py > axisY + c_wid / Math.Cos(ang3))
                                 {
-                                    s = c_ele - (r - a - c_wid / Math.Cos(d)) * Math.Cos(d) / dwst;
+                                    elev = c_ele - (py - axisY - c_wid / Math.Cos(ang3)) * Math.Cos(ang3) / dwst;
                                 }
-                                if (s > cor_pp[i].coz)
+                                if (elev > cor_pp[i].coz)
                                 {
-                                    cor_pp[i].coz = s;
+                                    cor_pp[i].coz = elev;
                                 }
                             }
                         }
                     }
                     if (cpar == 0)
                     {
-                        a = (q - x1) * Math.Tan(b) + y1;
-                        if (r < a)
+                        axisY = (px - x1) * Math.Tan(ang1) + y1;
+                        if (py < axisY)
                         {
-                            s = c_ele - (a - r) * Math.Cos(b) / upst;
+                            elev = c_ele - (axisY - py) * Math.Cos(ang1) / upst;
                         }
-                        if (a <= r && r <= a + c_wid / Math.Cos(b))
+                        if (axisY <= py && py <= axisY + c_wid / Math.Cos(ang1))
                         {
-                            s = c_ele;
+                            elev = c_ele;
                         }
-                        if (r > a + c_wid / Math.Cos(b))
+                        if (py > axisY + c_wid / Math.Cos(ang1))
                         {
-                            s = c_ele - (r - a - c_wid / Math.Cos(b)) * Math.Cos(b) / dwst;
+                            elev = c_ele - (py - axisY - c_wid / Math.Cos(ang1)) * Math.Cos(ang1) / dwst;
                         }
-                        if (s > cor_pp[i].coz)
+                        if (elev > cor_pp[i].coz)
                         {
-                            cor_pp[i].coz = s;
+                            cor_pp[i].coz = elev;
                         }
 
                     }
-                    arc1.WriteLine(q.ToString() + " " + r.ToString() + " " + cor_pp[i].coz.ToString());
+                    arc1.WriteLine(px.ToString() + " " + py.ToString() + " " + cor_pp[i].coz.ToString());
                 }
             }
         }
