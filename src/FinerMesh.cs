@@ -7,23 +7,23 @@ namespace GM_330
     {
         public void finer_mesh_v3(string name1, string name2, string name3, string name4, coor[] li_cor_in, int n_li_cor_in, double hei, string opt, string opt2, double melev, string opt_int, string name5, double ofst, int flcopt)
         {
-            int t = 0;
-            int g = 0, p, c, a, b, d, f, u, v = 0, w = 0;
-            int q = 0, r = 0, s = 0;
-            double x, y, z, aa, ab, ac, ad, ae, af, ag, ah, ai, aj, ak, al, am, an, ao, ap;
-            string aq;
-            double ar, @as, at, au, av, aw, ax, ay, az, ba, bb, bc, bd, be, bf, bg;
-            bool bh, bi, bj;
-            bool[] bk = new bool[4];
+            int nZones = 0;
+            int longSide = 0, groupCount, localId, sign, zoneId, gridId, sameCount, nLocal, nGrid = 0, nRes = 0;
+            int nPoints = 0, nBottom = 0, nTop = 0;
+            double dist, tx0, ty0, tz0, tx1, ty1, tz1, tx3, ty3, tz3, x0, y0, z0, x1, y1, z1, x3, y3, z3;
+            string groupLine;
+            double dx0, dy0, dx1, dy1, len13, len03, len01, ay, az, ba, off1, off2, slope, px, py, angle;
+            bool refine, inside, found;
+            bool[] same = new bool[4];
 
-            Cor_tr[] a_tr = new Cor_tr[3000000];
-            Cor_tr[] a_tr_2 = new Cor_tr[3000000];
-            conect[] co = new conect[3000000];
-            coor[] co_er = new coor[3000000];
-            coor_er[] co_er_b = new coor_er[22];
-            coor[] co_t = new coor[3000000];
+            Cor_tr[] bottom = new Cor_tr[3000000];
+            Cor_tr[] top = new Cor_tr[3000000];
+            conect[] zones = new conect[3000000];
+            coor[] points = new coor[3000000];
+            coor_er[] nearest = new coor_er[22];
+            coor[] local = new coor[3000000];
             coor[] co_all = new coor[3000000];
-            coor[] co_all_t = new coor[3000000];
+            coor[] grid = new coor[3000000];
             coor[] co_res = new coor[3000000];
 
             if (opt_int == "true")
@@ -31,2761 +31,2761 @@ namespace GM_330
                 string[] arq1 = File.ReadAllLines(name5 + ".txt");
                 foreach (string line in arq1)
                 {
-                    co_res[w] = new coor();
-                    co_res[w].cox = Convert.ToDouble(line.Split(' ')[0]);
-                    co_res[w].coy = Convert.ToDouble(line.Split(' ')[1]);
-                    co_res[w].coz = Convert.ToDouble(line.Split(' ')[2]) + ofst;
-                    w++;
+                    co_res[nRes] = new coor();
+                    co_res[nRes].cox = Convert.ToDouble(line.Split(' ')[0]);
+                    co_res[nRes].coy = Convert.ToDouble(line.Split(' ')[1]);
+                    co_res[nRes].coz = Convert.ToDouble(line.Split(' ')[2]) + ofst;
+                    nRes++;
                 }
             }
 
             string[] arq = File.ReadAllLines(name1 + ".gmm");
             foreach (string line in arq)
             {
-                co_er[q] = new coor();
-                co_er[q].cox = Convert.ToDouble(line.Split(' ')[0]);
-                co_er[q].coy = Convert.ToDouble(line.Split(' ')[1]);
-                co_er[q].coz = Convert.ToDouble(line.Split(' ')[2]);
-                q++;
+                points[nPoints] = new coor();
+                points[nPoints].cox = Convert.ToDouble(line.Split(' ')[0]);
+                points[nPoints].coy = Convert.ToDouble(line.Split(' ')[1]);
+                points[nPoints].coz = Convert.ToDouble(line.Split(' ')[2]);
+                nPoints++;
             }
 
             if (opt == "true")
             {
                 for (int i = 0; i < n_li_cor_in; i++)
                 {
-                    co_er_b[i] = new coor_er();
-                    co_er_b[i].bet = 1E+10;
+                    nearest[i] = new coor_er();
+                    nearest[i].bet = 1E+10;
                 }
 
-                for (int i = 0; i < q; i++)
+                for (int i = 0; i < nPoints; i++)
                 {
                     for (int j = 0; j < n_li_cor_in; j++)
                     {
-                        x = Math.Pow((Math.Pow(li_cor_in[j].cox - co_er[i].cox, 2) + Math.Pow(li_cor_in[j].coy - co_er[i].coy, 2)), 0.5);
-                        if (co_er_b[j].bet > x)
+                        dist = Math.Pow((Math.Pow(li_cor_in[j].cox - points[i].cox, 2) + Math.Pow(li_cor_in[j].coy - points[i].coy, 2)), 0.5);
+                        if (nearest[j].bet > dist)
                         {
-                            co_er_b[j].cox = co_er[i].cox;
-                            co_er_b[j].coy = co_er[i].coy;
-                            co_er_b[j].bet = x;
+                            nearest[j].cox = points[i].cox;
+                            nearest[j].coy = points[i].coy;
+                            nearest[j].bet = dist;
                         }
                     }
                 }
                 for (int j = 0; j < n_li_cor_in; j++)
                 {
-                    li_cor_in[j].cox = co_er_b[j].cox;
-                    li_cor_in[j].coy = co_er_b[j].coy;
+                    li_cor_in[j].cox = nearest[j].cox;
+                    li_cor_in[j].coy = nearest[j].coy;
                 }
-                li_cor_in[n_li_cor_in].cox = co_er_b[0].cox;
-                li_cor_in[n_li_cor_in].coy = co_er_b[0].coy;
+                li_cor_in[n_li_cor_in].cox = nearest[0].cox;
+                li_cor_in[n_li_cor_in].coy = nearest[0].coy;
             }
 
-            for (int t1 = 0; t1 < q; t1++)
+            for (int n = 0; n < nPoints; n++)
             {
-                ah = co_er[t1].cox;
-                ai = co_er[t1].coy;
-                aj = co_er[t1].coz;
-                t1++;
+                x0 = points[n].cox;
+                y0 = points[n].coy;
+                z0 = points[n].coz;
+                n++;
 
-                ak = co_er[t1].cox;
-                al = co_er[t1].coy;
-                am = co_er[t1].coz;
-                t1++;
+                x1 = points[n].cox;
+                y1 = points[n].coy;
+                z1 = points[n].coz;
+                n++;
 
-                an = co_er[t1].cox;
-                ao = co_er[t1].coy;
-                ap = co_er[t1].coz;
+                x3 = points[n].cox;
+                y3 = points[n].coy;
+                z3 = points[n].coz;
 
-                y = ah;
-                z = ai;
-                aa = aj;
-                ab = ak;
-                ac = al;
-                ad = am;
-                ae = an;
-                af = ao;
-                ag = ap;
+                tx0 = x0;
+                ty0 = y0;
+                tz0 = z0;
+                tx1 = x1;
+                ty1 = y1;
+                tz1 = z1;
+                tx3 = x3;
+                ty3 = y3;
+                tz3 = z3;
 
-                a_tr[r] = new Cor_tr();
-                a_tr[r].p0 = new coor();
-                a_tr[r].p0.cox = ah;
-                a_tr[r].p0.coy = ai;
-                a_tr[r].p0.coz = aj;
+                bottom[nBottom] = new Cor_tr();
+                bottom[nBottom].p0 = new coor();
+                bottom[nBottom].p0.cox = x0;
+                bottom[nBottom].p0.coy = y0;
+                bottom[nBottom].p0.coz = z0;
 
-                a_tr[r].p1 = new coor();
-                a_tr[r].p1.cox = ak;
-                a_tr[r].p1.coy = al;
-                a_tr[r].p1.coz = am;
+                bottom[nBottom].p1 = new coor();
+                bottom[nBottom].p1.cox = x1;
+                bottom[nBottom].p1.coy = y1;
+                bottom[nBottom].p1.coz = z1;
 
-                a_tr[r].p3 = new coor();
-                a_tr[r].p3.cox = an;
-                a_tr[r].p3.coy = ao;
-                a_tr[r].p3.coz = ap;
-                r++;
+                bottom[nBottom].p3 = new coor();
+                bottom[nBottom].p3.cox = x3;
+                bottom[nBottom].p3.coy = y3;
+                bottom[nBottom].p3.coz = z3;
+                nBottom++;
 
-                be = ah;
-                bf = ai;
-                bi = false;
-                bg = 0;
+                px = x0;
+                py = y0;
+                inside = false;
+                angle = 0;
 
-                for (int a1 = 0; a1 < n_li_cor_in; a1++)
+                for (int k = 0; k < n_li_cor_in; k++)
                 {
-                    ar = li_cor_in[a1].cox - be;
-                    @as = li_cor_in[a1].coy - bf;
+                    dx0 = li_cor_in[k].cox - px;
+                    dy0 = li_cor_in[k].coy - py;
 
-                    at = li_cor_in[a1 + 1].cox - be;
-                    au = li_cor_in[a1 + 1].coy - bf;
+                    dx1 = li_cor_in[k + 1].cox - px;
+                    dy1 = li_cor_in[k + 1].coy - py;
 
-                    if (li_cor_in[a1].cox == li_cor_in[a1 + 1].cox)
+                    if (li_cor_in[k].cox == li_cor_in[k + 1].cox)
                     {
-                        if (li_cor_in[a1].cox == be)
+                        if (li_cor_in[k].cox == px)
                         {
-                            if (li_cor_in[a1].coy > li_cor_in[a1 + 1].coy)
+                            if (li_cor_in[k].coy > li_cor_in[k + 1].coy)
                             {
-                                if (li_cor_in[a1].coy >= bf && bf >= li_cor_in[a1 + 1].coy)
+                                if (li_cor_in[k].coy >= py && py >= li_cor_in[k + 1].coy)
                                 {
-                                    bi = true;
+                                    inside = true;
                                 }
                             }
-                            else if (li_cor_in[a1].coy <= bf && bf <= li_cor_in[a1 + 1].coy)
+                            else if (li_cor_in[k].coy <= py && py <= li_cor_in[k + 1].coy)
                             {
-                                bi = true;
+                                inside = true;
                             }
                         }
                     }
                     else
                     {
-                        bd = (li_cor_in[a1 + 1].coy - li_cor_in[a1].coy) / (li_cor_in[a1 + 1].cox - li_cor_in[a1].cox);
-                        if (Math.Pow(Math.Pow(((be - li_cor_in[a1].cox) * bd + li_cor_in[a1].coy - bf), 2), 0.5) < 0.1)
+                        slope = (li_cor_in[k + 1].coy - li_cor_in[k].coy) / (li_cor_in[k + 1].cox - li_cor_in[k].cox);
+                        if (Math.Pow(Math.Pow(((px - li_cor_in[k].cox) * slope + li_cor_in[k].coy - py), 2), 0.5) < 0.1)
                         {
-                            if (bd >= 0 && li_cor_in[a1 + 1].coy >= li_cor_in[a1].coy && ar <= 0 && 0 <= at)
+                            if (slope >= 0 && li_cor_in[k + 1].coy >= li_cor_in[k].coy && dx0 <= 0 && 0 <= dx1)
                             {
-                                bi = true;
+                                inside = true;
                             }
-                            if (bd >= 0 && li_cor_in[a1].coy >= li_cor_in[a1 + 1].coy && at <= 0 && 0 <= ar)
+                            if (slope >= 0 && li_cor_in[k].coy >= li_cor_in[k + 1].coy && dx1 <= 0 && 0 <= dx0)
                             {
-                                bi = true;
+                                inside = true;
                             }
-                            if (bd < 0 && li_cor_in[a1 + 1].coy > li_cor_in[a1].coy && at <= 0 && 0 <= ar)
+                            if (slope < 0 && li_cor_in[k + 1].coy > li_cor_in[k].coy && dx1 <= 0 && 0 <= dx0)
                             {
-                                bi = true;
+                                inside = true;
                             }
-                            if (bd < 0 && li_cor_in[a1].coy > li_cor_in[a1 + 1].coy && ar <= 0 && 0 <= at)
+                            if (slope < 0 && li_cor_in[k].coy > li_cor_in[k + 1].coy && dx0 <= 0 && 0 <= dx1)
                             {
-                                bi = true;
+                                inside = true;
                             }
                         }
                     }
 
-                    double la = ar * au - at * @as;
+                    double cross = dx0 * dy1 - dx1 * dy0;
 
-                    a = 1;
-                    if (la < 0)
+                    sign = 1;
+                    if (cross < 0)
                     {
-                        a = -1;
+                        sign = -1;
                     }
 
-                    if (ar != 0 || @as != 0)
+                    if (dx0 != 0 || dy0 != 0)
                     {
-                        if (at != 0 || au != 0)
+                        if (dx1 != 0 || dy1 != 0)
                         {
-                            bg = bg + a * (Math.Acos((ar * at + @as * au) / (Math.Pow(Math.Pow(ar, 2) + Math.Pow(@as, 2), 0.5) * Math.Pow(Math.Pow(at, 2) + Math.Pow(au, 2), 0.5))));
+                            angle = angle + sign * (Math.Acos((dx0 * dx1 + dy0 * dy1) / (Math.Pow(Math.Pow(dx0, 2) + Math.Pow(dy0, 2), 0.5) * Math.Pow(Math.Pow(dx1, 2) + Math.Pow(dy1, 2), 0.5))));
                         }
                     }
                 }
 
-                if (Math.Pow(Math.Pow(bg, 2), 0.5) > 0.1)
+                if (Math.Pow(Math.Pow(angle, 2), 0.5) > 0.1)
                 {
-                    bi = true;
+                    inside = true;
                 }
 
-                if (bi == true)
+                if (inside == true)
                 {
                     if (opt2 == "true")
                     {
-                        if (aj + hei <= melev)
+                        if (z0 + hei <= melev)
                         {
-                            aa = aj + hei;
+                            tz0 = z0 + hei;
                         }
                     }
                     else
                     {
-                        aa = aj + hei;
+                        tz0 = z0 + hei;
                     }
                 }
 
-                be = ak;
-                bf = al;
-                bi = false;
-                bg = 0;
+                px = x1;
+                py = y1;
+                inside = false;
+                angle = 0;
 
-                for (int b1 = 0; b1 < n_li_cor_in; b1++)
+                for (int k = 0; k < n_li_cor_in; k++)
                 {
-                    ar = li_cor_in[b1].cox - be;
-                    @as = li_cor_in[b1].coy - bf;
+                    dx0 = li_cor_in[k].cox - px;
+                    dy0 = li_cor_in[k].coy - py;
 
-                    at = li_cor_in[b1 + 1].cox - be;
-                    au = li_cor_in[b1 + 1].coy - bf;
+                    dx1 = li_cor_in[k + 1].cox - px;
+                    dy1 = li_cor_in[k + 1].coy - py;
 
-                    if (li_cor_in[b1].cox == li_cor_in[b1 + 1].cox)
+                    if (li_cor_in[k].cox == li_cor_in[k + 1].cox)
                     {
-                        if (li_cor_in[b1].cox == be)
+                        if (li_cor_in[k].cox == px)
                         {
-                            if (li_cor_in[b1].coy > li_cor_in[b1 + 1].coy)
+                            if (li_cor_in[k].coy > li_cor_in[k + 1].coy)
                             {
-                                if (li_cor_in[b1].coy >= bf && bf >= li_cor_in[b1 + 1].coy)
+                                if (li_cor_in[k].coy >= py && py >= li_cor_in[k + 1].coy)
                                 {
-                                    bi = true;
+                                    inside = true;
                                 }
                             }
-                            else if (li_cor_in[b1].coy <= bf && bf <= li_cor_in[b1 + 1].coy)
+                            else if (li_cor_in[k].coy <= py && py <= li_cor_in[k + 1].coy)
                             {
-                                bi = true;
+                                inside = true;
                             }
                         }
                     }
                     else
                     {
-                        bd = (li_cor_in[b1 + 1].coy - li_cor_in[b1].coy) / (li_cor_in[b1 + 1].cox - li_cor_in[b1].cox);
-                        if (Math.Pow(Math.Pow(((be - li_cor_in[b1].cox) * bd + li_cor_in[b1].coy - bf), 2), 0.5) < 0.1)
+                        slope = (li_cor_in[k + 1].coy - li_cor_in[k].coy) / (li_cor_in[k + 1].cox - li_cor_in[k].cox);
+                        if (Math.Pow(Math.Pow(((px - li_cor_in[k].cox) * slope + li_cor_in[k].coy - py), 2), 0.5) < 0.1)
                         {
-                            if (bd >= 0 && li_cor_in[b1 + 1].coy >= li_cor_in[b1].coy && ar <= 0 && 0 <= at)
+                            if (slope >= 0 && li_cor_in[k + 1].coy >= li_cor_in[k].coy && dx0 <= 0 && 0 <= dx1)
                             {
-                                bi = true;
+                                inside = true;
                             }
-                            if (bd >= 0 && li_cor_in[b1].coy >= li_cor_in[b1 + 1].coy && at <= 0 && 0 <= ar)
+                            if (slope >= 0 && li_cor_in[k].coy >= li_cor_in[k + 1].coy && dx1 <= 0 && 0 <= dx0)
                             {
-                                bi = true;
+                                inside = true;
                             }
-                            if (bd < 0 && li_cor_in[b1 + 1].coy > li_cor_in[b1].coy && at <= 0 && 0 <= ar)
+                            if (slope < 0 && li_cor_in[k + 1].coy > li_cor_in[k].coy && dx1 <= 0 && 0 <= dx0)
                             {
-                                bi = true;
+                                inside = true;
                             }
-                            if (bd < 0 && li_cor_in[b1].coy > li_cor_in[b1 + 1].coy && ar <= 0 && 0 <= at)
+                            if (slope < 0 && li_cor_in[k].coy > li_cor_in[k + 1].coy && dx0 <= 0 && 0 <= dx1)
                             {
-                                bi = true;
+                                inside = true;
                             }
                         }
                     }
 
-                    double la1 = ar * au - at * @as;
+                    double cross = dx0 * dy1 - dx1 * dy0;
 
-                    a = 1;
-                    if (la1 < 0)
+                    sign = 1;
+                    if (cross < 0)
                     {
-                        a = -1;
+                        sign = -1;
                     }
 
-                    if (ar != 0 || @as != 0)
+                    if (dx0 != 0 || dy0 != 0)
                     {
-                        if (at != 0 || au != 0)
+                        if (dx1 != 0 || dy1 != 0)
                         {
-                            bg = bg + a * (Math.Acos((ar * at + @as * au) / (Math.Pow(Math.Pow(ar, 2) + Math.Pow(@as, 2), 0.5) * Math.Pow(Math.Pow(at, 2) + Math.Pow(au, 2), 0.5))));
+                            angle = angle + sign * (Math.Acos((dx0 * dx1 + dy0 * dy1) / (Math.Pow(Math.Pow(dx0, 2) + Math.Pow(dy0, 2), 0.5) * Math.Pow(Math.Pow(dx1, 2) + Math.Pow(dy1, 2), 0.5))));
                         }
                     }
                 }
 
-                if (Math.Pow(Math.Pow(bg, 2), 0.5) > 0.1)
+                if (Math.Pow(Math.Pow(angle, 2), 0.5) > 0.1)
                 {
-                    bi = true;
+                    inside = true;
                 }
 
-                if (bi == true)
+                if (inside == true)
                 {
                     if (opt2 == "true")
                     {
-                        if (am + hei <= melev)
+                        if (z1 + hei <= melev)
                         {
-                            ad = am + hei;
+                            tz1 = z1 + hei;
                         }
                     }
                     else
                     {
-                        ad = am + hei;
+                        tz1 = z1 + hei;
                     }
                 }
 
-                be = an;
-                bf = ao;
-                bi = false;
-                bg = 0;
+                px = x3;
+                py = y3;
+                inside = false;
+                angle = 0;
 
-                for (int c1 = 0; c1 < n_li_cor_in; c1++)
+                for (int k = 0; k < n_li_cor_in; k++)
                 {
-                    ar = li_cor_in[c1].cox - be;
-                    @as = li_cor_in[c1].coy - bf;
+                    dx0 = li_cor_in[k].cox - px;
+                    dy0 = li_cor_in[k].coy - py;
 
-                    at = li_cor_in[c1 + 1].cox - be;
-                    au = li_cor_in[c1 + 1].coy - bf;
+                    dx1 = li_cor_in[k + 1].cox - px;
+                    dy1 = li_cor_in[k + 1].coy - py;
 
-                    if (li_cor_in[c1].cox == li_cor_in[c1 + 1].cox)
+                    if (li_cor_in[k].cox == li_cor_in[k + 1].cox)
                     {
-                        if (li_cor_in[c1].cox == be)
+                        if (li_cor_in[k].cox == px)
                         {
-                            if (li_cor_in[c1].coy > li_cor_in[c1 + 1].coy)
+                            if (li_cor_in[k].coy > li_cor_in[k + 1].coy)
                             {
-                                if (li_cor_in[c1].coy >= bf && bf >= li_cor_in[c1 + 1].coy)
+                                if (li_cor_in[k].coy >= py && py >= li_cor_in[k + 1].coy)
                                 {
-                                    bi = true;
+                                    inside = true;
                                 }
                             }
-                            else if (li_cor_in[c1].coy <= bf && bf <= li_cor_in[c1 + 1].coy)
+                            else if (li_cor_in[k].coy <= py && py <= li_cor_in[k + 1].coy)
                             {
-                                bi = true;
+                                inside = true;
                             }
                         }
                     }
                     else
                     {
-                        bd = (li_cor_in[c1 + 1].coy - li_cor_in[c1].coy) / (li_cor_in[c1 + 1].cox - li_cor_in[c1].cox);
-                        if (Math.Pow(Math.Pow(((be - li_cor_in[c1].cox) * bd + li_cor_in[c1].coy - bf), 2), 0.5) < 0.1)
+                        slope = (li_cor_in[k + 1].coy - li_cor_in[k].coy) / (li_cor_in[k + 1].cox - li_cor_in[k].cox);
+                        if (Math.Pow(Math.Pow(((px - li_cor_in[k].cox) * slope + li_cor_in[k].coy - py), 2), 0.5) < 0.1)
                         {
-                            if (bd >= 0 && li_cor_in[c1 + 1].coy >= li_cor_in[c1].coy && ar <= 0 && 0 <= at)
+                            if (slope >= 0 && li_cor_in[k + 1].coy >= li_cor_in[k].coy && dx0 <= 0 && 0 <= dx1)
                             {
-                                bi = true;
+                                inside = true;
                             }
-                            if (bd >= 0 && li_cor_in[c1].coy >= li_cor_in[c1 + 1].coy && at <= 0 && 0 <= ar)
+                            if (slope >= 0 && li_cor_in[k].coy >= li_cor_in[k + 1].coy && dx1 <= 0 && 0 <= dx0)
                             {
-                                bi = true;
+                                inside = true;
                             }
-                            if (bd < 0 && li_cor_in[c1 + 1].coy > li_cor_in[c1].coy && at <= 0 && 0 <= ar)
+                            if (slope < 0 && li_cor_in[k + 1].coy > li_cor_in[k].coy && dx1 <= 0 && 0 <= dx0)
                             {
-                                bi = true;
+                                inside = true;
                             }
-                            if (bd < 0 && li_cor_in[c1].coy > li_cor_in[c1 + 1].coy && ar <= 0 && 0 <= at)
+                            if (slope < 0 && li_cor_in[k].coy > li_cor_in[k + 1].coy && dx0 <= 0 && 0 <= dx1)
                             {
-                                bi = true;
+                                inside = true;
                             }
                         }
                     }
 
-                    double la2 = ar * au - at * @as;
+                    double cross = dx0 * dy1 - dx1 * dy0;
 
-                    a = 1;
-                    if (la2 < 0)
+                    sign = 1;
+                    if (cross < 0)
                     {
-                        a = -1;
+                        sign = -1;
                     }
 
-                    if (ar != 0 || @as != 0)
+                    if (dx0 != 0 || dy0 != 0)
                     {
-                        if (at != 0 || au != 0)
+                        if (dx1 != 0 || dy1 != 0)
                         {
-                            bg = bg + a * (Math.Acos((ar * at + @as * au) / (Math.Pow(Math.Pow(ar, 2) + Math.Pow(@as, 2), 0.5) * Math.Pow(Math.Pow(at, 2) + Math.Pow(au, 2), 0.5))));
+                            angle = angle + sign * (Math.Acos((dx0 * dx1 + dy0 * dy1) / (Math.Pow(Math.Pow(dx0, 2) + Math.Pow(dy0, 2), 0.5) * Math.Pow(Math.Pow(dx1, 2) + Math.Pow(dy1, 2), 0.5))));
                         }
                     }
                 }
 
-                if (Math.Pow(Math.Pow(bg, 2), 0.5) > 0.1)
+                if (Math.Pow(Math.Pow(angle, 2), 0.5) > 0.1)
                 {
-                    bi = true;
+                    inside = true;
                 }
 
-                if (bi == true)
+                if (inside == true)
                 {
                     if (opt2 == "true")
                     {
-                        if (ap + hei <= melev)
+                        if (z3 + hei <= melev)
                         {
-                            ag = ap + hei;
+                            tz3 = z3 + hei;
                         }
                     }
                     else
                     {
-                        ag = ap + hei;
+                        tz3 = z3 + hei;
                     }
                 }
 
-                a_tr_2[s] = new Cor_tr();
-                a_tr_2[s].p0 = new coor();
-                a_tr_2[s].p0.cox = y;
-                a_tr_2[s].p0.coy = z;
-                a_tr_2[s].p0.coz = aa;
+                top[nTop] = new Cor_tr();
+                top[nTop].p0 = new coor();
+                top[nTop].p0.cox = tx0;
+                top[nTop].p0.coy = ty0;
+                top[nTop].p0.coz = tz0;
 
-                a_tr_2[s].p1 = new coor();
-                a_tr_2[s].p1.cox = ab;
-                a_tr_2[s].p1.coy = ac;
-                a_tr_2[s].p1.coz = ad;
+                top[nTop].p1 = new coor();
+                top[nTop].p1.cox = tx1;
+                top[nTop].p1.coy = ty1;
+                top[nTop].p1.coz = tz1;
 
-                a_tr_2[s].p3 = new coor();
-                a_tr_2[s].p3.cox = ae;
-                a_tr_2[s].p3.coy = af;
-                a_tr_2[s].p3.coz = ag;
-                s++;
+                top[nTop].p3 = new coor();
+                top[nTop].p3.cox = tx3;
+                top[nTop].p3.coy = ty3;
+                top[nTop].p3.coz = tz3;
+                nTop++;
             }
 
             Console.WriteLine("Generating Finer Mesh...");
 
-            d = 0;
-            b = 0;
+            gridId = 0;
+            zoneId = 0;
 
             using (StreamWriter sw = File.CreateText(name2 + "\\finer_" + name3 + ".gmm"))
             {
 
-                for (int int_for = 0; int_for < s; int_for++)
+                for (int i = 0; i < nTop; i++)
                 {
-                    ah = a_tr[int_for].p0.cox;
-                    ai = a_tr[int_for].p0.coy;
-                    aj = a_tr[int_for].p0.coz;
+                    x0 = bottom[i].p0.cox;
+                    y0 = bottom[i].p0.coy;
+                    z0 = bottom[i].p0.coz;
 
-                    ak = a_tr[int_for].p1.cox;
-                    al = a_tr[int_for].p1.coy;
-                    am = a_tr[int_for].p1.coz;
+                    x1 = bottom[i].p1.cox;
+                    y1 = bottom[i].p1.coy;
+                    z1 = bottom[i].p1.coz;
 
-                    an = a_tr[int_for].p3.cox;
-                    ao = a_tr[int_for].p3.coy;
-                    ap = a_tr[int_for].p3.coz;
+                    x3 = bottom[i].p3.cox;
+                    y3 = bottom[i].p3.coy;
+                    z3 = bottom[i].p3.coz;
 
-                    y = a_tr_2[int_for].p0.cox;
-                    z = a_tr_2[int_for].p0.coy;
-                    aa = a_tr_2[int_for].p0.coz;
+                    tx0 = top[i].p0.cox;
+                    ty0 = top[i].p0.coy;
+                    tz0 = top[i].p0.coz;
 
-                    ab = a_tr_2[int_for].p1.cox;
-                    ac = a_tr_2[int_for].p1.coy;
-                    ad = a_tr_2[int_for].p1.coz;
+                    tx1 = top[i].p1.cox;
+                    ty1 = top[i].p1.coy;
+                    tz1 = top[i].p1.coz;
 
-                    ae = a_tr_2[int_for].p3.cox;
-                    af = a_tr_2[int_for].p3.coy;
-                    ag = a_tr_2[int_for].p3.coz;
+                    tx3 = top[i].p3.cox;
+                    ty3 = top[i].p3.coy;
+                    tz3 = top[i].p3.coz;
 
-                    bh = false;
-                    if (aa - aj > 0)
+                    refine = false;
+                    if (tz0 - z0 > 0)
                     {
-                        bh = true;
+                        refine = true;
                     }
                     else
                     {
-                        aa = aj;
+                        tz0 = z0;
                     }
 
-                    if (ad - am > 0)
+                    if (tz1 - z1 > 0)
                     {
-                        bh = true;
-                    }
-                    else
-                    {
-                        ad = am;
-                    }
-
-                    if (ag - ap > 0)
-                    {
-                        bh = true;
+                        refine = true;
                     }
                     else
                     {
-                        ag = ap;
+                        tz1 = z1;
                     }
 
-                    if (aa - aj == 0 && ad - am == 0 && ag - ap == 0)
+                    if (tz3 - z3 > 0)
                     {
-                        bh = false;
+                        refine = true;
+                    }
+                    else
+                    {
+                        tz3 = z3;
                     }
 
-                    if (bh == true)
+                    if (tz0 - z0 == 0 && tz1 - z1 == 0 && tz3 - z3 == 0)
                     {
-                        x = Math.Pow(Math.Pow(ah - ak, 2) + Math.Pow(ai - al, 2), 0.5);
-                        ax = x;
+                        refine = false;
+                    }
 
-                        x = Math.Pow(Math.Pow(ah - an, 2) + Math.Pow(ai - ao, 2), 0.5);
-                        aw = x;
+                    if (refine == true)
+                    {
+                        dist = Math.Pow(Math.Pow(x0 - x1, 2) + Math.Pow(y0 - y1, 2), 0.5);
+                        len01 = dist;
 
-                        x = Math.Pow(Math.Pow(an - ak, 2) + Math.Pow(ao - al, 2), 0.5);
-                        av = x;
+                        dist = Math.Pow(Math.Pow(x0 - x3, 2) + Math.Pow(y0 - y3, 2), 0.5);
+                        len03 = dist;
 
-                        if (av > aw && av > ax)
+                        dist = Math.Pow(Math.Pow(x3 - x1, 2) + Math.Pow(y3 - y1, 2), 0.5);
+                        len13 = dist;
+
+                        if (len13 > len03 && len13 > len01)
                         {
-                            g = 1;
+                            longSide = 1;
                         }
 
-                        if (aw > av && aw > ax)
+                        if (len03 > len13 && len03 > len01)
                         {
-                            g = 2;
+                            longSide = 2;
                         }
 
-                        if (ax > av && ax > aw)
+                        if (len01 > len13 && len01 > len03)
                         {
-                            g = 3;
+                            longSide = 3;
                         }
 
-                        if (g == 2)
+                        if (longSide == 2)
                         {
-                            double tt4 = ah;
-                            ah = ak;
-                            ak = tt4;
+                            double swapX = x0;
+                            x0 = x1;
+                            x1 = swapX;
 
-                            double tt5 = ai;
-                            ai = al;
-                            al = tt5;
+                            double swapY = y0;
+                            y0 = y1;
+                            y1 = swapY;
 
-                            double tt6 = aj;
-                            aj = am;
-                            am = tt6;
+                            double swapZ = z0;
+                            z0 = z1;
+                            z1 = swapZ;
 
-                            double tt7 = y;
-                            y = ab;
-                            ab = tt7;
+                            double swapTx = tx0;
+                            tx0 = tx1;
+                            tx1 = swapTx;
 
-                            double tt8 = z;
-                            z = ac;
-                            ac = tt8;
+                            double swapTy = ty0;
+                            ty0 = ty1;
+                            ty1 = swapTy;
 
-                            double tt9 = aa;
-                            aa = ad;
-                            ad = tt9;
+                            double swapTz = tz0;
+                            tz0 = tz1;
+                            tz1 = swapTz;
                         }
 
-                        if (g == 3)
+                        if (longSide == 3)
                         {
-                            double tt10 = ah;
-                            ah = an;
-                            an = tt10;
+                            double swapX = x0;
+                            x0 = x3;
+                            x3 = swapX;
 
-                            double tt11 = ai;
-                            ai = ao;
-                            ao = tt11;
+                            double swapY = y0;
+                            y0 = y3;
+                            y3 = swapY;
 
-                            double tt12 = aj;
-                            aj = ap;
-                            ap = tt12;
+                            double swapZ = z0;
+                            z0 = z3;
+                            z3 = swapZ;
 
-                            double tt13 = y;
-                            y = ae;
-                            ae = tt13;
+                            double swapTx = tx0;
+                            tx0 = tx3;
+                            tx3 = swapTx;
 
-                            double tt14 = z;
-                            z = af;
-                            af = tt14;
+                            double swapTy = ty0;
+                            ty0 = ty3;
+                            ty3 = swapTy;
 
-                            double tt15 = aa;
-                            aa = ag;
-                            ag = tt15;
+                            double swapTz = tz0;
+                            tz0 = tz3;
+                            tz3 = swapTz;
                         }
 
-                        double Tri_0 = ae - ab;
-                        double Tri_1 = af - ac;
+                        double ux = tx3 - tx1;
+                        double uy = ty3 - ty1;
 
-                        double Tri_2 = ae - y;
-                        double Tri_3 = af - z;
+                        double vx = tx3 - tx0;
+                        double vy = ty3 - ty0;
 
-                        if (Tri_0 * Tri_3 - Tri_1 * Tri_2 < 0)
+                        if (ux * vy - uy * vx < 0)
                         {
-                            double tt16 = ab;
-                            ab = ae;
-                            ae = tt16;
+                            double swapTx = tx1;
+                            tx1 = tx3;
+                            tx3 = swapTx;
 
-                            double tt17 = ac;
-                            ac = af;
-                            af = tt17;
+                            double swapTy = ty1;
+                            ty1 = ty3;
+                            ty3 = swapTy;
 
-                            double tt18 = ad;
-                            ad = ag;
-                            ag = tt18;
+                            double swapTz = tz1;
+                            tz1 = tz3;
+                            tz3 = swapTz;
 
-                            double tt19 = ak;
-                            ak = an;
-                            an = tt19;
+                            double swapX = x1;
+                            x1 = x3;
+                            x3 = swapX;
 
-                            double tt20 = al;
-                            al = ao;
-                            ao = tt20;
+                            double swapY = y1;
+                            y1 = y3;
+                            y3 = swapY;
 
-                            double tt21 = am;
-                            am = ap;
-                            ap = tt21;
+                            double swapZ = z1;
+                            z1 = z3;
+                            z3 = swapZ;
                         }
 
-                        bk[1] = false;
-                        bk[2] = false;
-                        bk[3] = false;
+                        same[1] = false;
+                        same[2] = false;
+                        same[3] = false;
 
-                        f = 0;
+                        sameCount = 0;
 
-                        bh = true;
-                        if (aa == aj)
+                        refine = true;
+                        if (tz0 == z0)
                         {
-                            bk[1] = true;
-                            bh = false;
-                            f++;
+                            same[1] = true;
+                            refine = false;
+                            sameCount++;
                         }
 
-                        if (ad == am)
+                        if (tz1 == z1)
                         {
-                            bk[2] = true;
-                            bh = false;
-                            f++;
+                            same[2] = true;
+                            refine = false;
+                            sameCount++;
                         }
 
-                        if (ag == ap)
+                        if (tz3 == z3)
                         {
-                            bk[3] = true;
-                            bh = false;
-                            f++;
+                            same[3] = true;
+                            refine = false;
+                            sameCount++;
                         }
 
-                        if (f == 1)
+                        if (sameCount == 1)
                         {
-                            if (bk[1] == true)
+                            if (same[1] == true)
                             {
-                                c = 0;
-                                bb = (ag - ap) / 1;
-                                bc = (ad - am) / 1;
+                                localId = 0;
+                                off1 = (tz3 - z3) / 1;
+                                off2 = (tz1 - z1) / 1;
 
-                                u = 0;
+                                nLocal = 0;
                                 if (name4 == "true")
                                 {
-                                    u++;
-                                    c++;
-                                    co_t[u] = new coor();
-                                    co_t[u].cid = c;
-                                    co_t[u].cox = ae;
-                                    co_t[u].coy = af;
-                                    co_t[u].coz = ag;
+                                    nLocal++;
+                                    localId++;
+                                    local[nLocal] = new coor();
+                                    local[nLocal].cid = localId;
+                                    local[nLocal].cox = tx3;
+                                    local[nLocal].coy = ty3;
+                                    local[nLocal].coz = tz3;
 
-                                    u++;
-                                    c++;
-                                    co_t[u] = new coor();
-                                    co_t[u].cid = c;
-                                    co_t[u].cox = ab;
-                                    co_t[u].coy = ac;
-                                    co_t[u].coz = ad;
+                                    nLocal++;
+                                    localId++;
+                                    local[nLocal] = new coor();
+                                    local[nLocal].cid = localId;
+                                    local[nLocal].cox = tx1;
+                                    local[nLocal].coy = ty1;
+                                    local[nLocal].coz = tz1;
 
-                                    u++;
-                                    c++;
-                                    co_t[u] = new coor();
-                                    co_t[u].cid = c;
-                                    co_t[u].cox = y;
-                                    co_t[u].coy = z;
-                                    co_t[u].coz = aa + hei;
+                                    nLocal++;
+                                    localId++;
+                                    local[nLocal] = new coor();
+                                    local[nLocal].cid = localId;
+                                    local[nLocal].cox = tx0;
+                                    local[nLocal].coy = ty0;
+                                    local[nLocal].coz = tz0 + hei;
 
-                                    u++;
-                                    c++;
-                                    co_t[u] = new coor();
-                                    co_t[u].cid = c;
-                                    co_t[u].cox = (ae + ab) / 2;
-                                    co_t[u].coy = (af + ac) / 2;
-                                    co_t[u].coz = (ag + ad) / 2;
+                                    nLocal++;
+                                    localId++;
+                                    local[nLocal] = new coor();
+                                    local[nLocal].cid = localId;
+                                    local[nLocal].cox = (tx3 + tx1) / 2;
+                                    local[nLocal].coy = (ty3 + ty1) / 2;
+                                    local[nLocal].coz = (tz3 + tz1) / 2;
 
-                                    u++;
-                                    c++;
-                                    co_t[u] = new coor();
-                                    co_t[u].cid = c;
-                                    co_t[u].cox = ae;
-                                    co_t[u].coy = af;
-                                    co_t[u].coz = ag - bb;
+                                    nLocal++;
+                                    localId++;
+                                    local[nLocal] = new coor();
+                                    local[nLocal].cid = localId;
+                                    local[nLocal].cox = tx3;
+                                    local[nLocal].coy = ty3;
+                                    local[nLocal].coz = tz3 - off1;
 
-                                    u++;
-                                    c++;
-                                    co_t[u] = new coor();
-                                    co_t[u].cid = c;
-                                    co_t[u].cox = ab;
-                                    co_t[u].coy = ac;
-                                    co_t[u].coz = ad - bc;
+                                    nLocal++;
+                                    localId++;
+                                    local[nLocal] = new coor();
+                                    local[nLocal].cid = localId;
+                                    local[nLocal].cox = tx1;
+                                    local[nLocal].coy = ty1;
+                                    local[nLocal].coz = tz1 - off2;
 
-                                    u++;
-                                    c++;
-                                    co_t[u] = new coor();
-                                    co_t[u].cid = c;
-                                    co_t[u].cox = y;
-                                    co_t[u].coy = z;
-                                    co_t[u].coz = aa;
+                                    nLocal++;
+                                    localId++;
+                                    local[nLocal] = new coor();
+                                    local[nLocal].cid = localId;
+                                    local[nLocal].cox = tx0;
+                                    local[nLocal].coy = ty0;
+                                    local[nLocal].coz = tz0;
 
                                     if (opt_int == "true")
                                     {
-                                        u++;
-                                        c++;
-                                        co_t[u] = new coor();
-                                        co_t[u].cid = c;
-                                        co_t[u].cox = ae;
-                                        co_t[u].coy = af;
-                                        co_t[u].coz = ap + ofst;
+                                        nLocal++;
+                                        localId++;
+                                        local[nLocal] = new coor();
+                                        local[nLocal].cid = localId;
+                                        local[nLocal].cox = tx3;
+                                        local[nLocal].coy = ty3;
+                                        local[nLocal].coz = z3 + ofst;
 
-                                        u++;
-                                        c++;
-                                        co_t[u] = new coor();
-                                        co_t[u].cid = c;
-                                        co_t[u].cox = ab;
-                                        co_t[u].coy = ac;
-                                        co_t[u].coz = am + ofst;
+                                        nLocal++;
+                                        localId++;
+                                        local[nLocal] = new coor();
+                                        local[nLocal].cid = localId;
+                                        local[nLocal].cox = tx1;
+                                        local[nLocal].coy = ty1;
+                                        local[nLocal].coz = z1 + ofst;
 
-                                        u++;
-                                        c++;
-                                        co_t[u] = new coor();
-                                        co_t[u].cid = c;
-                                        co_t[u].cox = y;
-                                        co_t[u].coy = z;
-                                        co_t[u].coz = aj + ofst;
+                                        nLocal++;
+                                        localId++;
+                                        local[nLocal] = new coor();
+                                        local[nLocal].cid = localId;
+                                        local[nLocal].cox = tx0;
+                                        local[nLocal].coy = ty0;
+                                        local[nLocal].coz = z0 + ofst;
 
-                                        u++;
-                                        c++;
-                                        co_t[u] = new coor();
-                                        co_t[u].cid = c;
-                                        co_t[u].cox = (ae + ab) / 2;
-                                        co_t[u].coy = (af + ac) / 2;
-                                        co_t[u].coz = interpola_finer((ae + ab) / 2, (af + ac) / 2, (ap + am) / 2 + ofst, w, co_res);
+                                        nLocal++;
+                                        localId++;
+                                        local[nLocal] = new coor();
+                                        local[nLocal].cid = localId;
+                                        local[nLocal].cox = (tx3 + tx1) / 2;
+                                        local[nLocal].coy = (ty3 + ty1) / 2;
+                                        local[nLocal].coz = interpola_finer((tx3 + tx1) / 2, (ty3 + ty1) / 2, (z3 + z1) / 2 + ofst, nRes, co_res);
                                     }
                                 }
                                 else
                                 {
-                                    u++;
-                                    c++;
-                                    co_t[u] = new coor();
-                                    co_t[u].cid = c;
-                                    co_t[u].cox = ae;
-                                    co_t[u].coy = af;
-                                    co_t[u].coz = ag;
+                                    nLocal++;
+                                    localId++;
+                                    local[nLocal] = new coor();
+                                    local[nLocal].cid = localId;
+                                    local[nLocal].cox = tx3;
+                                    local[nLocal].coy = ty3;
+                                    local[nLocal].coz = tz3;
 
-                                    u++;
-                                    c++;
-                                    co_t[u] = new coor();
-                                    co_t[u].cid = c;
-                                    co_t[u].cox = ab;
-                                    co_t[u].coy = ac;
-                                    co_t[u].coz = ad;
+                                    nLocal++;
+                                    localId++;
+                                    local[nLocal] = new coor();
+                                    local[nLocal].cid = localId;
+                                    local[nLocal].cox = tx1;
+                                    local[nLocal].coy = ty1;
+                                    local[nLocal].coz = tz1;
 
-                                    u++;
-                                    c++;
-                                    co_t[u] = new coor();
-                                    co_t[u].cid = c;
-                                    co_t[u].cox = y;
-                                    co_t[u].coy = z;
-                                    co_t[u].coz = aa;
+                                    nLocal++;
+                                    localId++;
+                                    local[nLocal] = new coor();
+                                    local[nLocal].cid = localId;
+                                    local[nLocal].cox = tx0;
+                                    local[nLocal].coy = ty0;
+                                    local[nLocal].coz = tz0;
 
-                                    u++;
-                                    c++;
-                                    co_t[u] = new coor();
-                                    co_t[u].cid = c;
-                                    co_t[u].cox = (ae + ab) / 2;
-                                    co_t[u].coy = (af + ac) / 2;
-                                    co_t[u].coz = (ag + ad) / 2;
+                                    nLocal++;
+                                    localId++;
+                                    local[nLocal] = new coor();
+                                    local[nLocal].cid = localId;
+                                    local[nLocal].cox = (tx3 + tx1) / 2;
+                                    local[nLocal].coy = (ty3 + ty1) / 2;
+                                    local[nLocal].coz = (tz3 + tz1) / 2;
 
-                                    u++;
-                                    c++;
-                                    co_t[u] = new coor();
-                                    co_t[u].cid = c;
-                                    co_t[u].cox = ae;
-                                    co_t[u].coy = af;
-                                    co_t[u].coz = ag - bb;
+                                    nLocal++;
+                                    localId++;
+                                    local[nLocal] = new coor();
+                                    local[nLocal].cid = localId;
+                                    local[nLocal].cox = tx3;
+                                    local[nLocal].coy = ty3;
+                                    local[nLocal].coz = tz3 - off1;
 
-                                    u++;
-                                    c++;
-                                    co_t[u] = new coor();
-                                    co_t[u].cid = c;
-                                    co_t[u].cox = ab;
-                                    co_t[u].coy = ac;
-                                    co_t[u].coz = ad - bc;
+                                    nLocal++;
+                                    localId++;
+                                    local[nLocal] = new coor();
+                                    local[nLocal].cid = localId;
+                                    local[nLocal].cox = tx1;
+                                    local[nLocal].coy = ty1;
+                                    local[nLocal].coz = tz1 - off2;
                                 }
 
-                                for (int i1 = 1; i1 <= u; i1++)
+                                for (int n = 1; n <= nLocal; n++)
                                 {
-                                    bj = false;
-                                    for (int i2 = 0; i2 < v; i2++)
+                                    found = false;
+                                    for (int j = 0; j < nGrid; j++)
                                     {
-                                        if (co_all_t[i2].cox == co_t[i1].cox && co_all_t[i2].coy == co_t[i1].coy && co_all_t[i2].coz == co_t[i1].coz)
+                                        if (grid[j].cox == local[n].cox && grid[j].coy == local[n].coy && grid[j].coz == local[n].coz)
                                         {
-                                            co_t[i1].cid = co_all_t[i2].cid;
-                                            bj = true;
+                                            local[n].cid = grid[j].cid;
+                                            found = true;
                                         }
                                     }
 
-                                    if (bj == false)
+                                    if (found == false)
                                     {
-                                        d++;
-                                        co_all_t[v] = new coor();
-                                        co_all_t[v].cid = d;
-                                        co_t[i1].cid = d;
-                                        co_all_t[v].cox = co_t[i1].cox;
-                                        co_all_t[v].coy = co_t[i1].coy;
-                                        co_all_t[v].coz = co_t[i1].coz;
-                                        v++;
+                                        gridId++;
+                                        grid[nGrid] = new coor();
+                                        grid[nGrid].cid = gridId;
+                                        local[n].cid = gridId;
+                                        grid[nGrid].cox = local[n].cox;
+                                        grid[nGrid].coy = local[n].coy;
+                                        grid[nGrid].coz = local[n].coz;
+                                        nGrid++;
                                     }
                                 }
 
                                 if (name4 == "true")
                                 {
-                                    b++;
-                                    co[t] = new conect();
-                                    co[t].nam = "T4";
-                                    co[t].gro1 = "finer_" + name3;
-                                    co[t].gro2 = "finer_" + name3;
-                                    co[t].zoid = b;
-                                    co[t].p0 = co_t[7].cid;
-                                    co[t].p1 = co_t[5].cid;
-                                    co[t].p2 = co_t[6].cid;
-                                    co[t].p3 = co_t[4].cid;
-                                    t++;
+                                    zoneId++;
+                                    zones[nZones] = new conect();
+                                    zones[nZones].nam = "T4";
+                                    zones[nZones].gro1 = "finer_" + name3;
+                                    zones[nZones].gro2 = "finer_" + name3;
+                                    zones[nZones].zoid = zoneId;
+                                    zones[nZones].p0 = local[7].cid;
+                                    zones[nZones].p1 = local[5].cid;
+                                    zones[nZones].p2 = local[6].cid;
+                                    zones[nZones].p3 = local[4].cid;
+                                    nZones++;
 
-                                    b++;
-                                    co[t] = new conect();
-                                    co[t].nam = "P5";
-                                    co[t].gro1 = "finer_" + name3;
-                                    co[t].gro2 = "finer_" + name3;
-                                    co[t].zoid = b;
-                                    co[t].p0 = co_t[7].cid;
-                                    co[t].p1 = co_t[6].cid;
-                                    co[t].p2 = co_t[3].cid;
-                                    co[t].p3 = co_t[4].cid;
-                                    co[t].p4 = co_t[2].cid;
-                                    t++;
+                                    zoneId++;
+                                    zones[nZones] = new conect();
+                                    zones[nZones].nam = "P5";
+                                    zones[nZones].gro1 = "finer_" + name3;
+                                    zones[nZones].gro2 = "finer_" + name3;
+                                    zones[nZones].zoid = zoneId;
+                                    zones[nZones].p0 = local[7].cid;
+                                    zones[nZones].p1 = local[6].cid;
+                                    zones[nZones].p2 = local[3].cid;
+                                    zones[nZones].p3 = local[4].cid;
+                                    zones[nZones].p4 = local[2].cid;
+                                    nZones++;
 
-                                    b++;
-                                    co[t] = new conect();
-                                    co[t].nam = "P5";
-                                    co[t].gro1 = "finer_" + name3;
-                                    co[t].gro2 = "finer_" + name3;
-                                    co[t].zoid = b;
-                                    co[t].p0 = co_t[5].cid;
-                                    co[t].p1 = co_t[7].cid;
-                                    co[t].p2 = co_t[1].cid;
-                                    co[t].p3 = co_t[4].cid;
-                                    co[t].p4 = co_t[3].cid;
-                                    t++;
+                                    zoneId++;
+                                    zones[nZones] = new conect();
+                                    zones[nZones].nam = "P5";
+                                    zones[nZones].gro1 = "finer_" + name3;
+                                    zones[nZones].gro2 = "finer_" + name3;
+                                    zones[nZones].zoid = zoneId;
+                                    zones[nZones].p0 = local[5].cid;
+                                    zones[nZones].p1 = local[7].cid;
+                                    zones[nZones].p2 = local[1].cid;
+                                    zones[nZones].p3 = local[4].cid;
+                                    zones[nZones].p4 = local[3].cid;
+                                    nZones++;
 
                                     if (opt_int == "true")
                                     {
-                                        b++;
-                                        co[t] = new conect();
-                                        co[t].nam = "W6";
-                                        co[t].gro1 = "finer_2_" + name3;
-                                        co[t].gro2 = "finer_2_" + name3;
-                                        co[t].zoid = b;
-                                        co[t].p0 = co_t[4].cid;
-                                        co[t].p1 = co_t[3].cid;
-                                        co[t].p2 = co_t[11].cid;
-                                        co[t].p3 = co_t[2].cid;
-                                        co[t].p4 = co_t[10].cid;
-                                        co[t].p5 = co_t[9].cid;
-                                        t++;
+                                        zoneId++;
+                                        zones[nZones] = new conect();
+                                        zones[nZones].nam = "W6";
+                                        zones[nZones].gro1 = "finer_2_" + name3;
+                                        zones[nZones].gro2 = "finer_2_" + name3;
+                                        zones[nZones].zoid = zoneId;
+                                        zones[nZones].p0 = local[4].cid;
+                                        zones[nZones].p1 = local[3].cid;
+                                        zones[nZones].p2 = local[11].cid;
+                                        zones[nZones].p3 = local[2].cid;
+                                        zones[nZones].p4 = local[10].cid;
+                                        zones[nZones].p5 = local[9].cid;
+                                        nZones++;
 
-                                        b++;
-                                        co[t] = new conect();
-                                        co[t].nam = "W6";
-                                        co[t].gro1 = "finer_2_" + name3;
-                                        co[t].gro2 = "finer_2_" + name3;
-                                        co[t].zoid = b;
-                                        co[t].p0 = co_t[1].cid;
-                                        co[t].p1 = co_t[3].cid;
-                                        co[t].p2 = co_t[8].cid;
-                                        co[t].p3 = co_t[4].cid;
-                                        co[t].p4 = co_t[10].cid;
-                                        co[t].p5 = co_t[11].cid;
-                                        t++;
+                                        zoneId++;
+                                        zones[nZones] = new conect();
+                                        zones[nZones].nam = "W6";
+                                        zones[nZones].gro1 = "finer_2_" + name3;
+                                        zones[nZones].gro2 = "finer_2_" + name3;
+                                        zones[nZones].zoid = zoneId;
+                                        zones[nZones].p0 = local[1].cid;
+                                        zones[nZones].p1 = local[3].cid;
+                                        zones[nZones].p2 = local[8].cid;
+                                        zones[nZones].p3 = local[4].cid;
+                                        zones[nZones].p4 = local[10].cid;
+                                        zones[nZones].p5 = local[11].cid;
+                                        nZones++;
                                     }
                                 }
                                 else
                                 {
-                                    b++;
-                                    co[t] = new conect();
-                                    co[t].nam = "T4";
-                                    co[t].gro1 = "finer_" + name3;
-                                    co[t].gro2 = "finer_" + name3;
-                                    co[t].zoid = b;
-                                    co[t].p0 = co_t[3].cid;
-                                    co[t].p1 = co_t[5].cid;
-                                    co[t].p2 = co_t[6].cid;
-                                    co[t].p3 = co_t[4].cid;
-                                    t++;
+                                    zoneId++;
+                                    zones[nZones] = new conect();
+                                    zones[nZones].nam = "T4";
+                                    zones[nZones].gro1 = "finer_" + name3;
+                                    zones[nZones].gro2 = "finer_" + name3;
+                                    zones[nZones].zoid = zoneId;
+                                    zones[nZones].p0 = local[3].cid;
+                                    zones[nZones].p1 = local[5].cid;
+                                    zones[nZones].p2 = local[6].cid;
+                                    zones[nZones].p3 = local[4].cid;
+                                    nZones++;
 
-                                    b++;
-                                    co[t] = new conect();
-                                    co[t].nam = "T4";
-                                    co[t].gro1 = "finer_" + name3;
-                                    co[t].gro2 = "finer_" + name3;
-                                    co[t].zoid = b;
-                                    co[t].p0 = co_t[3].cid;
-                                    co[t].p1 = co_t[5].cid;
-                                    co[t].p2 = co_t[4].cid;
-                                    co[t].p3 = co_t[1].cid;
-                                    t++;
+                                    zoneId++;
+                                    zones[nZones] = new conect();
+                                    zones[nZones].nam = "T4";
+                                    zones[nZones].gro1 = "finer_" + name3;
+                                    zones[nZones].gro2 = "finer_" + name3;
+                                    zones[nZones].zoid = zoneId;
+                                    zones[nZones].p0 = local[3].cid;
+                                    zones[nZones].p1 = local[5].cid;
+                                    zones[nZones].p2 = local[4].cid;
+                                    zones[nZones].p3 = local[1].cid;
+                                    nZones++;
 
-                                    b++;
-                                    co[t] = new conect();
-                                    co[t].nam = "T4";
-                                    co[t].gro1 = "finer_" + name3;
-                                    co[t].gro2 = "finer_" + name3;
-                                    co[t].zoid = b;
-                                    co[t].p0 = co_t[3].cid;
-                                    co[t].p1 = co_t[4].cid;
-                                    co[t].p2 = co_t[6].cid;
-                                    co[t].p3 = co_t[2].cid;
-                                    t++;
+                                    zoneId++;
+                                    zones[nZones] = new conect();
+                                    zones[nZones].nam = "T4";
+                                    zones[nZones].gro1 = "finer_" + name3;
+                                    zones[nZones].gro2 = "finer_" + name3;
+                                    zones[nZones].zoid = zoneId;
+                                    zones[nZones].p0 = local[3].cid;
+                                    zones[nZones].p1 = local[4].cid;
+                                    zones[nZones].p2 = local[6].cid;
+                                    zones[nZones].p3 = local[2].cid;
+                                    nZones++;
                                 }
 
                                 if (name4 == "true" && opt_int == "true")
                                 {
-                                    sw.WriteLine(co_t[10].cox + " " + co_t[10].coy + " " + co_t[10].coz);
-                                    sw.WriteLine(co_t[9].cox + " " + co_t[9].coy + " " + co_t[9].coz);
-                                    sw.WriteLine(co_t[11].cox + " " + co_t[11].coy + " " + co_t[11].coz);
+                                    sw.WriteLine(local[10].cox + " " + local[10].coy + " " + local[10].coz);
+                                    sw.WriteLine(local[9].cox + " " + local[9].coy + " " + local[9].coz);
+                                    sw.WriteLine(local[11].cox + " " + local[11].coy + " " + local[11].coz);
 
-                                    sw.WriteLine(co_t[10].cox + " " + co_t[10].coy + " " + co_t[10].coz);
-                                    sw.WriteLine(co_t[11].cox + " " + co_t[11].coy + " " + co_t[11].coz);
-                                    sw.WriteLine(co_t[8].cox + " " + co_t[8].coy + " " + co_t[8].coz);
+                                    sw.WriteLine(local[10].cox + " " + local[10].coy + " " + local[10].coz);
+                                    sw.WriteLine(local[11].cox + " " + local[11].coy + " " + local[11].coz);
+                                    sw.WriteLine(local[8].cox + " " + local[8].coy + " " + local[8].coz);
                                 }
                                 else
                                 {
-                                    sw.WriteLine(co_t[3].cox + " " + co_t[3].coy + " " + co_t[3].coz);
-                                    sw.WriteLine(co_t[2].cox + " " + co_t[2].coy + " " + co_t[2].coz);
-                                    sw.WriteLine(co_t[4].cox + " " + co_t[4].coy + " " + co_t[4].coz);
-                                    sw.WriteLine(co_t[3].cox + " " + co_t[3].coy + " " + co_t[3].coz);
-                                    sw.WriteLine(co_t[4].cox + " " + co_t[4].coy + " " + co_t[4].coz);
-                                    sw.WriteLine(co_t[1].cox + " " + co_t[1].coy + " " + co_t[1].coz);
+                                    sw.WriteLine(local[3].cox + " " + local[3].coy + " " + local[3].coz);
+                                    sw.WriteLine(local[2].cox + " " + local[2].coy + " " + local[2].coz);
+                                    sw.WriteLine(local[4].cox + " " + local[4].coy + " " + local[4].coz);
+                                    sw.WriteLine(local[3].cox + " " + local[3].coy + " " + local[3].coz);
+                                    sw.WriteLine(local[4].cox + " " + local[4].coy + " " + local[4].coz);
+                                    sw.WriteLine(local[1].cox + " " + local[1].coy + " " + local[1].coz);
                                 }
                             }
-                            if (bk[2] == true)
+                            if (same[2] == true)
                             {
-                                c = 0;
-                                bb = (aa - aj) / 1;
-                                bc = (ag - ap) / 1;
+                                localId = 0;
+                                off1 = (tz0 - z0) / 1;
+                                off2 = (tz3 - z3) / 1;
 
-                                u = 0;
+                                nLocal = 0;
                                 if (name4 == "true")
                                 {
-                                    u++;
-                                    c++;
-                                    co_t[u] = new coor();
-                                    co_t[u].cid = c;
-                                    co_t[u].cox = y;
-                                    co_t[u].coy = z;
-                                    co_t[u].coz = aa;
+                                    nLocal++;
+                                    localId++;
+                                    local[nLocal] = new coor();
+                                    local[nLocal].cid = localId;
+                                    local[nLocal].cox = tx0;
+                                    local[nLocal].coy = ty0;
+                                    local[nLocal].coz = tz0;
 
-                                    u++;
-                                    c++;
-                                    co_t[u] = new coor();
-                                    co_t[u].cid = c;
-                                    co_t[u].cox = ae;
-                                    co_t[u].coy = af;
-                                    co_t[u].coz = ag;
+                                    nLocal++;
+                                    localId++;
+                                    local[nLocal] = new coor();
+                                    local[nLocal].cid = localId;
+                                    local[nLocal].cox = tx3;
+                                    local[nLocal].coy = ty3;
+                                    local[nLocal].coz = tz3;
 
-                                    u++;
-                                    c++;
-                                    co_t[u] = new coor();
-                                    co_t[u].cid = c;
-                                    co_t[u].cox = ab;
-                                    co_t[u].coy = ac;
-                                    co_t[u].coz = ad + hei;
+                                    nLocal++;
+                                    localId++;
+                                    local[nLocal] = new coor();
+                                    local[nLocal].cid = localId;
+                                    local[nLocal].cox = tx1;
+                                    local[nLocal].coy = ty1;
+                                    local[nLocal].coz = tz1 + hei;
 
-                                    u++;
-                                    c++;
-                                    co_t[u] = new coor();
-                                    co_t[u].cid = c;
-                                    co_t[u].cox = (y + ae) / 2;
-                                    co_t[u].coy = (z + af) / 2;
-                                    co_t[u].coz = (ag + aa) / 2;
+                                    nLocal++;
+                                    localId++;
+                                    local[nLocal] = new coor();
+                                    local[nLocal].cid = localId;
+                                    local[nLocal].cox = (tx0 + tx3) / 2;
+                                    local[nLocal].coy = (ty0 + ty3) / 2;
+                                    local[nLocal].coz = (tz3 + tz0) / 2;
 
-                                    u++;
-                                    c++;
-                                    co_t[u] = new coor();
-                                    co_t[u].cid = c;
-                                    co_t[u].cox = y;
-                                    co_t[u].coy = z;
-                                    co_t[u].coz = aa - bb;
+                                    nLocal++;
+                                    localId++;
+                                    local[nLocal] = new coor();
+                                    local[nLocal].cid = localId;
+                                    local[nLocal].cox = tx0;
+                                    local[nLocal].coy = ty0;
+                                    local[nLocal].coz = tz0 - off1;
 
-                                    u++;
-                                    c++;
-                                    co_t[u] = new coor();
-                                    co_t[u].cid = c;
-                                    co_t[u].cox = ae;
-                                    co_t[u].coy = af;
-                                    co_t[u].coz = ag - bc;
+                                    nLocal++;
+                                    localId++;
+                                    local[nLocal] = new coor();
+                                    local[nLocal].cid = localId;
+                                    local[nLocal].cox = tx3;
+                                    local[nLocal].coy = ty3;
+                                    local[nLocal].coz = tz3 - off2;
 
-                                    u++;
-                                    c++;
-                                    co_t[u] = new coor();
-                                    co_t[u].cid = c;
-                                    co_t[u].cox = ab;
-                                    co_t[u].coy = ac;
-                                    co_t[u].coz = ad;
+                                    nLocal++;
+                                    localId++;
+                                    local[nLocal] = new coor();
+                                    local[nLocal].cid = localId;
+                                    local[nLocal].cox = tx1;
+                                    local[nLocal].coy = ty1;
+                                    local[nLocal].coz = tz1;
 
                                     if (opt_int == "true")
                                     {
-                                        u++;
-                                        c++;
-                                        co_t[u] = new coor();
-                                        co_t[u].cid = c;
-                                        co_t[u].cox = y;
-                                        co_t[u].coy = z;
-                                        co_t[u].coz = aj + ofst;
+                                        nLocal++;
+                                        localId++;
+                                        local[nLocal] = new coor();
+                                        local[nLocal].cid = localId;
+                                        local[nLocal].cox = tx0;
+                                        local[nLocal].coy = ty0;
+                                        local[nLocal].coz = z0 + ofst;
 
-                                        u++;
-                                        c++;
-                                        co_t[u] = new coor();
-                                        co_t[u].cid = c;
-                                        co_t[u].cox = ae;
-                                        co_t[u].coy = af;
-                                        co_t[u].coz = ap + ofst;
+                                        nLocal++;
+                                        localId++;
+                                        local[nLocal] = new coor();
+                                        local[nLocal].cid = localId;
+                                        local[nLocal].cox = tx3;
+                                        local[nLocal].coy = ty3;
+                                        local[nLocal].coz = z3 + ofst;
 
-                                        u++;
-                                        c++;
-                                        co_t[u] = new coor();
-                                        co_t[u].cid = c;
-                                        co_t[u].cox = ab;
-                                        co_t[u].coy = ac;
-                                        co_t[u].coz = am + ofst;
+                                        nLocal++;
+                                        localId++;
+                                        local[nLocal] = new coor();
+                                        local[nLocal].cid = localId;
+                                        local[nLocal].cox = tx1;
+                                        local[nLocal].coy = ty1;
+                                        local[nLocal].coz = z1 + ofst;
 
-                                        u++;
-                                        c++;
-                                        co_t[u] = new coor();
-                                        co_t[u].cid = c;
-                                        co_t[u].cox = (y + ae) / 2;
-                                        co_t[u].coy = (z + af) / 2;
-                                        co_t[u].coz = interpola_finer((y + ae) / 2, (z + af) / 2, (aj + ap) / 2 + ofst, w, co_res);
+                                        nLocal++;
+                                        localId++;
+                                        local[nLocal] = new coor();
+                                        local[nLocal].cid = localId;
+                                        local[nLocal].cox = (tx0 + tx3) / 2;
+                                        local[nLocal].coy = (ty0 + ty3) / 2;
+                                        local[nLocal].coz = interpola_finer((tx0 + tx3) / 2, (ty0 + ty3) / 2, (z0 + z3) / 2 + ofst, nRes, co_res);
                                     }
                                 }
                                 else
                                 {
-                                    u++;
-                                    c++;
-                                    co_t[u] = new coor();
-                                    co_t[u].cid = c;
-                                    co_t[u].cox = y;
-                                    co_t[u].coy = z;
-                                    co_t[u].coz = aa;
+                                    nLocal++;
+                                    localId++;
+                                    local[nLocal] = new coor();
+                                    local[nLocal].cid = localId;
+                                    local[nLocal].cox = tx0;
+                                    local[nLocal].coy = ty0;
+                                    local[nLocal].coz = tz0;
 
-                                    u++;
-                                    c++;
-                                    co_t[u] = new coor();
-                                    co_t[u].cid = c;
-                                    co_t[u].cox = ae;
-                                    co_t[u].coy = af;
-                                    co_t[u].coz = ag;
+                                    nLocal++;
+                                    localId++;
+                                    local[nLocal] = new coor();
+                                    local[nLocal].cid = localId;
+                                    local[nLocal].cox = tx3;
+                                    local[nLocal].coy = ty3;
+                                    local[nLocal].coz = tz3;
 
-                                    u++;
-                                    c++;
-                                    co_t[u] = new coor();
-                                    co_t[u].cid = c;
-                                    co_t[u].cox = ab;
-                                    co_t[u].coy = ac;
-                                    co_t[u].coz = ad;
+                                    nLocal++;
+                                    localId++;
+                                    local[nLocal] = new coor();
+                                    local[nLocal].cid = localId;
+                                    local[nLocal].cox = tx1;
+                                    local[nLocal].coy = ty1;
+                                    local[nLocal].coz = tz1;
 
-                                    u++;
-                                    c++;
-                                    co_t[u] = new coor();
-                                    co_t[u].cid = c;
-                                    co_t[u].cox = (y + ae) / 2;
-                                    co_t[u].coy = (z + af) / 2;
-                                    co_t[u].coz = (ag + aa) / 2;
+                                    nLocal++;
+                                    localId++;
+                                    local[nLocal] = new coor();
+                                    local[nLocal].cid = localId;
+                                    local[nLocal].cox = (tx0 + tx3) / 2;
+                                    local[nLocal].coy = (ty0 + ty3) / 2;
+                                    local[nLocal].coz = (tz3 + tz0) / 2;
 
-                                    u++;
-                                    c++;
-                                    co_t[u] = new coor();
-                                    co_t[u].cid = c;
-                                    co_t[u].cox = y;
-                                    co_t[u].coy = z;
-                                    co_t[u].coz = aa - bb;
+                                    nLocal++;
+                                    localId++;
+                                    local[nLocal] = new coor();
+                                    local[nLocal].cid = localId;
+                                    local[nLocal].cox = tx0;
+                                    local[nLocal].coy = ty0;
+                                    local[nLocal].coz = tz0 - off1;
 
-                                    u++;
-                                    c++;
-                                    co_t[u] = new coor();
-                                    co_t[u].cid = c;
-                                    co_t[u].cox = ae;
-                                    co_t[u].coy = af;
-                                    co_t[u].coz = ag - bc;
+                                    nLocal++;
+                                    localId++;
+                                    local[nLocal] = new coor();
+                                    local[nLocal].cid = localId;
+                                    local[nLocal].cox = tx3;
+                                    local[nLocal].coy = ty3;
+                                    local[nLocal].coz = tz3 - off2;
                                 }
 
-                                for (int i1 = 1; i1 <= u; i1++)
+                                for (int n = 1; n <= nLocal; n++)
                                 {
-                                    bj = false;
-                                    for (int i2 = 0; i2 < v; i2++)
+                                    found = false;
+                                    for (int j = 0; j < nGrid; j++)
                                     {
-                                        if (co_all_t[i2].cox == co_t[i1].cox && co_all_t[i2].coy == co_t[i1].coy && co_all_t[i2].coz == co_t[i1].coz)
+                                        if (grid[j].cox == local[n].cox && grid[j].coy == local[n].coy && grid[j].coz == local[n].coz)
                                         {
-                                            co_t[i1].cid = co_all_t[i2].cid;
-                                            bj = true;
+                                            local[n].cid = grid[j].cid;
+                                            found = true;
                                         }
                                     }
 
-                                    if (bj == false)
+                                    if (found == false)
                                     {
-                                        d++;
-                                        co_all_t[v] = new coor();
-                                        co_all_t[v].cid = d;
-                                        co_t[i1].cid = d;
-                                        co_all_t[v].cox = co_t[i1].cox;
-                                        co_all_t[v].coy = co_t[i1].coy;
-                                        co_all_t[v].coz = co_t[i1].coz;
-                                        v++;
+                                        gridId++;
+                                        grid[nGrid] = new coor();
+                                        grid[nGrid].cid = gridId;
+                                        local[n].cid = gridId;
+                                        grid[nGrid].cox = local[n].cox;
+                                        grid[nGrid].coy = local[n].coy;
+                                        grid[nGrid].coz = local[n].coz;
+                                        nGrid++;
                                     }
                                 }
 
                                 if (name4 == "true")
                                 {
-                                    b++;
-                                    co[t] = new conect();
-                                    co[t].nam = "T4";
-                                    co[t].gro1 = "finer_" + name3;
-                                    co[t].gro2 = "finer_" + name3;
-                                    co[t].zoid = b;
-                                    co[t].p0 = co_t[7].cid;
-                                    co[t].p1 = co_t[5].cid;
-                                    co[t].p2 = co_t[6].cid;
-                                    co[t].p3 = co_t[4].cid;
-                                    t++;
+                                    zoneId++;
+                                    zones[nZones] = new conect();
+                                    zones[nZones].nam = "T4";
+                                    zones[nZones].gro1 = "finer_" + name3;
+                                    zones[nZones].gro2 = "finer_" + name3;
+                                    zones[nZones].zoid = zoneId;
+                                    zones[nZones].p0 = local[7].cid;
+                                    zones[nZones].p1 = local[5].cid;
+                                    zones[nZones].p2 = local[6].cid;
+                                    zones[nZones].p3 = local[4].cid;
+                                    nZones++;
 
-                                    b++;
-                                    co[t] = new conect();
-                                    co[t].nam = "P5";
-                                    co[t].gro1 = "finer_" + name3;
-                                    co[t].gro2 = "finer_" + name3;
-                                    co[t].zoid = b;
-                                    co[t].p0 = co_t[7].cid;
-                                    co[t].p1 = co_t[6].cid;
-                                    co[t].p2 = co_t[3].cid;
-                                    co[t].p3 = co_t[4].cid;
-                                    co[t].p4 = co_t[2].cid;
-                                    t++;
+                                    zoneId++;
+                                    zones[nZones] = new conect();
+                                    zones[nZones].nam = "P5";
+                                    zones[nZones].gro1 = "finer_" + name3;
+                                    zones[nZones].gro2 = "finer_" + name3;
+                                    zones[nZones].zoid = zoneId;
+                                    zones[nZones].p0 = local[7].cid;
+                                    zones[nZones].p1 = local[6].cid;
+                                    zones[nZones].p2 = local[3].cid;
+                                    zones[nZones].p3 = local[4].cid;
+                                    zones[nZones].p4 = local[2].cid;
+                                    nZones++;
 
-                                    b++;
-                                    co[t] = new conect();
-                                    co[t].nam = "P5";
-                                    co[t].gro1 = "finer_" + name3;
-                                    co[t].gro2 = "finer_" + name3;
-                                    co[t].zoid = b;
-                                    co[t].p0 = co_t[5].cid;
-                                    co[t].p1 = co_t[7].cid;
-                                    co[t].p2 = co_t[1].cid;
-                                    co[t].p3 = co_t[4].cid;
-                                    co[t].p4 = co_t[3].cid;
-                                    t++;
+                                    zoneId++;
+                                    zones[nZones] = new conect();
+                                    zones[nZones].nam = "P5";
+                                    zones[nZones].gro1 = "finer_" + name3;
+                                    zones[nZones].gro2 = "finer_" + name3;
+                                    zones[nZones].zoid = zoneId;
+                                    zones[nZones].p0 = local[5].cid;
+                                    zones[nZones].p1 = local[7].cid;
+                                    zones[nZones].p2 = local[1].cid;
+                                    zones[nZones].p3 = local[4].cid;
+                                    zones[nZones].p4 = local[3].cid;
+                                    nZones++;
 
                                     if (opt_int == "true")
                                     {
-                                        b++;
-                                        co[t] = new conect();
-                                        co[t].nam = "W6";
-                                        co[t].gro1 = "finer_2_" + name3;
-                                        co[t].gro2 = "finer_2_" + name3;
-                                        co[t].zoid = b;
-                                        co[t].p0 = co_t[4].cid;
-                                        co[t].p1 = co_t[3].cid;
-                                        co[t].p2 = co_t[11].cid;
-                                        co[t].p3 = co_t[2].cid;
-                                        co[t].p4 = co_t[10].cid;
-                                        co[t].p5 = co_t[9].cid;
-                                        t++;
+                                        zoneId++;
+                                        zones[nZones] = new conect();
+                                        zones[nZones].nam = "W6";
+                                        zones[nZones].gro1 = "finer_2_" + name3;
+                                        zones[nZones].gro2 = "finer_2_" + name3;
+                                        zones[nZones].zoid = zoneId;
+                                        zones[nZones].p0 = local[4].cid;
+                                        zones[nZones].p1 = local[3].cid;
+                                        zones[nZones].p2 = local[11].cid;
+                                        zones[nZones].p3 = local[2].cid;
+                                        zones[nZones].p4 = local[10].cid;
+                                        zones[nZones].p5 = local[9].cid;
+                                        nZones++;
 
-                                        b++;
-                                        co[t] = new conect();
-                                        co[t].nam = "W6";
-                                        co[t].gro1 = "finer_2_" + name3;
-                                        co[t].gro2 = "finer_2_" + name3;
-                                        co[t].zoid = b;
-                                        co[t].p0 = co_t[1].cid;
-                                        co[t].p1 = co_t[3].cid;
-                                        co[t].p2 = co_t[8].cid;
-                                        co[t].p3 = co_t[4].cid;
-                                        co[t].p4 = co_t[10].cid;
-                                        co[t].p5 = co_t[11].cid;
-                                        t++;
+                                        zoneId++;
+                                        zones[nZones] = new conect();
+                                        zones[nZones].nam = "W6";
+                                        zones[nZones].gro1 = "finer_2_" + name3;
+                                        zones[nZones].gro2 = "finer_2_" + name3;
+                                        zones[nZones].zoid = zoneId;
+                                        zones[nZones].p0 = local[1].cid;
+                                        zones[nZones].p1 = local[3].cid;
+                                        zones[nZones].p2 = local[8].cid;
+                                        zones[nZones].p3 = local[4].cid;
+                                        zones[nZones].p4 = local[10].cid;
+                                        zones[nZones].p5 = local[11].cid;
+                                        nZones++;
                                     }
                                 }
                                 else
                                 {
-                                    b++;
-                                    co[t] = new conect();
-                                    co[t].nam = "T4";
-                                    co[t].gro1 = "finer_" + name3;
-                                    co[t].gro2 = "finer_" + name3;
-                                    co[t].zoid = b;
-                                    co[t].p0 = co_t[3].cid;
-                                    co[t].p1 = co_t[5].cid;
-                                    co[t].p2 = co_t[6].cid;
-                                    co[t].p3 = co_t[4].cid;
-                                    t++;
+                                    zoneId++;
+                                    zones[nZones] = new conect();
+                                    zones[nZones].nam = "T4";
+                                    zones[nZones].gro1 = "finer_" + name3;
+                                    zones[nZones].gro2 = "finer_" + name3;
+                                    zones[nZones].zoid = zoneId;
+                                    zones[nZones].p0 = local[3].cid;
+                                    zones[nZones].p1 = local[5].cid;
+                                    zones[nZones].p2 = local[6].cid;
+                                    zones[nZones].p3 = local[4].cid;
+                                    nZones++;
 
-                                    b++;
-                                    co[t] = new conect();
-                                    co[t].nam = "T4";
-                                    co[t].gro1 = "finer_" + name3;
-                                    co[t].gro2 = "finer_" + name3;
-                                    co[t].zoid = b;
-                                    co[t].p0 = co_t[3].cid;
-                                    co[t].p1 = co_t[5].cid;
-                                    co[t].p2 = co_t[4].cid;
-                                    co[t].p3 = co_t[1].cid;
-                                    t++;
+                                    zoneId++;
+                                    zones[nZones] = new conect();
+                                    zones[nZones].nam = "T4";
+                                    zones[nZones].gro1 = "finer_" + name3;
+                                    zones[nZones].gro2 = "finer_" + name3;
+                                    zones[nZones].zoid = zoneId;
+                                    zones[nZones].p0 = local[3].cid;
+                                    zones[nZones].p1 = local[5].cid;
+                                    zones[nZones].p2 = local[4].cid;
+                                    zones[nZones].p3 = local[1].cid;
+                                    nZones++;
 
-                                    b++;
-                                    co[t] = new conect();
-                                    co[t].nam = "T4";
-                                    co[t].gro1 = "finer_" + name3;
-                                    co[t].gro2 = "finer_" + name3;
-                                    co[t].zoid = b;
-                                    co[t].p0 = co_t[3].cid;
-                                    co[t].p1 = co_t[4].cid;
-                                    co[t].p2 = co_t[6].cid;
-                                    co[t].p3 = co_t[2].cid;
-                                    t++;
+                                    zoneId++;
+                                    zones[nZones] = new conect();
+                                    zones[nZones].nam = "T4";
+                                    zones[nZones].gro1 = "finer_" + name3;
+                                    zones[nZones].gro2 = "finer_" + name3;
+                                    zones[nZones].zoid = zoneId;
+                                    zones[nZones].p0 = local[3].cid;
+                                    zones[nZones].p1 = local[4].cid;
+                                    zones[nZones].p2 = local[6].cid;
+                                    zones[nZones].p3 = local[2].cid;
+                                    nZones++;
                                 }
 
                                 if (name4 == "true" && opt_int == "true")
                                 {
-                                    sw.WriteLine(co_t[10].cox + " " + co_t[10].coy + " " + co_t[10].coz);
-                                    sw.WriteLine(co_t[9].cox + " " + co_t[9].coy + " " + co_t[9].coz);
-                                    sw.WriteLine(co_t[11].cox + " " + co_t[11].coy + " " + co_t[11].coz);
+                                    sw.WriteLine(local[10].cox + " " + local[10].coy + " " + local[10].coz);
+                                    sw.WriteLine(local[9].cox + " " + local[9].coy + " " + local[9].coz);
+                                    sw.WriteLine(local[11].cox + " " + local[11].coy + " " + local[11].coz);
 
-                                    sw.WriteLine(co_t[10].cox + " " + co_t[10].coy + " " + co_t[10].coz);
-                                    sw.WriteLine(co_t[11].cox + " " + co_t[11].coy + " " + co_t[11].coz);
-                                    sw.WriteLine(co_t[8].cox + " " + co_t[8].coy + " " + co_t[8].coz);
+                                    sw.WriteLine(local[10].cox + " " + local[10].coy + " " + local[10].coz);
+                                    sw.WriteLine(local[11].cox + " " + local[11].coy + " " + local[11].coz);
+                                    sw.WriteLine(local[8].cox + " " + local[8].coy + " " + local[8].coz);
                                 }
                                 else
                                 {
-                                    sw.WriteLine(co_t[3].cox + " " + co_t[3].coy + " " + co_t[3].coz);
-                                    sw.WriteLine(co_t[2].cox + " " + co_t[2].coy + " " + co_t[2].coz);
-                                    sw.WriteLine(co_t[4].cox + " " + co_t[4].coy + " " + co_t[4].coz);
-                                    sw.WriteLine(co_t[3].cox + " " + co_t[3].coy + " " + co_t[3].coz);
-                                    sw.WriteLine(co_t[4].cox + " " + co_t[4].coy + " " + co_t[4].coz);
-                                    sw.WriteLine(co_t[1].cox + " " + co_t[1].coy + " " + co_t[1].coz);
+                                    sw.WriteLine(local[3].cox + " " + local[3].coy + " " + local[3].coz);
+                                    sw.WriteLine(local[2].cox + " " + local[2].coy + " " + local[2].coz);
+                                    sw.WriteLine(local[4].cox + " " + local[4].coy + " " + local[4].coz);
+                                    sw.WriteLine(local[3].cox + " " + local[3].coy + " " + local[3].coz);
+                                    sw.WriteLine(local[4].cox + " " + local[4].coy + " " + local[4].coz);
+                                    sw.WriteLine(local[1].cox + " " + local[1].coy + " " + local[1].coz);
                                 }
                             }
-                            if (bk[3] == true)
+                            if (same[3] == true)
                             {
-                                c = 0;
-                                bb = (ad - am) / 1;
-                                bc = (aa - aj) / 1;
+                                localId = 0;
+                                off1 = (tz1 - z1) / 1;
+                                off2 = (tz0 - z0) / 1;
 
-                                u = 0;
+                                nLocal = 0;
                                 if (name4 == "true")
                                 {
-                                    u++;
-                                    c++;
-                                    co_t[u] = new coor();
-                                    co_t[u].cid = c;
-                                    co_t[u].cox = ab;
-                                    co_t[u].coy = ac;
-                                    co_t[u].coz = ad;
+                                    nLocal++;
+                                    localId++;
+                                    local[nLocal] = new coor();
+                                    local[nLocal].cid = localId;
+                                    local[nLocal].cox = tx1;
+                                    local[nLocal].coy = ty1;
+                                    local[nLocal].coz = tz1;
 
-                                    u++;
-                                    c++;
-                                    co_t[u] = new coor();
-                                    co_t[u].cid = c;
-                                    co_t[u].cox = y;
-                                    co_t[u].coy = z;
-                                    co_t[u].coz = aa;
+                                    nLocal++;
+                                    localId++;
+                                    local[nLocal] = new coor();
+                                    local[nLocal].cid = localId;
+                                    local[nLocal].cox = tx0;
+                                    local[nLocal].coy = ty0;
+                                    local[nLocal].coz = tz0;
 
-                                    u++;
-                                    c++;
-                                    co_t[u] = new coor();
-                                    co_t[u].cid = c;
-                                    co_t[u].cox = ae;
-                                    co_t[u].coy = af;
-                                    co_t[u].coz = ag + hei;
+                                    nLocal++;
+                                    localId++;
+                                    local[nLocal] = new coor();
+                                    local[nLocal].cid = localId;
+                                    local[nLocal].cox = tx3;
+                                    local[nLocal].coy = ty3;
+                                    local[nLocal].coz = tz3 + hei;
 
-                                    u++;
-                                    c++;
-                                    co_t[u] = new coor();
-                                    co_t[u].cid = c;
-                                    co_t[u].cox = (ab + y) / 2;
-                                    co_t[u].coy = (ac + z) / 2;
-                                    co_t[u].coz = (aa + ad) / 2;
+                                    nLocal++;
+                                    localId++;
+                                    local[nLocal] = new coor();
+                                    local[nLocal].cid = localId;
+                                    local[nLocal].cox = (tx1 + tx0) / 2;
+                                    local[nLocal].coy = (ty1 + ty0) / 2;
+                                    local[nLocal].coz = (tz0 + tz1) / 2;
 
-                                    u++;
-                                    c++;
-                                    co_t[u] = new coor();
-                                    co_t[u].cid = c;
-                                    co_t[u].cox = ab;
-                                    co_t[u].coy = ac;
-                                    co_t[u].coz = ad - bb;
+                                    nLocal++;
+                                    localId++;
+                                    local[nLocal] = new coor();
+                                    local[nLocal].cid = localId;
+                                    local[nLocal].cox = tx1;
+                                    local[nLocal].coy = ty1;
+                                    local[nLocal].coz = tz1 - off1;
 
-                                    u++;
-                                    c++;
-                                    co_t[u] = new coor();
-                                    co_t[u].cid = c;
-                                    co_t[u].cox = y;
-                                    co_t[u].coy = z;
-                                    co_t[u].coz = aa - bc;
+                                    nLocal++;
+                                    localId++;
+                                    local[nLocal] = new coor();
+                                    local[nLocal].cid = localId;
+                                    local[nLocal].cox = tx0;
+                                    local[nLocal].coy = ty0;
+                                    local[nLocal].coz = tz0 - off2;
 
-                                    u++;
-                                    c++;
-                                    co_t[u] = new coor();
-                                    co_t[u].cid = c;
-                                    co_t[u].cox = ae;
-                                    co_t[u].coy = af;
-                                    co_t[u].coz = ag;
+                                    nLocal++;
+                                    localId++;
+                                    local[nLocal] = new coor();
+                                    local[nLocal].cid = localId;
+                                    local[nLocal].cox = tx3;
+                                    local[nLocal].coy = ty3;
+                                    local[nLocal].coz = tz3;
 
                                     if (opt_int == "true")
                                     {
-                                        u++;
-                                        c++;
-                                        co_t[u] = new coor();
-                                        co_t[u].cid = c;
-                                        co_t[u].cox = ab;
-                                        co_t[u].coy = ac;
-                                        co_t[u].coz = am + ofst;
+                                        nLocal++;
+                                        localId++;
+                                        local[nLocal] = new coor();
+                                        local[nLocal].cid = localId;
+                                        local[nLocal].cox = tx1;
+                                        local[nLocal].coy = ty1;
+                                        local[nLocal].coz = z1 + ofst;
 
-                                        u++;
-                                        c++;
-                                        co_t[u] = new coor();
-                                        co_t[u].cid = c;
-                                        co_t[u].cox = y;
-                                        co_t[u].coy = z;
-                                        co_t[u].coz = aj + ofst;
+                                        nLocal++;
+                                        localId++;
+                                        local[nLocal] = new coor();
+                                        local[nLocal].cid = localId;
+                                        local[nLocal].cox = tx0;
+                                        local[nLocal].coy = ty0;
+                                        local[nLocal].coz = z0 + ofst;
 
-                                        u++;
-                                        c++;
-                                        co_t[u] = new coor();
-                                        co_t[u].cid = c;
-                                        co_t[u].cox = ae;
-                                        co_t[u].coy = af;
-                                        co_t[u].coz = ap + ofst;
+                                        nLocal++;
+                                        localId++;
+                                        local[nLocal] = new coor();
+                                        local[nLocal].cid = localId;
+                                        local[nLocal].cox = tx3;
+                                        local[nLocal].coy = ty3;
+                                        local[nLocal].coz = z3 + ofst;
 
-                                        u++;
-                                        c++;
-                                        co_t[u] = new coor();
-                                        co_t[u].cid = c;
-                                        co_t[u].cox = (y + ab) / 2;
-                                        co_t[u].coy = (z + ac) / 2;
-                                        co_t[u].coz = interpola_finer((y + ab) / 2, (z + ac) / 2, (aj + am) / 2 + ofst, w, co_res);
+                                        nLocal++;
+                                        localId++;
+                                        local[nLocal] = new coor();
+                                        local[nLocal].cid = localId;
+                                        local[nLocal].cox = (tx0 + tx1) / 2;
+                                        local[nLocal].coy = (ty0 + ty1) / 2;
+                                        local[nLocal].coz = interpola_finer((tx0 + tx1) / 2, (ty0 + ty1) / 2, (z0 + z1) / 2 + ofst, nRes, co_res);
                                     }
                                 }
                                 else
                                 {
-                                    u++;
-                                    c++;
-                                    co_t[u] = new coor();
-                                    co_t[u].cid = c;
-                                    co_t[u].cox = ab;
-                                    co_t[u].coy = ac;
-                                    co_t[u].coz = ad;
+                                    nLocal++;
+                                    localId++;
+                                    local[nLocal] = new coor();
+                                    local[nLocal].cid = localId;
+                                    local[nLocal].cox = tx1;
+                                    local[nLocal].coy = ty1;
+                                    local[nLocal].coz = tz1;
 
-                                    u++;
-                                    c++;
-                                    co_t[u] = new coor();
-                                    co_t[u].cid = c;
-                                    co_t[u].cox = y;
-                                    co_t[u].coy = z;
-                                    co_t[u].coz = aa;
+                                    nLocal++;
+                                    localId++;
+                                    local[nLocal] = new coor();
+                                    local[nLocal].cid = localId;
+                                    local[nLocal].cox = tx0;
+                                    local[nLocal].coy = ty0;
+                                    local[nLocal].coz = tz0;
 
-                                    u++;
-                                    c++;
-                                    co_t[u] = new coor();
-                                    co_t[u].cid = c;
-                                    co_t[u].cox = ae;
-                                    co_t[u].coy = af;
-                                    co_t[u].coz = ag;
+                                    nLocal++;
+                                    localId++;
+                                    local[nLocal] = new coor();
+                                    local[nLocal].cid = localId;
+                                    local[nLocal].cox = tx3;
+                                    local[nLocal].coy = ty3;
+                                    local[nLocal].coz = tz3;
 
-                                    u++;
-                                    c++;
-                                    co_t[u] = new coor();
-                                    co_t[u].cid = c;
-                                    co_t[u].cox = (ab + y) / 2;
-                                    co_t[u].coy = (ac + z) / 2;
-                                    co_t[u].coz = (aa + ad) / 2;
+                                    nLocal++;
+                                    localId++;
+                                    local[nLocal] = new coor();
+                                    local[nLocal].cid = localId;
+                                    local[nLocal].cox = (tx1 + tx0) / 2;
+                                    local[nLocal].coy = (ty1 + ty0) / 2;
+                                    local[nLocal].coz = (tz0 + tz1) / 2;
 
-                                    u++;
-                                    c++;
-                                    co_t[u] = new coor();
-                                    co_t[u].cid = c;
-                                    co_t[u].cox = ab;
-                                    co_t[u].coy = ac;
-                                    co_t[u].coz = ad - bb;
+                                    nLocal++;
+                                    localId++;
+                                    local[nLocal] = new coor();
+                                    local[nLocal].cid = localId;
+                                    local[nLocal].cox = tx1;
+                                    local[nLocal].coy = ty1;
+                                    local[nLocal].coz = tz1 - off1;
 
-                                    u++;
-                                    c++;
-                                    co_t[u] = new coor();
-                                    co_t[u].cid = c;
-                                    co_t[u].cox = y;
-                                    co_t[u].coy = z;
-                                    co_t[u].coz = aa - bc;
+                                    nLocal++;
+                                    localId++;
+                                    local[nLocal] = new coor();
+                                    local[nLocal].cid = localId;
+                                    local[nLocal].cox = tx0;
+                                    local[nLocal].coy = ty0;
+                                    local[nLocal].coz = tz0 - off2;
                                 }
 
-                                for (int i1 = 1; i1 <= u; i1++)
+                                for (int n = 1; n <= nLocal; n++)
                                 {
-                                    bj = false;
-                                    for (int i2 = 0; i2 < v; i2++)
+                                    found = false;
+                                    for (int j = 0; j < nGrid; j++)
                                     {
-                                        if (co_all_t[i2].cox == co_t[i1].cox && co_all_t[i2].coy == co_t[i1].coy && co_all_t[i2].coz == co_t[i1].coz)
+                                        if (grid[j].cox == local[n].cox && grid[j].coy == local[n].coy && grid[j].coz == local[n].coz)
                                         {
-                                            co_t[i1].cid = co_all_t[i2].cid;
-                                            bj = true;
+                                            local[n].cid = grid[j].cid;
+                                            found = true;
                                         }
                                     }
 
-                                    if (bj == false)
+                                    if (found == false)
                                     {
-                                        d++;
-                                        co_all_t[v] = new coor();
-                                        co_all_t[v].cid = d;
-                                        co_t[i1].cid = d;
-                                        co_all_t[v].cox = co_t[i1].cox;
-                                        co_all_t[v].coy = co_t[i1].coy;
-                                        co_all_t[v].coz = co_t[i1].coz;
-                                        v++;
+                                        gridId++;
+                                        grid[nGrid] = new coor();
+                                        grid[nGrid].cid = gridId;
+                                        local[n].cid = gridId;
+                                        grid[nGrid].cox = local[n].cox;
+                                        grid[nGrid].coy = local[n].coy;
+                                        grid[nGrid].coz = local[n].coz;
+                                        nGrid++;
                                     }
                                 }
 
                                 if (name4 == "true")
                                 {
-                                    b++;
-                                    co[t] = new conect();
-                                    co[t].nam = "T4";
-                                    co[t].gro1 = "finer_" + name3;
-                                    co[t].gro2 = "finer_" + name3;
-                                    co[t].zoid = b;
-                                    co[t].p0 = co_t[7].cid;
-                                    co[t].p1 = co_t[5].cid;
-                                    co[t].p2 = co_t[6].cid;
-                                    co[t].p3 = co_t[4].cid;
-                                    t++;
+                                    zoneId++;
+                                    zones[nZones] = new conect();
+                                    zones[nZones].nam = "T4";
+                                    zones[nZones].gro1 = "finer_" + name3;
+                                    zones[nZones].gro2 = "finer_" + name3;
+                                    zones[nZones].zoid = zoneId;
+                                    zones[nZones].p0 = local[7].cid;
+                                    zones[nZones].p1 = local[5].cid;
+                                    zones[nZones].p2 = local[6].cid;
+                                    zones[nZones].p3 = local[4].cid;
+                                    nZones++;
 
-                                    b++;
-                                    co[t] = new conect();
-                                    co[t].nam = "P5";
-                                    co[t].gro1 = "finer_" + name3;
-                                    co[t].gro2 = "finer_" + name3;
-                                    co[t].zoid = b;
-                                    co[t].p0 = co_t[7].cid;
-                                    co[t].p1 = co_t[6].cid;
-                                    co[t].p2 = co_t[3].cid;
-                                    co[t].p3 = co_t[4].cid;
-                                    co[t].p4 = co_t[2].cid;
-                                    t++;
+                                    zoneId++;
+                                    zones[nZones] = new conect();
+                                    zones[nZones].nam = "P5";
+                                    zones[nZones].gro1 = "finer_" + name3;
+                                    zones[nZones].gro2 = "finer_" + name3;
+                                    zones[nZones].zoid = zoneId;
+                                    zones[nZones].p0 = local[7].cid;
+                                    zones[nZones].p1 = local[6].cid;
+                                    zones[nZones].p2 = local[3].cid;
+                                    zones[nZones].p3 = local[4].cid;
+                                    zones[nZones].p4 = local[2].cid;
+                                    nZones++;
 
-                                    b++;
-                                    co[t] = new conect();
-                                    co[t].nam = "P5";
-                                    co[t].gro1 = "finer_" + name3;
-                                    co[t].gro2 = "finer_" + name3;
-                                    co[t].zoid = b;
-                                    co[t].p0 = co_t[5].cid;
-                                    co[t].p1 = co_t[7].cid;
-                                    co[t].p2 = co_t[1].cid;
-                                    co[t].p3 = co_t[4].cid;
-                                    co[t].p4 = co_t[3].cid;
-                                    t++;
+                                    zoneId++;
+                                    zones[nZones] = new conect();
+                                    zones[nZones].nam = "P5";
+                                    zones[nZones].gro1 = "finer_" + name3;
+                                    zones[nZones].gro2 = "finer_" + name3;
+                                    zones[nZones].zoid = zoneId;
+                                    zones[nZones].p0 = local[5].cid;
+                                    zones[nZones].p1 = local[7].cid;
+                                    zones[nZones].p2 = local[1].cid;
+                                    zones[nZones].p3 = local[4].cid;
+                                    zones[nZones].p4 = local[3].cid;
+                                    nZones++;
 
                                     if (opt_int == "true")
                                     {
-                                        b++;
-                                        co[t] = new conect();
-                                        co[t].nam = "W6";
-                                        co[t].gro1 = "finer_2_" + name3;
-                                        co[t].gro2 = "finer_2_" + name3;
-                                        co[t].zoid = b;
-                                        co[t].p0 = co_t[4].cid;
-                                        co[t].p1 = co_t[3].cid;
-                                        co[t].p2 = co_t[11].cid;
-                                        co[t].p3 = co_t[2].cid;
-                                        co[t].p4 = co_t[10].cid;
-                                        co[t].p5 = co_t[9].cid;
-                                        t++;
+                                        zoneId++;
+                                        zones[nZones] = new conect();
+                                        zones[nZones].nam = "W6";
+                                        zones[nZones].gro1 = "finer_2_" + name3;
+                                        zones[nZones].gro2 = "finer_2_" + name3;
+                                        zones[nZones].zoid = zoneId;
+                                        zones[nZones].p0 = local[4].cid;
+                                        zones[nZones].p1 = local[3].cid;
+                                        zones[nZones].p2 = local[11].cid;
+                                        zones[nZones].p3 = local[2].cid;
+                                        zones[nZones].p4 = local[10].cid;
+                                        zones[nZones].p5 = local[9].cid;
+                                        nZones++;
 
-                                        b++;
-                                        co[t] = new conect();
-                                        co[t].nam = "W6";
-                                        co[t].gro1 = "finer_2_" + name3;
-                                        co[t].gro2 = "finer_2_" + name3;
-                                        co[t].zoid = b;
-                                        co[t].p0 = co_t[1].cid;
-                                        co[t].p1 = co_t[3].cid;
-                                        co[t].p2 = co_t[8].cid;
-                                        co[t].p3 = co_t[4].cid;
-                                        co[t].p4 = co_t[10].cid;
-                                        co[t].p5 = co_t[11].cid;
-                                        t++;
+                                        zoneId++;
+                                        zones[nZones] = new conect();
+                                        zones[nZones].nam = "W6";
+                                        zones[nZones].gro1 = "finer_2_" + name3;
+                                        zones[nZones].gro2 = "finer_2_" + name3;
+                                        zones[nZones].zoid = zoneId;
+                                        zones[nZones].p0 = local[1].cid;
+                                        zones[nZones].p1 = local[3].cid;
+                                        zones[nZones].p2 = local[8].cid;
+                                        zones[nZones].p3 = local[4].cid;
+                                        zones[nZones].p4 = local[10].cid;
+                                        zones[nZones].p5 = local[11].cid;
+                                        nZones++;
                                     }
                                 }
                                 else
                                 {
-                                    b++;
-                                    co[t] = new conect();
-                                    co[t].nam = "T4";
-                                    co[t].gro1 = "finer_" + name3;
-                                    co[t].gro2 = "finer_" + name3;
-                                    co[t].zoid = b;
-                                    co[t].p0 = co_t[3].cid;
-                                    co[t].p1 = co_t[5].cid;
-                                    co[t].p2 = co_t[6].cid;
-                                    co[t].p3 = co_t[4].cid;
-                                    t++;
+                                    zoneId++;
+                                    zones[nZones] = new conect();
+                                    zones[nZones].nam = "T4";
+                                    zones[nZones].gro1 = "finer_" + name3;
+                                    zones[nZones].gro2 = "finer_" + name3;
+                                    zones[nZones].zoid = zoneId;
+                                    zones[nZones].p0 = local[3].cid;
+                                    zones[nZones].p1 = local[5].cid;
+                                    zones[nZones].p2 = local[6].cid;
+                                    zones[nZones].p3 = local[4].cid;
+                                    nZones++;
 
-                                    b++;
-                                    co[t] = new conect();
-                                    co[t].nam = "T4";
-                                    co[t].gro1 = "finer_" + name3;
-                                    co[t].gro2 = "finer_" + name3;
-                                    co[t].zoid = b;
-                                    co[t].p0 = co_t[3].cid;
-                                    co[t].p1 = co_t[5].cid;
-                                    co[t].p2 = co_t[4].cid;
-                                    co[t].p3 = co_t[1].cid;
-                                    t++;
+                                    zoneId++;
+                                    zones[nZones] = new conect();
+                                    zones[nZones].nam = "T4";
+                                    zones[nZones].gro1 = "finer_" + name3;
+                                    zones[nZones].gro2 = "finer_" + name3;
+                                    zones[nZones].zoid = zoneId;
+                                    zones[nZones].p0 = local[3].cid;
+                                    zones[nZones].p1 = local[5].cid;
+                                    zones[nZones].p2 = local[4].cid;
+                                    zones[nZones].p3 = local[1].cid;
+                                    nZones++;
 
-                                    b++;
-                                    co[t] = new conect();
-                                    co[t].nam = "T4";
-                                    co[t].gro1 = "finer_" + name3;
-                                    co[t].gro2 = "finer_" + name3;
-                                    co[t].zoid = b;
-                                    co[t].p0 = co_t[3].cid;
-                                    co[t].p1 = co_t[4].cid;
-                                    co[t].p2 = co_t[6].cid;
-                                    co[t].p3 = co_t[2].cid;
-                                    t++;
+                                    zoneId++;
+                                    zones[nZones] = new conect();
+                                    zones[nZones].nam = "T4";
+                                    zones[nZones].gro1 = "finer_" + name3;
+                                    zones[nZones].gro2 = "finer_" + name3;
+                                    zones[nZones].zoid = zoneId;
+                                    zones[nZones].p0 = local[3].cid;
+                                    zones[nZones].p1 = local[4].cid;
+                                    zones[nZones].p2 = local[6].cid;
+                                    zones[nZones].p3 = local[2].cid;
+                                    nZones++;
                                 }
 
                                 if (name4 == "true" && opt_int == "true")
                                 {
-                                    sw.WriteLine(co_t[10].cox + " " + co_t[10].coy + " " + co_t[10].coz);
-                                    sw.WriteLine(co_t[9].cox + " " + co_t[9].coy + " " + co_t[9].coz);
-                                    sw.WriteLine(co_t[11].cox + " " + co_t[11].coy + " " + co_t[11].coz);
+                                    sw.WriteLine(local[10].cox + " " + local[10].coy + " " + local[10].coz);
+                                    sw.WriteLine(local[9].cox + " " + local[9].coy + " " + local[9].coz);
+                                    sw.WriteLine(local[11].cox + " " + local[11].coy + " " + local[11].coz);
 
-                                    sw.WriteLine(co_t[10].cox + " " + co_t[10].coy + " " + co_t[10].coz);
-                                    sw.WriteLine(co_t[11].cox + " " + co_t[11].coy + " " + co_t[11].coz);
-                                    sw.WriteLine(co_t[8].cox + " " + co_t[8].coy + " " + co_t[8].coz);
+                                    sw.WriteLine(local[10].cox + " " + local[10].coy + " " + local[10].coz);
+                                    sw.WriteLine(local[11].cox + " " + local[11].coy + " " + local[11].coz);
+                                    sw.WriteLine(local[8].cox + " " + local[8].coy + " " + local[8].coz);
                                 }
                                 else
                                 {
-                                    sw.WriteLine(co_t[3].cox + " " + co_t[3].coy + " " + co_t[3].coz);
-                                    sw.WriteLine(co_t[2].cox + " " + co_t[2].coy + " " + co_t[2].coz);
-                                    sw.WriteLine(co_t[4].cox + " " + co_t[4].coy + " " + co_t[4].coz);
-                                    sw.WriteLine(co_t[3].cox + " " + co_t[3].coy + " " + co_t[3].coz);
-                                    sw.WriteLine(co_t[4].cox + " " + co_t[4].coy + " " + co_t[4].coz);
-                                    sw.WriteLine(co_t[1].cox + " " + co_t[1].coy + " " + co_t[1].coz);
+                                    sw.WriteLine(local[3].cox + " " + local[3].coy + " " + local[3].coz);
+                                    sw.WriteLine(local[2].cox + " " + local[2].coy + " " + local[2].coz);
+                                    sw.WriteLine(local[4].cox + " " + local[4].coy + " " + local[4].coz);
+                                    sw.WriteLine(local[3].cox + " " + local[3].coy + " " + local[3].coz);
+                                    sw.WriteLine(local[4].cox + " " + local[4].coy + " " + local[4].coz);
+                                    sw.WriteLine(local[1].cox + " " + local[1].coy + " " + local[1].coz);
                                 }
                             }
                         }
-                        if (f == 2)
+                        if (sameCount == 2)
                         {
-                            if (bk[1] == true && bk[2] == true)
+                            if (same[1] == true && same[2] == true)
                             {
-                                c = 0;
-                                bb = (ag - ap) / 1;
+                                localId = 0;
+                                off1 = (tz3 - z3) / 1;
 
-                                u = 0;
+                                nLocal = 0;
 
-                                u++;
-                                c++;
-                                co_t[u] = new coor();
-                                co_t[u].cid = c;
-                                co_t[u].cox = an;
-                                co_t[u].coy = ao;
-                                co_t[u].coz = ap;
+                                nLocal++;
+                                localId++;
+                                local[nLocal] = new coor();
+                                local[nLocal].cid = localId;
+                                local[nLocal].cox = x3;
+                                local[nLocal].coy = y3;
+                                local[nLocal].coz = z3;
 
                                 if (name4 == "true")
                                 {
-                                    u++;
-                                    c++;
-                                    co_t[u] = new coor();
-                                    co_t[u].cid = c;
-                                    co_t[u].cox = ak;
-                                    co_t[u].coy = al;
-                                    co_t[u].coz = am + hei;
+                                    nLocal++;
+                                    localId++;
+                                    local[nLocal] = new coor();
+                                    local[nLocal].cid = localId;
+                                    local[nLocal].cox = x1;
+                                    local[nLocal].coy = y1;
+                                    local[nLocal].coz = z1 + hei;
 
-                                    u++;
-                                    c++;
-                                    co_t[u] = new coor();
-                                    co_t[u].cid = c;
-                                    co_t[u].cox = ah;
-                                    co_t[u].coy = ai;
-                                    co_t[u].coz = aj + hei;
+                                    nLocal++;
+                                    localId++;
+                                    local[nLocal] = new coor();
+                                    local[nLocal].cid = localId;
+                                    local[nLocal].cox = x0;
+                                    local[nLocal].coy = y0;
+                                    local[nLocal].coz = z0 + hei;
 
-                                    u++;
-                                    c++;
-                                    co_t[u] = new coor();
-                                    co_t[u].cid = c;
-                                    co_t[u].cox = an;
-                                    co_t[u].coy = ao;
-                                    co_t[u].coz = ap + bb;
+                                    nLocal++;
+                                    localId++;
+                                    local[nLocal] = new coor();
+                                    local[nLocal].cid = localId;
+                                    local[nLocal].cox = x3;
+                                    local[nLocal].coy = y3;
+                                    local[nLocal].coz = z3 + off1;
 
-                                    u++;
-                                    c++;
-                                    co_t[u] = new coor();
-                                    co_t[u].cid = c;
-                                    co_t[u].cox = ak;
-                                    co_t[u].coy = al;
-                                    co_t[u].coz = am;
+                                    nLocal++;
+                                    localId++;
+                                    local[nLocal] = new coor();
+                                    local[nLocal].cid = localId;
+                                    local[nLocal].cox = x1;
+                                    local[nLocal].coy = y1;
+                                    local[nLocal].coz = z1;
 
-                                    u++;
-                                    c++;
-                                    co_t[u] = new coor();
-                                    co_t[u].cid = c;
-                                    co_t[u].cox = ah;
-                                    co_t[u].coy = ai;
-                                    co_t[u].coz = aj;
+                                    nLocal++;
+                                    localId++;
+                                    local[nLocal] = new coor();
+                                    local[nLocal].cid = localId;
+                                    local[nLocal].cox = x0;
+                                    local[nLocal].coy = y0;
+                                    local[nLocal].coz = z0;
 
                                     if (opt_int == "true")
                                     {
-                                        u++;
-                                        c++;
-                                        co_t[u] = new coor();
-                                        co_t[u].cid = c;
-                                        co_t[u].cox = an;
-                                        co_t[u].coy = ao;
-                                        co_t[u].coz = ap + ofst;
+                                        nLocal++;
+                                        localId++;
+                                        local[nLocal] = new coor();
+                                        local[nLocal].cid = localId;
+                                        local[nLocal].cox = x3;
+                                        local[nLocal].coy = y3;
+                                        local[nLocal].coz = z3 + ofst;
 
-                                        u++;
-                                        c++;
-                                        co_t[u] = new coor();
-                                        co_t[u].cid = c;
-                                        co_t[u].cox = ak;
-                                        co_t[u].coy = al;
-                                        co_t[u].coz = am + ofst;
+                                        nLocal++;
+                                        localId++;
+                                        local[nLocal] = new coor();
+                                        local[nLocal].cid = localId;
+                                        local[nLocal].cox = x1;
+                                        local[nLocal].coy = y1;
+                                        local[nLocal].coz = z1 + ofst;
 
-                                        u++;
-                                        c++;
-                                        co_t[u] = new coor();
-                                        co_t[u].cid = c;
-                                        co_t[u].cox = ah;
-                                        co_t[u].coy = ai;
-                                        co_t[u].coz = aj + ofst;
+                                        nLocal++;
+                                        localId++;
+                                        local[nLocal] = new coor();
+                                        local[nLocal].cid = localId;
+                                        local[nLocal].cox = x0;
+                                        local[nLocal].coy = y0;
+                                        local[nLocal].coz = z0 + ofst;
                                     }
                                 }
                                 else
                                 {
-                                    u++;
-                                    c++;
-                                    co_t[u] = new coor();
-                                    co_t[u].cid = c;
-                                    co_t[u].cox = ak;
-                                    co_t[u].coy = al;
-                                    co_t[u].coz = am;
+                                    nLocal++;
+                                    localId++;
+                                    local[nLocal] = new coor();
+                                    local[nLocal].cid = localId;
+                                    local[nLocal].cox = x1;
+                                    local[nLocal].coy = y1;
+                                    local[nLocal].coz = z1;
 
-                                    u++;
-                                    c++;
-                                    co_t[u] = new coor();
-                                    co_t[u].cid = c;
-                                    co_t[u].cox = ah;
-                                    co_t[u].coy = ai;
-                                    co_t[u].coz = aj;
+                                    nLocal++;
+                                    localId++;
+                                    local[nLocal] = new coor();
+                                    local[nLocal].cid = localId;
+                                    local[nLocal].cox = x0;
+                                    local[nLocal].coy = y0;
+                                    local[nLocal].coz = z0;
 
-                                    u++;
-                                    c++;
-                                    co_t[u] = new coor();
-                                    co_t[u].cid = c;
-                                    co_t[u].cox = an;
-                                    co_t[u].coy = ao;
-                                    co_t[u].coz = ap + bb;
+                                    nLocal++;
+                                    localId++;
+                                    local[nLocal] = new coor();
+                                    local[nLocal].cid = localId;
+                                    local[nLocal].cox = x3;
+                                    local[nLocal].coy = y3;
+                                    local[nLocal].coz = z3 + off1;
                                 }
 
-                                for (int i1 = 1; i1 <= u; i1++)
+                                for (int n = 1; n <= nLocal; n++)
                                 {
-                                    bj = false;
-                                    for (int i2 = 0; i2 < v; i2++)
+                                    found = false;
+                                    for (int j = 0; j < nGrid; j++)
                                     {
-                                        if (co_all_t[i2].cox == co_t[i1].cox && co_all_t[i2].coy == co_t[i1].coy && co_all_t[i2].coz == co_t[i1].coz)
+                                        if (grid[j].cox == local[n].cox && grid[j].coy == local[n].coy && grid[j].coz == local[n].coz)
                                         {
-                                            co_t[i1].cid = co_all_t[i2].cid;
-                                            bj = true;
+                                            local[n].cid = grid[j].cid;
+                                            found = true;
                                         }
                                     }
 
-                                    if (bj == false)
+                                    if (found == false)
                                     {
-                                        d++;
-                                        co_all_t[v] = new coor();
-                                        co_all_t[v].cid = d;
-                                        co_t[i1].cid = d;
-                                        co_all_t[v].cox = co_t[i1].cox;
-                                        co_all_t[v].coy = co_t[i1].coy;
-                                        co_all_t[v].coz = co_t[i1].coz;
-                                        v++;
+                                        gridId++;
+                                        grid[nGrid] = new coor();
+                                        grid[nGrid].cid = gridId;
+                                        local[n].cid = gridId;
+                                        grid[nGrid].cox = local[n].cox;
+                                        grid[nGrid].coy = local[n].coy;
+                                        grid[nGrid].coz = local[n].coz;
+                                        nGrid++;
                                     }
                                 }
 
                                 if (name4 == "true")
                                 {
-                                    b++;
-                                    co[t] = new conect();
-                                    co[t].nam = "W6";
-                                    co[t].gro1 = "finer_" + name3;
-                                    co[t].gro2 = "finer_" + name3;
-                                    co[t].zoid = b;
-                                    co[t].p0 = co_t[5].cid;
-                                    co[t].p1 = co_t[1].cid;
-                                    co[t].p2 = co_t[2].cid;
-                                    co[t].p3 = co_t[6].cid;
-                                    co[t].p4 = co_t[4].cid;
-                                    co[t].p5 = co_t[3].cid;
-                                    t++;
+                                    zoneId++;
+                                    zones[nZones] = new conect();
+                                    zones[nZones].nam = "W6";
+                                    zones[nZones].gro1 = "finer_" + name3;
+                                    zones[nZones].gro2 = "finer_" + name3;
+                                    zones[nZones].zoid = zoneId;
+                                    zones[nZones].p0 = local[5].cid;
+                                    zones[nZones].p1 = local[1].cid;
+                                    zones[nZones].p2 = local[2].cid;
+                                    zones[nZones].p3 = local[6].cid;
+                                    zones[nZones].p4 = local[4].cid;
+                                    zones[nZones].p5 = local[3].cid;
+                                    nZones++;
 
                                     if (opt_int == "true")
                                     {
-                                        b++;
-                                        co[t] = new conect();
-                                        co[t].nam = "W6";
-                                        co[t].gro1 = "finer_2_" + name3;
-                                        co[t].gro2 = "finer_2_" + name3;
-                                        co[t].zoid = b;
-                                        co[t].p0 = co_t[2].cid;
-                                        co[t].p1 = co_t[4].cid;
-                                        co[t].p2 = co_t[8].cid;
-                                        co[t].p3 = co_t[3].cid;
-                                        co[t].p4 = co_t[7].cid;
-                                        co[t].p5 = co_t[9].cid;
-                                        t++;
+                                        zoneId++;
+                                        zones[nZones] = new conect();
+                                        zones[nZones].nam = "W6";
+                                        zones[nZones].gro1 = "finer_2_" + name3;
+                                        zones[nZones].gro2 = "finer_2_" + name3;
+                                        zones[nZones].zoid = zoneId;
+                                        zones[nZones].p0 = local[2].cid;
+                                        zones[nZones].p1 = local[4].cid;
+                                        zones[nZones].p2 = local[8].cid;
+                                        zones[nZones].p3 = local[3].cid;
+                                        zones[nZones].p4 = local[7].cid;
+                                        zones[nZones].p5 = local[9].cid;
+                                        nZones++;
                                     }
                                 }
                                 else
                                 {
-                                    b++;
-                                    co[t] = new conect();
-                                    co[t].nam = "T4";
-                                    co[t].gro1 = "finer_" + name3;
-                                    co[t].gro2 = "finer_" + name3;
-                                    co[t].zoid = b;
-                                    co[t].p0 = co_t[1].cid;
-                                    co[t].p1 = co_t[2].cid;
-                                    co[t].p2 = co_t[3].cid;
-                                    co[t].p3 = co_t[4].cid;
-                                    t++;
+                                    zoneId++;
+                                    zones[nZones] = new conect();
+                                    zones[nZones].nam = "T4";
+                                    zones[nZones].gro1 = "finer_" + name3;
+                                    zones[nZones].gro2 = "finer_" + name3;
+                                    zones[nZones].zoid = zoneId;
+                                    zones[nZones].p0 = local[1].cid;
+                                    zones[nZones].p1 = local[2].cid;
+                                    zones[nZones].p2 = local[3].cid;
+                                    zones[nZones].p3 = local[4].cid;
+                                    nZones++;
                                 }
 
                                 if (name4 == "true" && opt_int == "true")
                                 {
-                                    sw.WriteLine(co_t[8].cox + " " + co_t[8].coy + " " + co_t[8].coz);
-                                    sw.WriteLine(co_t[9].cox + " " + co_t[9].coy + " " + co_t[9].coz);
-                                    sw.WriteLine(co_t[7].cox + " " + co_t[7].coy + " " + co_t[7].coz);
+                                    sw.WriteLine(local[8].cox + " " + local[8].coy + " " + local[8].coz);
+                                    sw.WriteLine(local[9].cox + " " + local[9].coy + " " + local[9].coz);
+                                    sw.WriteLine(local[7].cox + " " + local[7].coy + " " + local[7].coz);
                                 }
                                 else
                                 {
-                                    sw.WriteLine(co_t[2].cox + " " + co_t[2].coy + " " + co_t[2].coz);
-                                    sw.WriteLine(co_t[3].cox + " " + co_t[3].coy + " " + co_t[3].coz);
-                                    sw.WriteLine(co_t[4].cox + " " + co_t[4].coy + " " + co_t[4].coz);
+                                    sw.WriteLine(local[2].cox + " " + local[2].coy + " " + local[2].coz);
+                                    sw.WriteLine(local[3].cox + " " + local[3].coy + " " + local[3].coz);
+                                    sw.WriteLine(local[4].cox + " " + local[4].coy + " " + local[4].coz);
                                 }
                             }
 
-                            if (bk[1] == true && bk[3] == true)
+                            if (same[1] == true && same[3] == true)
                             {
-                                c = 0;
-                                bb = (ad - am) / 1;
+                                localId = 0;
+                                off1 = (tz1 - z1) / 1;
 
-                                u = 0;
+                                nLocal = 0;
 
-                                u++;
-                                c++;
-                                co_t[u] = new coor();
-                                co_t[u].cid = c;
-                                co_t[u].cox = ak;
-                                co_t[u].coy = al;
-                                co_t[u].coz = am;
+                                nLocal++;
+                                localId++;
+                                local[nLocal] = new coor();
+                                local[nLocal].cid = localId;
+                                local[nLocal].cox = x1;
+                                local[nLocal].coy = y1;
+                                local[nLocal].coz = z1;
 
                                 if (name4 == "true")
                                 {
-                                    u++;
-                                    c++;
-                                    co_t[u] = new coor();
-                                    co_t[u].cid = c;
-                                    co_t[u].cox = ah;
-                                    co_t[u].coy = ai;
-                                    co_t[u].coz = aj + hei;
+                                    nLocal++;
+                                    localId++;
+                                    local[nLocal] = new coor();
+                                    local[nLocal].cid = localId;
+                                    local[nLocal].cox = x0;
+                                    local[nLocal].coy = y0;
+                                    local[nLocal].coz = z0 + hei;
 
-                                    u++;
-                                    c++;
-                                    co_t[u] = new coor();
-                                    co_t[u].cid = c;
-                                    co_t[u].cox = an;
-                                    co_t[u].coy = ao;
-                                    co_t[u].coz = ap + hei;
+                                    nLocal++;
+                                    localId++;
+                                    local[nLocal] = new coor();
+                                    local[nLocal].cid = localId;
+                                    local[nLocal].cox = x3;
+                                    local[nLocal].coy = y3;
+                                    local[nLocal].coz = z3 + hei;
 
-                                    u++;
-                                    c++;
-                                    co_t[u] = new coor();
-                                    co_t[u].cid = c;
-                                    co_t[u].cox = ak;
-                                    co_t[u].coy = al;
-                                    co_t[u].coz = am + bb;
+                                    nLocal++;
+                                    localId++;
+                                    local[nLocal] = new coor();
+                                    local[nLocal].cid = localId;
+                                    local[nLocal].cox = x1;
+                                    local[nLocal].coy = y1;
+                                    local[nLocal].coz = z1 + off1;
 
-                                    u++;
-                                    c++;
-                                    co_t[u] = new coor();
-                                    co_t[u].cid = c;
-                                    co_t[u].cox = ah;
-                                    co_t[u].coy = ai;
-                                    co_t[u].coz = aj;
+                                    nLocal++;
+                                    localId++;
+                                    local[nLocal] = new coor();
+                                    local[nLocal].cid = localId;
+                                    local[nLocal].cox = x0;
+                                    local[nLocal].coy = y0;
+                                    local[nLocal].coz = z0;
 
-                                    u++;
-                                    c++;
-                                    co_t[u] = new coor();
-                                    co_t[u].cid = c;
-                                    co_t[u].cox = an;
-                                    co_t[u].coy = ao;
-                                    co_t[u].coz = ap;
+                                    nLocal++;
+                                    localId++;
+                                    local[nLocal] = new coor();
+                                    local[nLocal].cid = localId;
+                                    local[nLocal].cox = x3;
+                                    local[nLocal].coy = y3;
+                                    local[nLocal].coz = z3;
 
                                     if (opt_int == "true")
                                     {
-                                        u++;
-                                        c++;
-                                        co_t[u] = new coor();
-                                        co_t[u].cid = c;
-                                        co_t[u].cox = ak;
-                                        co_t[u].coy = al;
-                                        co_t[u].coz = am + ofst;
+                                        nLocal++;
+                                        localId++;
+                                        local[nLocal] = new coor();
+                                        local[nLocal].cid = localId;
+                                        local[nLocal].cox = x1;
+                                        local[nLocal].coy = y1;
+                                        local[nLocal].coz = z1 + ofst;
 
-                                        u++;
-                                        c++;
-                                        co_t[u] = new coor();
-                                        co_t[u].cid = c;
-                                        co_t[u].cox = ah;
-                                        co_t[u].coy = ai;
-                                        co_t[u].coz = aj + ofst;
+                                        nLocal++;
+                                        localId++;
+                                        local[nLocal] = new coor();
+                                        local[nLocal].cid = localId;
+                                        local[nLocal].cox = x0;
+                                        local[nLocal].coy = y0;
+                                        local[nLocal].coz = z0 + ofst;
 
-                                        u++;
-                                        c++;
-                                        co_t[u] = new coor();
-                                        co_t[u].cid = c;
-                                        co_t[u].cox = an;
-                                        co_t[u].coy = ao;
-                                        co_t[u].coz = ap + ofst;
+                                        nLocal++;
+                                        localId++;
+                                        local[nLocal] = new coor();
+                                        local[nLocal].cid = localId;
+                                        local[nLocal].cox = x3;
+                                        local[nLocal].coy = y3;
+                                        local[nLocal].coz = z3 + ofst;
                                     }
                                 }
                                 else
                                 {
-                                    u++;
-                                    c++;
-                                    co_t[u] = new coor();
-                                    co_t[u].cid = c;
-                                    co_t[u].cox = ah;
-                                    co_t[u].coy = ai;
-                                    co_t[u].coz = aj;
+                                    nLocal++;
+                                    localId++;
+                                    local[nLocal] = new coor();
+                                    local[nLocal].cid = localId;
+                                    local[nLocal].cox = x0;
+                                    local[nLocal].coy = y0;
+                                    local[nLocal].coz = z0;
 
-                                    u++;
-                                    c++;
-                                    co_t[u] = new coor();
-                                    co_t[u].cid = c;
-                                    co_t[u].cox = an;
-                                    co_t[u].coy = ao;
-                                    co_t[u].coz = ap;
+                                    nLocal++;
+                                    localId++;
+                                    local[nLocal] = new coor();
+                                    local[nLocal].cid = localId;
+                                    local[nLocal].cox = x3;
+                                    local[nLocal].coy = y3;
+                                    local[nLocal].coz = z3;
 
-                                    u++;
-                                    c++;
-                                    co_t[u] = new coor();
-                                    co_t[u].cid = c;
-                                    co_t[u].cox = ak;
-                                    co_t[u].coy = al;
-                                    co_t[u].coz = am + bb;
+                                    nLocal++;
+                                    localId++;
+                                    local[nLocal] = new coor();
+                                    local[nLocal].cid = localId;
+                                    local[nLocal].cox = x1;
+                                    local[nLocal].coy = y1;
+                                    local[nLocal].coz = z1 + off1;
                                 }
 
-                                for (int i1 = 1; i1 <= u; i1++)
+                                for (int n = 1; n <= nLocal; n++)
                                 {
-                                    bj = false;
-                                    for (int i2 = 0; i2 < v; i2++)
+                                    found = false;
+                                    for (int j = 0; j < nGrid; j++)
                                     {
-                                        if (co_all_t[i2].cox == co_t[i1].cox && co_all_t[i2].coy == co_t[i1].coy && co_all_t[i2].coz == co_t[i1].coz)
+                                        if (grid[j].cox == local[n].cox && grid[j].coy == local[n].coy && grid[j].coz == local[n].coz)
                                         {
-                                            co_t[i1].cid = co_all_t[i2].cid;
-                                            bj = true;
+                                            local[n].cid = grid[j].cid;
+                                            found = true;
                                         }
                                     }
 
-                                    if (bj == false)
+                                    if (found == false)
                                     {
-                                        d++;
-                                        co_all_t[v] = new coor();
-                                        co_all_t[v].cid = d;
-                                        co_t[i1].cid = d;
-                                        co_all_t[v].cox = co_t[i1].cox;
-                                        co_all_t[v].coy = co_t[i1].coy;
-                                        co_all_t[v].coz = co_t[i1].coz;
-                                        v++;
+                                        gridId++;
+                                        grid[nGrid] = new coor();
+                                        grid[nGrid].cid = gridId;
+                                        local[n].cid = gridId;
+                                        grid[nGrid].cox = local[n].cox;
+                                        grid[nGrid].coy = local[n].coy;
+                                        grid[nGrid].coz = local[n].coz;
+                                        nGrid++;
                                     }
                                 }
 
                                 if (name4 == "true")
                                 {
-                                    b++;
-                                    co[t] = new conect();
-                                    co[t].nam = "W6";
-                                    co[t].gro1 = "finer_" + name3;
-                                    co[t].gro2 = "finer_" + name3;
-                                    co[t].zoid = b;
-                                    co[t].p0 = co_t[5].cid;
-                                    co[t].p1 = co_t[1].cid;
-                                    co[t].p2 = co_t[2].cid;
-                                    co[t].p3 = co_t[6].cid;
-                                    co[t].p4 = co_t[4].cid;
-                                    co[t].p5 = co_t[3].cid;
-                                    t++;
+                                    zoneId++;
+                                    zones[nZones] = new conect();
+                                    zones[nZones].nam = "W6";
+                                    zones[nZones].gro1 = "finer_" + name3;
+                                    zones[nZones].gro2 = "finer_" + name3;
+                                    zones[nZones].zoid = zoneId;
+                                    zones[nZones].p0 = local[5].cid;
+                                    zones[nZones].p1 = local[1].cid;
+                                    zones[nZones].p2 = local[2].cid;
+                                    zones[nZones].p3 = local[6].cid;
+                                    zones[nZones].p4 = local[4].cid;
+                                    zones[nZones].p5 = local[3].cid;
+                                    nZones++;
 
                                     if (opt_int == "true")
                                     {
-                                        b++;
-                                        co[t] = new conect();
-                                        co[t].nam = "W6";
-                                        co[t].gro1 = "finer_2_" + name3;
-                                        co[t].gro2 = "finer_2_" + name3;
-                                        co[t].zoid = b;
-                                        co[t].p0 = co_t[2].cid;
-                                        co[t].p1 = co_t[4].cid;
-                                        co[t].p2 = co_t[8].cid;
-                                        co[t].p3 = co_t[3].cid;
-                                        co[t].p4 = co_t[7].cid;
-                                        co[t].p5 = co_t[9].cid;
-                                        t++;
+                                        zoneId++;
+                                        zones[nZones] = new conect();
+                                        zones[nZones].nam = "W6";
+                                        zones[nZones].gro1 = "finer_2_" + name3;
+                                        zones[nZones].gro2 = "finer_2_" + name3;
+                                        zones[nZones].zoid = zoneId;
+                                        zones[nZones].p0 = local[2].cid;
+                                        zones[nZones].p1 = local[4].cid;
+                                        zones[nZones].p2 = local[8].cid;
+                                        zones[nZones].p3 = local[3].cid;
+                                        zones[nZones].p4 = local[7].cid;
+                                        zones[nZones].p5 = local[9].cid;
+                                        nZones++;
                                     }
                                 }
                                 else
                                 {
-                                    b++;
-                                    co[t] = new conect();
-                                    co[t].nam = "T4";
-                                    co[t].gro1 = "finer_" + name3;
-                                    co[t].gro2 = "finer_" + name3;
-                                    co[t].zoid = b;
-                                    co[t].p0 = co_t[1].cid;
-                                    co[t].p1 = co_t[2].cid;
-                                    co[t].p2 = co_t[3].cid;
-                                    co[t].p3 = co_t[4].cid;
-                                    t++;
+                                    zoneId++;
+                                    zones[nZones] = new conect();
+                                    zones[nZones].nam = "T4";
+                                    zones[nZones].gro1 = "finer_" + name3;
+                                    zones[nZones].gro2 = "finer_" + name3;
+                                    zones[nZones].zoid = zoneId;
+                                    zones[nZones].p0 = local[1].cid;
+                                    zones[nZones].p1 = local[2].cid;
+                                    zones[nZones].p2 = local[3].cid;
+                                    zones[nZones].p3 = local[4].cid;
+                                    nZones++;
                                 }
 
                                 if (name4 == "true" && opt_int == "true")
                                 {
-                                    sw.WriteLine(co_t[8].cox + " " + co_t[8].coy + " " + co_t[8].coz);
-                                    sw.WriteLine(co_t[9].cox + " " + co_t[9].coy + " " + co_t[9].coz);
-                                    sw.WriteLine(co_t[7].cox + " " + co_t[7].coy + " " + co_t[7].coz);
+                                    sw.WriteLine(local[8].cox + " " + local[8].coy + " " + local[8].coz);
+                                    sw.WriteLine(local[9].cox + " " + local[9].coy + " " + local[9].coz);
+                                    sw.WriteLine(local[7].cox + " " + local[7].coy + " " + local[7].coz);
                                 }
                                 else
                                 {
-                                    sw.WriteLine(co_t[2].cox + " " + co_t[2].coy + " " + co_t[2].coz);
-                                    sw.WriteLine(co_t[3].cox + " " + co_t[3].coy + " " + co_t[3].coz);
-                                    sw.WriteLine(co_t[4].cox + " " + co_t[4].coy + " " + co_t[4].coz);
+                                    sw.WriteLine(local[2].cox + " " + local[2].coy + " " + local[2].coz);
+                                    sw.WriteLine(local[3].cox + " " + local[3].coy + " " + local[3].coz);
+                                    sw.WriteLine(local[4].cox + " " + local[4].coy + " " + local[4].coz);
                                 }
                             }
 
-                            if (bk[2] == true && bk[3] == true)
+                            if (same[2] == true && same[3] == true)
                             {
-                                c = 0;
-                                bb = (aa - aj) / 1;
+                                localId = 0;
+                                off1 = (tz0 - z0) / 1;
 
-                                u = 0;
+                                nLocal = 0;
 
-                                u++;
-                                c++;
-                                co_t[u] = new coor();
-                                co_t[u].cid = c;
-                                co_t[u].cox = ah;
-                                co_t[u].coy = ai;
-                                co_t[u].coz = aj;
+                                nLocal++;
+                                localId++;
+                                local[nLocal] = new coor();
+                                local[nLocal].cid = localId;
+                                local[nLocal].cox = x0;
+                                local[nLocal].coy = y0;
+                                local[nLocal].coz = z0;
 
                                 if (name4 == "true")
                                 {
-                                    u++;
-                                    c++;
-                                    co_t[u] = new coor();
-                                    co_t[u].cid = c;
-                                    co_t[u].cox = an;
-                                    co_t[u].coy = ao;
-                                    co_t[u].coz = ap + hei;
+                                    nLocal++;
+                                    localId++;
+                                    local[nLocal] = new coor();
+                                    local[nLocal].cid = localId;
+                                    local[nLocal].cox = x3;
+                                    local[nLocal].coy = y3;
+                                    local[nLocal].coz = z3 + hei;
 
-                                    u++;
-                                    c++;
-                                    co_t[u] = new coor();
-                                    co_t[u].cid = c;
-                                    co_t[u].cox = ak;
-                                    co_t[u].coy = al;
-                                    co_t[u].coz = am + hei;
+                                    nLocal++;
+                                    localId++;
+                                    local[nLocal] = new coor();
+                                    local[nLocal].cid = localId;
+                                    local[nLocal].cox = x1;
+                                    local[nLocal].coy = y1;
+                                    local[nLocal].coz = z1 + hei;
 
-                                    u++;
-                                    c++;
-                                    co_t[u] = new coor();
-                                    co_t[u].cid = c;
-                                    co_t[u].cox = ah;
-                                    co_t[u].coy = ai;
-                                    co_t[u].coz = aj + bb;
+                                    nLocal++;
+                                    localId++;
+                                    local[nLocal] = new coor();
+                                    local[nLocal].cid = localId;
+                                    local[nLocal].cox = x0;
+                                    local[nLocal].coy = y0;
+                                    local[nLocal].coz = z0 + off1;
 
-                                    u++;
-                                    c++;
-                                    co_t[u] = new coor();
-                                    co_t[u].cid = c;
-                                    co_t[u].cox = an;
-                                    co_t[u].coy = ao;
-                                    co_t[u].coz = ap;
+                                    nLocal++;
+                                    localId++;
+                                    local[nLocal] = new coor();
+                                    local[nLocal].cid = localId;
+                                    local[nLocal].cox = x3;
+                                    local[nLocal].coy = y3;
+                                    local[nLocal].coz = z3;
 
-                                    u++;
-                                    c++;
-                                    co_t[u] = new coor();
-                                    co_t[u].cid = c;
-                                    co_t[u].cox = ak;
-                                    co_t[u].coy = al;
-                                    co_t[u].coz = am;
+                                    nLocal++;
+                                    localId++;
+                                    local[nLocal] = new coor();
+                                    local[nLocal].cid = localId;
+                                    local[nLocal].cox = x1;
+                                    local[nLocal].coy = y1;
+                                    local[nLocal].coz = z1;
 
                                     if (opt_int == "true")
                                     {
-                                        u++;
-                                        c++;
-                                        co_t[u] = new coor();
-                                        co_t[u].cid = c;
-                                        co_t[u].cox = ah;
-                                        co_t[u].coy = ai;
-                                        co_t[u].coz = aj + ofst;
+                                        nLocal++;
+                                        localId++;
+                                        local[nLocal] = new coor();
+                                        local[nLocal].cid = localId;
+                                        local[nLocal].cox = x0;
+                                        local[nLocal].coy = y0;
+                                        local[nLocal].coz = z0 + ofst;
 
-                                        u++;
-                                        c++;
-                                        co_t[u] = new coor();
-                                        co_t[u].cid = c;
-                                        co_t[u].cox = an;
-                                        co_t[u].coy = ao;
-                                        co_t[u].coz = ap + ofst;
+                                        nLocal++;
+                                        localId++;
+                                        local[nLocal] = new coor();
+                                        local[nLocal].cid = localId;
+                                        local[nLocal].cox = x3;
+                                        local[nLocal].coy = y3;
+                                        local[nLocal].coz = z3 + ofst;
 
-                                        u++;
-                                        c++;
-                                        co_t[u] = new coor();
-                                        co_t[u].cid = c;
-                                        co_t[u].cox = ak;
-                                        co_t[u].coy = al;
-                                        co_t[u].coz = am + ofst;
+                                        nLocal++;
+                                        localId++;
+                                        local[nLocal] = new coor();
+                                        local[nLocal].cid = localId;
+                                        local[nLocal].cox = x1;
+                                        local[nLocal].coy = y1;
+                                        local[nLocal].coz = z1 + ofst;
                                     }
                                 }
                                 else
                                 {
-                                    u++;
-                                    c++;
-                                    co_t[u] = new coor();
-                                    co_t[u].cid = c;
-                                    co_t[u].cox = an;
-                                    co_t[u].coy = ao;
-                                    co_t[u].coz = ap;
+                                    nLocal++;
+                                    localId++;
+                                    local[nLocal] = new coor();
+                                    local[nLocal].cid = localId;
+                                    local[nLocal].cox = x3;
+                                    local[nLocal].coy = y3;
+                                    local[nLocal].coz = z3;
 
-                                    u++;
-                                    c++;
-                                    co_t[u] = new coor();
-                                    co_t[u].cid = c;
-                                    co_t[u].cox = ak;
-                                    co_t[u].coy = al;
-                                    co_t[u].coz = am;
+                                    nLocal++;
+                                    localId++;
+                                    local[nLocal] = new coor();
+                                    local[nLocal].cid = localId;
+                                    local[nLocal].cox = x1;
+                                    local[nLocal].coy = y1;
+                                    local[nLocal].coz = z1;
 
-                                    u++;
-                                    c++;
-                                    co_t[u] = new coor();
-                                    co_t[u].cid = c;
-                                    co_t[u].cox = ah;
-                                    co_t[u].coy = ai;
-                                    co_t[u].coz = aj + bb;
+                                    nLocal++;
+                                    localId++;
+                                    local[nLocal] = new coor();
+                                    local[nLocal].cid = localId;
+                                    local[nLocal].cox = x0;
+                                    local[nLocal].coy = y0;
+                                    local[nLocal].coz = z0 + off1;
                                 }
 
-                                for (int i1 = 1; i1 <= u; i1++)
+                                for (int n = 1; n <= nLocal; n++)
                                 {
-                                    bj = false;
-                                    for (int i2 = 0; i2 < v; i2++)
+                                    found = false;
+                                    for (int j = 0; j < nGrid; j++)
                                     {
-                                        if (co_all_t[i2].cox == co_t[i1].cox && co_all_t[i2].coy == co_t[i1].coy && co_all_t[i2].coz == co_t[i1].coz)
+                                        if (grid[j].cox == local[n].cox && grid[j].coy == local[n].coy && grid[j].coz == local[n].coz)
                                         {
-                                            co_t[i1].cid = co_all_t[i2].cid;
-                                            bj = true;
+                                            local[n].cid = grid[j].cid;
+                                            found = true;
                                         }
                                     }
 
-                                    if (bj == false)
+                                    if (found == false)
                                     {
-                                        d++;
-                                        co_all_t[v] = new coor();
-                                        co_all_t[v].cid = d;
-                                        co_t[i1].cid = d;
-                                        co_all_t[v].cox = co_t[i1].cox;
-                                        co_all_t[v].coy = co_t[i1].coy;
-                                        co_all_t[v].coz = co_t[i1].coz;
-                                        v++;
+                                        gridId++;
+                                        grid[nGrid] = new coor();
+                                        grid[nGrid].cid = gridId;
+                                        local[n].cid = gridId;
+                                        grid[nGrid].cox = local[n].cox;
+                                        grid[nGrid].coy = local[n].coy;
+                                        grid[nGrid].coz = local[n].coz;
+                                        nGrid++;
                                     }
                                 }
 
                                 if (name4 == "true")
                                 {
-                                    b++;
-                                    co[t] = new conect();
-                                    co[t].nam = "W6";
-                                    co[t].gro1 = "finer_" + name3;
-                                    co[t].gro2 = "finer_" + name3;
-                                    co[t].zoid = b;
-                                    co[t].p0 = co_t[5].cid;
-                                    co[t].p1 = co_t[1].cid;
-                                    co[t].p2 = co_t[2].cid;
-                                    co[t].p3 = co_t[6].cid;
-                                    co[t].p4 = co_t[4].cid;
-                                    co[t].p5 = co_t[3].cid;
-                                    t++;
+                                    zoneId++;
+                                    zones[nZones] = new conect();
+                                    zones[nZones].nam = "W6";
+                                    zones[nZones].gro1 = "finer_" + name3;
+                                    zones[nZones].gro2 = "finer_" + name3;
+                                    zones[nZones].zoid = zoneId;
+                                    zones[nZones].p0 = local[5].cid;
+                                    zones[nZones].p1 = local[1].cid;
+                                    zones[nZones].p2 = local[2].cid;
+                                    zones[nZones].p3 = local[6].cid;
+                                    zones[nZones].p4 = local[4].cid;
+                                    zones[nZones].p5 = local[3].cid;
+                                    nZones++;
 
                                     if (opt_int == "true")
                                     {
-                                        b++;
-                                        co[t] = new conect();
-                                        co[t].nam = "W6";
-                                        co[t].gro1 = "finer_2_" + name3;
-                                        co[t].gro2 = "finer_2_" + name3;
-                                        co[t].zoid = b;
-                                        co[t].p0 = co_t[2].cid;
-                                        co[t].p1 = co_t[4].cid;
-                                        co[t].p2 = co_t[8].cid;
-                                        co[t].p3 = co_t[3].cid;
-                                        co[t].p4 = co_t[7].cid;
-                                        co[t].p5 = co_t[9].cid;
-                                        t++;
+                                        zoneId++;
+                                        zones[nZones] = new conect();
+                                        zones[nZones].nam = "W6";
+                                        zones[nZones].gro1 = "finer_2_" + name3;
+                                        zones[nZones].gro2 = "finer_2_" + name3;
+                                        zones[nZones].zoid = zoneId;
+                                        zones[nZones].p0 = local[2].cid;
+                                        zones[nZones].p1 = local[4].cid;
+                                        zones[nZones].p2 = local[8].cid;
+                                        zones[nZones].p3 = local[3].cid;
+                                        zones[nZones].p4 = local[7].cid;
+                                        zones[nZones].p5 = local[9].cid;
+                                        nZones++;
                                     }
                                 }
                                 else
                                 {
-                                    b++;
-                                    co[t] = new conect();
-                                    co[t].nam = "T4";
-                                    co[t].gro1 = "finer_" + name3;
-                                    co[t].gro2 = "finer_" + name3;
-                                    co[t].zoid = b;
-                                    co[t].p0 = co_t[1].cid;
-                                    co[t].p1 = co_t[2].cid;
-                                    co[t].p2 = co_t[3].cid;
-                                    co[t].p3 = co_t[4].cid;
-                                    t++;
+                                    zoneId++;
+                                    zones[nZones] = new conect();
+                                    zones[nZones].nam = "T4";
+                                    zones[nZones].gro1 = "finer_" + name3;
+                                    zones[nZones].gro2 = "finer_" + name3;
+                                    zones[nZones].zoid = zoneId;
+                                    zones[nZones].p0 = local[1].cid;
+                                    zones[nZones].p1 = local[2].cid;
+                                    zones[nZones].p2 = local[3].cid;
+                                    zones[nZones].p3 = local[4].cid;
+                                    nZones++;
                                 }
 
                                 if (name4 == "true" && opt_int == "true")
                                 {
-                                    sw.WriteLine(co_t[8].cox + " " + co_t[8].coy + " " + co_t[8].coz);
-                                    sw.WriteLine(co_t[9].cox + " " + co_t[9].coy + " " + co_t[9].coz);
-                                    sw.WriteLine(co_t[7].cox + " " + co_t[7].coy + " " + co_t[7].coz);
+                                    sw.WriteLine(local[8].cox + " " + local[8].coy + " " + local[8].coz);
+                                    sw.WriteLine(local[9].cox + " " + local[9].coy + " " + local[9].coz);
+                                    sw.WriteLine(local[7].cox + " " + local[7].coy + " " + local[7].coz);
                                 }
                                 else
                                 {
-                                    sw.WriteLine(co_t[2].cox + " " + co_t[2].coy + " " + co_t[2].coz);
-                                    sw.WriteLine(co_t[3].cox + " " + co_t[3].coy + " " + co_t[3].coz);
-                                    sw.WriteLine(co_t[4].cox + " " + co_t[4].coy + " " + co_t[4].coz);
+                                    sw.WriteLine(local[2].cox + " " + local[2].coy + " " + local[2].coz);
+                                    sw.WriteLine(local[3].cox + " " + local[3].coy + " " + local[3].coz);
+                                    sw.WriteLine(local[4].cox + " " + local[4].coy + " " + local[4].coz);
                                 }
                             }
                         }
-                        if (bh == true)
+                        if (refine == true)
                         {
-                            c = 0;
+                            localId = 0;
 
-                            u = 0;
+                            nLocal = 0;
 
-                            u++;
-                            c++;
-                            co_t[u] = new coor();
-                            co_t[u].cid = c;
-                            co_t[u].cox = ah;
-                            co_t[u].coy = ai;
-                            co_t[u].coz = aj;
+                            nLocal++;
+                            localId++;
+                            local[nLocal] = new coor();
+                            local[nLocal].cid = localId;
+                            local[nLocal].cox = x0;
+                            local[nLocal].coy = y0;
+                            local[nLocal].coz = z0;
 
-                            u++;
-                            c++;
-                            co_t[u] = new coor();
-                            co_t[u].cid = c;
-                            co_t[u].cox = ak;
-                            co_t[u].coy = al;
-                            co_t[u].coz = am;
+                            nLocal++;
+                            localId++;
+                            local[nLocal] = new coor();
+                            local[nLocal].cid = localId;
+                            local[nLocal].cox = x1;
+                            local[nLocal].coy = y1;
+                            local[nLocal].coz = z1;
 
-                            u++;
-                            c++;
-                            co_t[u] = new coor();
-                            co_t[u].cid = c;
-                            co_t[u].cox = an;
-                            co_t[u].coy = ao;
-                            co_t[u].coz = ap;
+                            nLocal++;
+                            localId++;
+                            local[nLocal] = new coor();
+                            local[nLocal].cid = localId;
+                            local[nLocal].cox = x3;
+                            local[nLocal].coy = y3;
+                            local[nLocal].coz = z3;
 
-                            u++;
-                            c++;
-                            co_t[u] = new coor();
-                            co_t[u].cid = c;
-                            co_t[u].cox = y;
-                            co_t[u].coy = z;
-                            co_t[u].coz = aa;
+                            nLocal++;
+                            localId++;
+                            local[nLocal] = new coor();
+                            local[nLocal].cid = localId;
+                            local[nLocal].cox = tx0;
+                            local[nLocal].coy = ty0;
+                            local[nLocal].coz = tz0;
 
-                            u++;
-                            c++;
-                            co_t[u] = new coor();
-                            co_t[u].cid = c;
-                            co_t[u].cox = ab;
-                            co_t[u].coy = ac;
-                            co_t[u].coz = ad;
+                            nLocal++;
+                            localId++;
+                            local[nLocal] = new coor();
+                            local[nLocal].cid = localId;
+                            local[nLocal].cox = tx1;
+                            local[nLocal].coy = ty1;
+                            local[nLocal].coz = tz1;
 
-                            u++;
-                            c++;
-                            co_t[u] = new coor();
-                            co_t[u].cid = c;
-                            co_t[u].cox = ae;
-                            co_t[u].coy = af;
-                            co_t[u].coz = ag;
+                            nLocal++;
+                            localId++;
+                            local[nLocal] = new coor();
+                            local[nLocal].cid = localId;
+                            local[nLocal].cox = tx3;
+                            local[nLocal].coy = ty3;
+                            local[nLocal].coz = tz3;
 
-                            u++;
-                            c++;
-                            co_t[u] = new coor();
-                            co_t[u].cid = c;
-                            co_t[u].cox = (y + ab) / 2;
-                            co_t[u].coy = (z + ac) / 2;
-                            co_t[u].coz = (aa + ad) / 2;
+                            nLocal++;
+                            localId++;
+                            local[nLocal] = new coor();
+                            local[nLocal].cid = localId;
+                            local[nLocal].cox = (tx0 + tx1) / 2;
+                            local[nLocal].coy = (ty0 + ty1) / 2;
+                            local[nLocal].coz = (tz0 + tz1) / 2;
 
-                            u++;
-                            c++;
-                            co_t[u] = new coor();
-                            co_t[u].cid = c;
-                            co_t[u].cox = (ab + ae) / 2;
-                            co_t[u].coy = (ac + af) / 2;
-                            co_t[u].coz = (ad + ag) / 2;
+                            nLocal++;
+                            localId++;
+                            local[nLocal] = new coor();
+                            local[nLocal].cid = localId;
+                            local[nLocal].cox = (tx1 + tx3) / 2;
+                            local[nLocal].coy = (ty1 + ty3) / 2;
+                            local[nLocal].coz = (tz1 + tz3) / 2;
 
-                            u++;
-                            c++;
-                            co_t[u] = new coor();
-                            co_t[u].cid = c;
-                            co_t[u].cox = (y + ae) / 2;
-                            co_t[u].coy = (z + af) / 2;
-                            co_t[u].coz = (aa + ag) / 2;
+                            nLocal++;
+                            localId++;
+                            local[nLocal] = new coor();
+                            local[nLocal].cid = localId;
+                            local[nLocal].cox = (tx0 + tx3) / 2;
+                            local[nLocal].coy = (ty0 + ty3) / 2;
+                            local[nLocal].coz = (tz0 + tz3) / 2;
 
                             if (opt_int == "true")
                             {
-                                u++;
-                                c++;
-                                co_t[u] = new coor();
-                                co_t[u].cid = c;
-                                co_t[u].cox = y;
-                                co_t[u].coy = z;
-                                co_t[u].coz = aj + ofst;
+                                nLocal++;
+                                localId++;
+                                local[nLocal] = new coor();
+                                local[nLocal].cid = localId;
+                                local[nLocal].cox = tx0;
+                                local[nLocal].coy = ty0;
+                                local[nLocal].coz = z0 + ofst;
 
-                                u++;
-                                c++;
-                                co_t[u] = new coor();
-                                co_t[u].cid = c;
-                                co_t[u].cox = ab;
-                                co_t[u].coy = ac;
-                                co_t[u].coz = am + ofst;
+                                nLocal++;
+                                localId++;
+                                local[nLocal] = new coor();
+                                local[nLocal].cid = localId;
+                                local[nLocal].cox = tx1;
+                                local[nLocal].coy = ty1;
+                                local[nLocal].coz = z1 + ofst;
 
-                                u++;
-                                c++;
-                                co_t[u] = new coor();
-                                co_t[u].cid = c;
-                                co_t[u].cox = ae;
-                                co_t[u].coy = af;
-                                co_t[u].coz = ap + ofst;
+                                nLocal++;
+                                localId++;
+                                local[nLocal] = new coor();
+                                local[nLocal].cid = localId;
+                                local[nLocal].cox = tx3;
+                                local[nLocal].coy = ty3;
+                                local[nLocal].coz = z3 + ofst;
 
-                                u++;
-                                c++;
-                                co_t[u] = new coor();
-                                co_t[u].cid = c;
-                                co_t[u].cox = (y + ab) / 2;
-                                co_t[u].coy = (z + ac) / 2;
-                                co_t[u].coz = interpola_finer((y + ab) / 2, (z + ac) / 2, (aj + am) / 2 + ofst, w, co_res);
+                                nLocal++;
+                                localId++;
+                                local[nLocal] = new coor();
+                                local[nLocal].cid = localId;
+                                local[nLocal].cox = (tx0 + tx1) / 2;
+                                local[nLocal].coy = (ty0 + ty1) / 2;
+                                local[nLocal].coz = interpola_finer((tx0 + tx1) / 2, (ty0 + ty1) / 2, (z0 + z1) / 2 + ofst, nRes, co_res);
 
-                                u++;
-                                c++;
-                                co_t[u] = new coor();
-                                co_t[u].cid = c;
-                                co_t[u].cox = (ab + ae) / 2;
-                                co_t[u].coy = (ac + af) / 2;
-                                co_t[u].coz = interpola_finer((ab + ae) / 2, (ac + af) / 2, (am + ap) / 2 + ofst, w, co_res);
+                                nLocal++;
+                                localId++;
+                                local[nLocal] = new coor();
+                                local[nLocal].cid = localId;
+                                local[nLocal].cox = (tx1 + tx3) / 2;
+                                local[nLocal].coy = (ty1 + ty3) / 2;
+                                local[nLocal].coz = interpola_finer((tx1 + tx3) / 2, (ty1 + ty3) / 2, (z1 + z3) / 2 + ofst, nRes, co_res);
 
-                                u++;
-                                c++;
-                                co_t[u] = new coor();
-                                co_t[u].cid = c;
-                                co_t[u].cox = (y + ae) / 2;
-                                co_t[u].coy = (z + af) / 2;
-                                co_t[u].coz = interpola_finer((y + ae) / 2, (z + af) / 2, (aj + ap) / 2 + ofst, w, co_res);
+                                nLocal++;
+                                localId++;
+                                local[nLocal] = new coor();
+                                local[nLocal].cid = localId;
+                                local[nLocal].cox = (tx0 + tx3) / 2;
+                                local[nLocal].coy = (ty0 + ty3) / 2;
+                                local[nLocal].coz = interpola_finer((tx0 + tx3) / 2, (ty0 + ty3) / 2, (z0 + z3) / 2 + ofst, nRes, co_res);
                             }
 
-                            for (int i1 = 1; i1 <= u; i1++)
+                            for (int n = 1; n <= nLocal; n++)
                             {
-                                bj = false;
-                                for (int i2 = 0; i2 < v; i2++)
+                                found = false;
+                                for (int j = 0; j < nGrid; j++)
                                 {
-                                    if (co_all_t[i2].cox == co_t[i1].cox && co_all_t[i2].coy == co_t[i1].coy && co_all_t[i2].coz == co_t[i1].coz)
+                                    if (grid[j].cox == local[n].cox && grid[j].coy == local[n].coy && grid[j].coz == local[n].coz)
                                     {
-                                        co_t[i1].cid = co_all_t[i2].cid;
-                                        bj = true;
+                                        local[n].cid = grid[j].cid;
+                                        found = true;
                                     }
                                 }
 
-                                if (bj == false)
+                                if (found == false)
                                 {
-                                    d++;
-                                    co_all_t[v] = new coor();
-                                    co_all_t[v].cid = d;
-                                    co_t[i1].cid = d;
-                                    co_all_t[v].cox = co_t[i1].cox;
-                                    co_all_t[v].coy = co_t[i1].coy;
-                                    co_all_t[v].coz = co_t[i1].coz;
-                                    v++;
+                                    gridId++;
+                                    grid[nGrid] = new coor();
+                                    grid[nGrid].cid = gridId;
+                                    local[n].cid = gridId;
+                                    grid[nGrid].cox = local[n].cox;
+                                    grid[nGrid].coy = local[n].coy;
+                                    grid[nGrid].coz = local[n].coz;
+                                    nGrid++;
                                 }
                             }
 
-                            b++;
-                            co[t] = new conect();
-                            co[t].nam = "T4";
-                            co[t].gro1 = "finer_" + name3;
-                            co[t].gro2 = "finer_" + name3;
-                            co[t].zoid = b;
-                            co[t].p0 = co_t[1].cid;
-                            co[t].p1 = co_t[9].cid;
-                            co[t].p2 = co_t[7].cid;
-                            co[t].p3 = co_t[4].cid;
-                            t++;
+                            zoneId++;
+                            zones[nZones] = new conect();
+                            zones[nZones].nam = "T4";
+                            zones[nZones].gro1 = "finer_" + name3;
+                            zones[nZones].gro2 = "finer_" + name3;
+                            zones[nZones].zoid = zoneId;
+                            zones[nZones].p0 = local[1].cid;
+                            zones[nZones].p1 = local[9].cid;
+                            zones[nZones].p2 = local[7].cid;
+                            zones[nZones].p3 = local[4].cid;
+                            nZones++;
 
-                            b++;
-                            co[t] = new conect();
-                            co[t].nam = "T4";
-                            co[t].gro1 = "finer_" + name3;
-                            co[t].gro2 = "finer_" + name3;
-                            co[t].zoid = b;
-                            co[t].p0 = co_t[2].cid;
-                            co[t].p1 = co_t[7].cid;
-                            co[t].p2 = co_t[8].cid;
-                            co[t].p3 = co_t[5].cid;
-                            t++;
+                            zoneId++;
+                            zones[nZones] = new conect();
+                            zones[nZones].nam = "T4";
+                            zones[nZones].gro1 = "finer_" + name3;
+                            zones[nZones].gro2 = "finer_" + name3;
+                            zones[nZones].zoid = zoneId;
+                            zones[nZones].p0 = local[2].cid;
+                            zones[nZones].p1 = local[7].cid;
+                            zones[nZones].p2 = local[8].cid;
+                            zones[nZones].p3 = local[5].cid;
+                            nZones++;
 
-                            b++;
-                            co[t] = new conect();
-                            co[t].nam = "T4";
-                            co[t].gro1 = "finer_" + name3;
-                            co[t].gro2 = "finer_" + name3;
-                            co[t].zoid = b;
-                            co[t].p0 = co_t[3].cid;
-                            co[t].p1 = co_t[8].cid;
-                            co[t].p2 = co_t[9].cid;
-                            co[t].p3 = co_t[6].cid;
-                            t++;
+                            zoneId++;
+                            zones[nZones] = new conect();
+                            zones[nZones].nam = "T4";
+                            zones[nZones].gro1 = "finer_" + name3;
+                            zones[nZones].gro2 = "finer_" + name3;
+                            zones[nZones].zoid = zoneId;
+                            zones[nZones].p0 = local[3].cid;
+                            zones[nZones].p1 = local[8].cid;
+                            zones[nZones].p2 = local[9].cid;
+                            zones[nZones].p3 = local[6].cid;
+                            nZones++;
 
-                            b++;
-                            co[t] = new conect();
-                            co[t].nam = "P5";
-                            co[t].gro1 = "finer_" + name3;
-                            co[t].gro2 = "finer_" + name3;
-                            co[t].zoid = b;
-                            co[t].p0 = co_t[2].cid;
-                            co[t].p1 = co_t[3].cid;
-                            co[t].p2 = co_t[7].cid;
-                            co[t].p3 = co_t[1].cid;
-                            co[t].p4 = co_t[9].cid;
-                            t++;
+                            zoneId++;
+                            zones[nZones] = new conect();
+                            zones[nZones].nam = "P5";
+                            zones[nZones].gro1 = "finer_" + name3;
+                            zones[nZones].gro2 = "finer_" + name3;
+                            zones[nZones].zoid = zoneId;
+                            zones[nZones].p0 = local[2].cid;
+                            zones[nZones].p1 = local[3].cid;
+                            zones[nZones].p2 = local[7].cid;
+                            zones[nZones].p3 = local[1].cid;
+                            zones[nZones].p4 = local[9].cid;
+                            nZones++;
 
-                            b++;
-                            co[t] = new conect();
-                            co[t].nam = "P5";
-                            co[t].gro1 = "finer_" + name3;
-                            co[t].gro2 = "finer_" + name3;
-                            co[t].zoid = b;
-                            co[t].p0 = co_t[3].cid;
-                            co[t].p1 = co_t[2].cid;
-                            co[t].p2 = co_t[9].cid;
-                            co[t].p3 = co_t[8].cid;
-                            co[t].p4 = co_t[7].cid;
-                            t++;
+                            zoneId++;
+                            zones[nZones] = new conect();
+                            zones[nZones].nam = "P5";
+                            zones[nZones].gro1 = "finer_" + name3;
+                            zones[nZones].gro2 = "finer_" + name3;
+                            zones[nZones].zoid = zoneId;
+                            zones[nZones].p0 = local[3].cid;
+                            zones[nZones].p1 = local[2].cid;
+                            zones[nZones].p2 = local[9].cid;
+                            zones[nZones].p3 = local[8].cid;
+                            zones[nZones].p4 = local[7].cid;
+                            nZones++;
 
                             if (opt_int == "true")
                             {
-                                b++;
-                                co[t] = new conect();
-                                co[t].nam = "W6";
-                                co[t].gro1 = "finer_2_" + name3;
-                                co[t].gro2 = "finer_2_" + name3;
-                                co[t].zoid = b;
-                                co[t].p0 = co_t[9].cid;
-                                co[t].p1 = co_t[4].cid;
-                                co[t].p2 = co_t[15].cid;
-                                co[t].p3 = co_t[7].cid;
-                                co[t].p4 = co_t[10].cid;
-                                co[t].p5 = co_t[13].cid;
-                                t++;
+                                zoneId++;
+                                zones[nZones] = new conect();
+                                zones[nZones].nam = "W6";
+                                zones[nZones].gro1 = "finer_2_" + name3;
+                                zones[nZones].gro2 = "finer_2_" + name3;
+                                zones[nZones].zoid = zoneId;
+                                zones[nZones].p0 = local[9].cid;
+                                zones[nZones].p1 = local[4].cid;
+                                zones[nZones].p2 = local[15].cid;
+                                zones[nZones].p3 = local[7].cid;
+                                zones[nZones].p4 = local[10].cid;
+                                zones[nZones].p5 = local[13].cid;
+                                nZones++;
 
-                                b++;
-                                co[t] = new conect();
-                                co[t].nam = "W6";
-                                co[t].gro1 = "finer_2_" + name3;
-                                co[t].gro2 = "finer_2_" + name3;
-                                co[t].zoid = b;
-                                co[t].p0 = co_t[6].cid;
-                                co[t].p1 = co_t[9].cid;
-                                co[t].p2 = co_t[12].cid;
-                                co[t].p3 = co_t[8].cid;
-                                co[t].p4 = co_t[15].cid;
-                                co[t].p5 = co_t[14].cid;
-                                t++;
+                                zoneId++;
+                                zones[nZones] = new conect();
+                                zones[nZones].nam = "W6";
+                                zones[nZones].gro1 = "finer_2_" + name3;
+                                zones[nZones].gro2 = "finer_2_" + name3;
+                                zones[nZones].zoid = zoneId;
+                                zones[nZones].p0 = local[6].cid;
+                                zones[nZones].p1 = local[9].cid;
+                                zones[nZones].p2 = local[12].cid;
+                                zones[nZones].p3 = local[8].cid;
+                                zones[nZones].p4 = local[15].cid;
+                                zones[nZones].p5 = local[14].cid;
+                                nZones++;
 
-                                b++;
-                                co[t] = new conect();
-                                co[t].nam = "W6";
-                                co[t].gro1 = "finer_2_" + name3;
-                                co[t].gro2 = "finer_2_" + name3;
-                                co[t].zoid = b;
-                                co[t].p0 = co_t[8].cid;
-                                co[t].p1 = co_t[7].cid;
-                                co[t].p2 = co_t[14].cid;
-                                co[t].p3 = co_t[5].cid;
-                                co[t].p4 = co_t[13].cid;
-                                co[t].p5 = co_t[11].cid;
-                                t++;
+                                zoneId++;
+                                zones[nZones] = new conect();
+                                zones[nZones].nam = "W6";
+                                zones[nZones].gro1 = "finer_2_" + name3;
+                                zones[nZones].gro2 = "finer_2_" + name3;
+                                zones[nZones].zoid = zoneId;
+                                zones[nZones].p0 = local[8].cid;
+                                zones[nZones].p1 = local[7].cid;
+                                zones[nZones].p2 = local[14].cid;
+                                zones[nZones].p3 = local[5].cid;
+                                zones[nZones].p4 = local[13].cid;
+                                zones[nZones].p5 = local[11].cid;
+                                nZones++;
 
-                                b++;
-                                co[t] = new conect();
-                                co[t].nam = "W6";
-                                co[t].gro1 = "finer_2_" + name3;
-                                co[t].gro2 = "finer_2_" + name3;
-                                co[t].zoid = b;
-                                co[t].p0 = co_t[7].cid;
-                                co[t].p1 = co_t[8].cid;
-                                co[t].p2 = co_t[13].cid;
-                                co[t].p3 = co_t[9].cid;
-                                co[t].p4 = co_t[14].cid;
-                                co[t].p5 = co_t[15].cid;
-                                t++;
+                                zoneId++;
+                                zones[nZones] = new conect();
+                                zones[nZones].nam = "W6";
+                                zones[nZones].gro1 = "finer_2_" + name3;
+                                zones[nZones].gro2 = "finer_2_" + name3;
+                                zones[nZones].zoid = zoneId;
+                                zones[nZones].p0 = local[7].cid;
+                                zones[nZones].p1 = local[8].cid;
+                                zones[nZones].p2 = local[13].cid;
+                                zones[nZones].p3 = local[9].cid;
+                                zones[nZones].p4 = local[14].cid;
+                                zones[nZones].p5 = local[15].cid;
+                                nZones++;
                             }
 
                             if (opt_int == "true")
                             {
-                                sw.WriteLine(co_t[12].cox + " " + co_t[12].coy + " " + co_t[12].coz);
-                                sw.WriteLine(co_t[15].cox + " " + co_t[15].coy + " " + co_t[15].coz);
-                                sw.WriteLine(co_t[14].cox + " " + co_t[14].coy + " " + co_t[14].coz);
+                                sw.WriteLine(local[12].cox + " " + local[12].coy + " " + local[12].coz);
+                                sw.WriteLine(local[15].cox + " " + local[15].coy + " " + local[15].coz);
+                                sw.WriteLine(local[14].cox + " " + local[14].coy + " " + local[14].coz);
 
-                                sw.WriteLine(co_t[15].cox + " " + co_t[15].coy + " " + co_t[15].coz);
-                                sw.WriteLine(co_t[10].cox + " " + co_t[10].coy + " " + co_t[10].coz);
-                                sw.WriteLine(co_t[13].cox + " " + co_t[13].coy + " " + co_t[13].coz);
+                                sw.WriteLine(local[15].cox + " " + local[15].coy + " " + local[15].coz);
+                                sw.WriteLine(local[10].cox + " " + local[10].coy + " " + local[10].coz);
+                                sw.WriteLine(local[13].cox + " " + local[13].coy + " " + local[13].coz);
 
-                                sw.WriteLine(co_t[15].cox + " " + co_t[15].coy + " " + co_t[15].coz);
-                                sw.WriteLine(co_t[13].cox + " " + co_t[13].coy + " " + co_t[13].coz);
-                                sw.WriteLine(co_t[14].cox + " " + co_t[14].coy + " " + co_t[14].coz);
+                                sw.WriteLine(local[15].cox + " " + local[15].coy + " " + local[15].coz);
+                                sw.WriteLine(local[13].cox + " " + local[13].coy + " " + local[13].coz);
+                                sw.WriteLine(local[14].cox + " " + local[14].coy + " " + local[14].coz);
 
-                                sw.WriteLine(co_t[13].cox + " " + co_t[13].coy + " " + co_t[13].coz);
-                                sw.WriteLine(co_t[11].cox + " " + co_t[11].coy + " " + co_t[11].coz);
-                                sw.WriteLine(co_t[14].cox + " " + co_t[14].coy + " " + co_t[14].coz);
+                                sw.WriteLine(local[13].cox + " " + local[13].coy + " " + local[13].coz);
+                                sw.WriteLine(local[11].cox + " " + local[11].coy + " " + local[11].coz);
+                                sw.WriteLine(local[14].cox + " " + local[14].coy + " " + local[14].coz);
                             }
                             else
                             {
-                                sw.WriteLine(co_t[6].cox + " " + co_t[6].coy + " " + co_t[6].coz);
-                                sw.WriteLine(co_t[9].cox + " " + co_t[9].coy + " " + co_t[9].coz);
-                                sw.WriteLine(co_t[8].cox + " " + co_t[8].coy + " " + co_t[8].coz);
+                                sw.WriteLine(local[6].cox + " " + local[6].coy + " " + local[6].coz);
+                                sw.WriteLine(local[9].cox + " " + local[9].coy + " " + local[9].coz);
+                                sw.WriteLine(local[8].cox + " " + local[8].coy + " " + local[8].coz);
 
-                                sw.WriteLine(co_t[9].cox + " " + co_t[9].coy + " " + co_t[9].coz);
-                                sw.WriteLine(co_t[4].cox + " " + co_t[4].coy + " " + co_t[4].coz);
-                                sw.WriteLine(co_t[7].cox + " " + co_t[7].coy + " " + co_t[7].coz);
+                                sw.WriteLine(local[9].cox + " " + local[9].coy + " " + local[9].coz);
+                                sw.WriteLine(local[4].cox + " " + local[4].coy + " " + local[4].coz);
+                                sw.WriteLine(local[7].cox + " " + local[7].coy + " " + local[7].coz);
 
-                                sw.WriteLine(co_t[9].cox + " " + co_t[9].coy + " " + co_t[9].coz);
-                                sw.WriteLine(co_t[7].cox + " " + co_t[7].coy + " " + co_t[7].coz);
-                                sw.WriteLine(co_t[8].cox + " " + co_t[8].coy + " " + co_t[8].coz);
+                                sw.WriteLine(local[9].cox + " " + local[9].coy + " " + local[9].coz);
+                                sw.WriteLine(local[7].cox + " " + local[7].coy + " " + local[7].coz);
+                                sw.WriteLine(local[8].cox + " " + local[8].coy + " " + local[8].coz);
 
-                                sw.WriteLine(co_t[8].cox + " " + co_t[8].coy + " " + co_t[8].coz);
-                                sw.WriteLine(co_t[7].cox + " " + co_t[7].coy + " " + co_t[7].coz);
-                                sw.WriteLine(co_t[5].cox + " " + co_t[5].coy + " " + co_t[5].coz);
+                                sw.WriteLine(local[8].cox + " " + local[8].coy + " " + local[8].coz);
+                                sw.WriteLine(local[7].cox + " " + local[7].coy + " " + local[7].coz);
+                                sw.WriteLine(local[5].cox + " " + local[5].coy + " " + local[5].coz);
                             }
                         }
                     }
                     else if (name4 == "true")
                     {
-                        x = Math.Pow(Math.Pow(ah - ak, 2) + Math.Pow(ai - al, 2), 0.5);
-                        ax = x;
+                        dist = Math.Pow(Math.Pow(x0 - x1, 2) + Math.Pow(y0 - y1, 2), 0.5);
+                        len01 = dist;
 
-                        x = Math.Pow(Math.Pow(ah - an, 2) + Math.Pow(ai - ao, 2), 0.5);
-                        aw = x;
+                        dist = Math.Pow(Math.Pow(x0 - x3, 2) + Math.Pow(y0 - y3, 2), 0.5);
+                        len03 = dist;
 
-                        x = Math.Pow(Math.Pow(an - ak, 2) + Math.Pow(ao - al, 2), 0.5);
-                        av = x;
+                        dist = Math.Pow(Math.Pow(x3 - x1, 2) + Math.Pow(y3 - y1, 2), 0.5);
+                        len13 = dist;
 
-                        if (av > aw && av > ax)
+                        if (len13 > len03 && len13 > len01)
                         {
-                            g = 1;
+                            longSide = 1;
                         }
 
-                        if (aw > av && aw > ax)
+                        if (len03 > len13 && len03 > len01)
                         {
-                            g = 2;
+                            longSide = 2;
                         }
 
-                        if (ax > av && ax > aw)
+                        if (len01 > len13 && len01 > len03)
                         {
-                            g = 3;
+                            longSide = 3;
                         }
 
-                        if (g == 2)
+                        if (longSide == 2)
                         {
-                            double tt4 = ah;
-                            ah = ak;
-                            ak = tt4;
+                            double swapX = x0;
+                            x0 = x1;
+                            x1 = swapX;
 
-                            double tt5 = ai;
-                            ai = al;
-                            al = tt5;
+                            double swapY = y0;
+                            y0 = y1;
+                            y1 = swapY;
 
-                            double tt6 = aj;
-                            aj = am;
-                            am = tt6;
+                            double swapZ = z0;
+                            z0 = z1;
+                            z1 = swapZ;
 
-                            double tt7 = y;
-                            y = ab;
-                            ab = tt7;
+                            double swapTx = tx0;
+                            tx0 = tx1;
+                            tx1 = swapTx;
 
-                            double tt8 = z;
-                            z = ac;
-                            ac = tt8;
+                            double swapTy = ty0;
+                            ty0 = ty1;
+                            ty1 = swapTy;
 
-                            double tt9 = aa;
-                            aa = ad;
-                            ad = tt9;
+                            double swapTz = tz0;
+                            tz0 = tz1;
+                            tz1 = swapTz;
                         }
 
-                        if (g == 3)
+                        if (longSide == 3)
                         {
-                            double tt10 = ah;
-                            ah = an;
-                            an = tt10;
+                            double swapX = x0;
+                            x0 = x3;
+                            x3 = swapX;
 
-                            double tt11 = ai;
-                            ai = ao;
-                            ao = tt11;
+                            double swapY = y0;
+                            y0 = y3;
+                            y3 = swapY;
 
-                            double tt12 = aj;
-                            aj = ap;
-                            ap = tt12;
+                            double swapZ = z0;
+                            z0 = z3;
+                            z3 = swapZ;
 
-                            double tt13 = y;
-                            y = ae;
-                            ae = tt13;
+                            double swapTx = tx0;
+                            tx0 = tx3;
+                            tx3 = swapTx;
 
-                            double tt14 = z;
-                            z = af;
-                            af = tt14;
+                            double swapTy = ty0;
+                            ty0 = ty3;
+                            ty3 = swapTy;
 
-                            double tt15 = aa;
-                            aa = ag;
-                            ag = tt15;
+                            double swapTz = tz0;
+                            tz0 = tz3;
+                            tz3 = swapTz;
                         }
 
-                        double Tri_0 = ae - ab;
-                        double Tri_1 = af - ac;
+                        double ux = tx3 - tx1;
+                        double uy = ty3 - ty1;
 
-                        double Tri_2 = ae - y;
-                        double Tri_3 = af - z;
+                        double vx = tx3 - tx0;
+                        double vy = ty3 - ty0;
 
-                        if (Tri_0 * Tri_3 - Tri_1 * Tri_2 < 0)
+                        if (ux * vy - uy * vx < 0)
                         {
-                            double tt16 = ab;
-                            ab = ae;
-                            ae = tt16;
+                            double swapTx = tx1;
+                            tx1 = tx3;
+                            tx3 = swapTx;
 
-                            double tt17 = ac;
-                            ac = af;
-                            af = tt17;
+                            double swapTy = ty1;
+                            ty1 = ty3;
+                            ty3 = swapTy;
 
-                            double tt18 = ad;
-                            ad = ag;
-                            ag = tt18;
+                            double swapTz = tz1;
+                            tz1 = tz3;
+                            tz3 = swapTz;
 
-                            double tt19 = ak;
-                            ak = an;
-                            an = tt19;
+                            double swapX = x1;
+                            x1 = x3;
+                            x3 = swapX;
 
-                            double tt20 = al;
-                            al = ao;
-                            ao = tt20;
+                            double swapY = y1;
+                            y1 = y3;
+                            y3 = swapY;
 
-                            double tt21 = am;
-                            am = ap;
-                            ap = tt21;
+                            double swapZ = z1;
+                            z1 = z3;
+                            z3 = swapZ;
                         }
 
-                        c = 0;
-                        u = 0;
+                        localId = 0;
+                        nLocal = 0;
 
-                        u++;
-                        c++;
-                        co_t[u] = new coor();
-                        co_t[u].cid = c;
-                        co_t[u].cox = ah;
-                        co_t[u].coy = ai;
-                        co_t[u].coz = aj;
+                        nLocal++;
+                        localId++;
+                        local[nLocal] = new coor();
+                        local[nLocal].cid = localId;
+                        local[nLocal].cox = x0;
+                        local[nLocal].coy = y0;
+                        local[nLocal].coz = z0;
 
-                        u++;
-                        c++;
-                        co_t[u] = new coor();
-                        co_t[u].cid = c;
-                        co_t[u].cox = an;
-                        co_t[u].coy = ao;
-                        co_t[u].coz = ap + hei;
+                        nLocal++;
+                        localId++;
+                        local[nLocal] = new coor();
+                        local[nLocal].cid = localId;
+                        local[nLocal].cox = x3;
+                        local[nLocal].coy = y3;
+                        local[nLocal].coz = z3 + hei;
 
-                        u++;
-                        c++;
-                        co_t[u] = new coor();
-                        co_t[u].cid = c;
-                        co_t[u].cox = ak;
-                        co_t[u].coy = al;
-                        co_t[u].coz = am + hei;
+                        nLocal++;
+                        localId++;
+                        local[nLocal] = new coor();
+                        local[nLocal].cid = localId;
+                        local[nLocal].cox = x1;
+                        local[nLocal].coy = y1;
+                        local[nLocal].coz = z1 + hei;
 
-                        u++;
-                        c++;
-                        co_t[u] = new coor();
-                        co_t[u].cid = c;
-                        co_t[u].cox = ah;
-                        co_t[u].coy = ai;
-                        co_t[u].coz = aj + hei;
+                        nLocal++;
+                        localId++;
+                        local[nLocal] = new coor();
+                        local[nLocal].cid = localId;
+                        local[nLocal].cox = x0;
+                        local[nLocal].coy = y0;
+                        local[nLocal].coz = z0 + hei;
 
-                        u++;
-                        c++;
-                        co_t[u] = new coor();
-                        co_t[u].cid = c;
-                        co_t[u].cox = an;
-                        co_t[u].coy = ao;
-                        co_t[u].coz = ap;
+                        nLocal++;
+                        localId++;
+                        local[nLocal] = new coor();
+                        local[nLocal].cid = localId;
+                        local[nLocal].cox = x3;
+                        local[nLocal].coy = y3;
+                        local[nLocal].coz = z3;
 
-                        u++;
-                        c++;
-                        co_t[u] = new coor();
-                        co_t[u].cid = c;
-                        co_t[u].cox = ak;
-                        co_t[u].coy = al;
-                        co_t[u].coz = am;
+                        nLocal++;
+                        localId++;
+                        local[nLocal] = new coor();
+                        local[nLocal].cid = localId;
+                        local[nLocal].cox = x1;
+                        local[nLocal].coy = y1;
+                        local[nLocal].coz = z1;
 
                         if (opt_int == "true")
                         {
-                            u++;
-                            c++;
-                            co_t[u] = new coor();
-                            co_t[u].cid = c;
-                            co_t[u].cox = ah;
-                            co_t[u].coy = ai;
-                            co_t[u].coz = aj + ofst;
+                            nLocal++;
+                            localId++;
+                            local[nLocal] = new coor();
+                            local[nLocal].cid = localId;
+                            local[nLocal].cox = x0;
+                            local[nLocal].coy = y0;
+                            local[nLocal].coz = z0 + ofst;
 
-                            u++;
-                            c++;
-                            co_t[u] = new coor();
-                            co_t[u].cid = c;
-                            co_t[u].cox = an;
-                            co_t[u].coy = ao;
-                            co_t[u].coz = ap + ofst;
+                            nLocal++;
+                            localId++;
+                            local[nLocal] = new coor();
+                            local[nLocal].cid = localId;
+                            local[nLocal].cox = x3;
+                            local[nLocal].coy = y3;
+                            local[nLocal].coz = z3 + ofst;
 
-                            u++;
-                            c++;
-                            co_t[u] = new coor();
-                            co_t[u].cid = c;
-                            co_t[u].cox = ak;
-                            co_t[u].coy = al;
-                            co_t[u].coz = am + ofst;
+                            nLocal++;
+                            localId++;
+                            local[nLocal] = new coor();
+                            local[nLocal].cid = localId;
+                            local[nLocal].cox = x1;
+                            local[nLocal].coy = y1;
+                            local[nLocal].coz = z1 + ofst;
                         }
 
-                        for (int i1 = 1; i1 <= u; i1++)
+                        for (int n = 1; n <= nLocal; n++)
                         {
-                            bj = false;
-                            for (int i2 = 0; i2 < v; i2++)
+                            found = false;
+                            for (int j = 0; j < nGrid; j++)
                             {
-                                if (co_all_t[i2].cox == co_t[i1].cox && co_all_t[i2].coy == co_t[i1].coy && co_all_t[i2].coz == co_t[i1].coz)
+                                if (grid[j].cox == local[n].cox && grid[j].coy == local[n].coy && grid[j].coz == local[n].coz)
                                 {
-                                    co_t[i1].cid = co_all_t[i2].cid;
-                                    bj = true;
+                                    local[n].cid = grid[j].cid;
+                                    found = true;
                                 }
                             }
 
-                            if (bj == false)
+                            if (found == false)
                             {
-                                d++;
-                                co_all_t[v] = new coor();
-                                co_all_t[v].cid = d;
-                                co_t[i1].cid = d;
-                                co_all_t[v].cox = co_t[i1].cox;
-                                co_all_t[v].coy = co_t[i1].coy;
-                                co_all_t[v].coz = co_t[i1].coz;
-                                v++;
+                                gridId++;
+                                grid[nGrid] = new coor();
+                                grid[nGrid].cid = gridId;
+                                local[n].cid = gridId;
+                                grid[nGrid].cox = local[n].cox;
+                                grid[nGrid].coy = local[n].coy;
+                                grid[nGrid].coz = local[n].coz;
+                                nGrid++;
                             }
                         }
 
-                        b++;
-                        co[t] = new conect();
-                        co[t].nam = "W6";
-                        co[t].gro1 = "finer_" + name3;
-                        co[t].gro2 = "finer_" + name3;
-                        co[t].zoid = b;
-                        co[t].p0 = co_t[1].cid;
-                        co[t].p1 = co_t[6].cid;
-                        co[t].p2 = co_t[4].cid;
-                        co[t].p3 = co_t[5].cid;
-                        co[t].p4 = co_t[3].cid;
-                        co[t].p5 = co_t[2].cid;
-                        t++;
+                        zoneId++;
+                        zones[nZones] = new conect();
+                        zones[nZones].nam = "W6";
+                        zones[nZones].gro1 = "finer_" + name3;
+                        zones[nZones].gro2 = "finer_" + name3;
+                        zones[nZones].zoid = zoneId;
+                        zones[nZones].p0 = local[1].cid;
+                        zones[nZones].p1 = local[6].cid;
+                        zones[nZones].p2 = local[4].cid;
+                        zones[nZones].p3 = local[5].cid;
+                        zones[nZones].p4 = local[3].cid;
+                        zones[nZones].p5 = local[2].cid;
+                        nZones++;
 
                         if (opt_int == "true")
                         {
-                            b++;
-                            co[t] = new conect();
-                            co[t].nam = "W6";
-                            co[t].gro1 = "finer_2_" + name3;
-                            co[t].gro2 = "finer_2_" + name3;
-                            co[t].zoid = b;
-                            co[t].p0 = co_t[4].cid;
-                            co[t].p1 = co_t[3].cid;
-                            co[t].p2 = co_t[7].cid;
-                            co[t].p3 = co_t[2].cid;
-                            co[t].p4 = co_t[9].cid;
-                            co[t].p5 = co_t[8].cid;
-                            t++;
+                            zoneId++;
+                            zones[nZones] = new conect();
+                            zones[nZones].nam = "W6";
+                            zones[nZones].gro1 = "finer_2_" + name3;
+                            zones[nZones].gro2 = "finer_2_" + name3;
+                            zones[nZones].zoid = zoneId;
+                            zones[nZones].p0 = local[4].cid;
+                            zones[nZones].p1 = local[3].cid;
+                            zones[nZones].p2 = local[7].cid;
+                            zones[nZones].p3 = local[2].cid;
+                            zones[nZones].p4 = local[9].cid;
+                            zones[nZones].p5 = local[8].cid;
+                            nZones++;
                         }
 
                         if (opt2 == "true")
                         {
-                            if (a_tr_2[int_for].p0.coz + ofst > melev)
+                            if (top[i].p0.coz + ofst > melev)
                             {
-                                sw.WriteLine(a_tr_2[int_for].p0.cox + " " + a_tr_2[int_for].p0.coy + " " + a_tr_2[int_for].p0.coz);
+                                sw.WriteLine(top[i].p0.cox + " " + top[i].p0.coy + " " + top[i].p0.coz);
                             }
                             else
                             {
-                                sw.WriteLine(a_tr_2[int_for].p0.cox + " " + a_tr_2[int_for].p0.coy + " " + (a_tr_2[int_for].p0.coz + ofst));
+                                sw.WriteLine(top[i].p0.cox + " " + top[i].p0.coy + " " + (top[i].p0.coz + ofst));
                             }
 
-                            if (a_tr_2[int_for].p1.coz + ofst > melev)
+                            if (top[i].p1.coz + ofst > melev)
                             {
-                                sw.WriteLine(a_tr_2[int_for].p1.cox + " " + a_tr_2[int_for].p1.coy + " " + a_tr_2[int_for].p1.coz);
+                                sw.WriteLine(top[i].p1.cox + " " + top[i].p1.coy + " " + top[i].p1.coz);
                             }
                             else
                             {
-                                sw.WriteLine(a_tr_2[int_for].p1.cox + " " + a_tr_2[int_for].p1.coy + " " + (a_tr_2[int_for].p1.coz + ofst));
+                                sw.WriteLine(top[i].p1.cox + " " + top[i].p1.coy + " " + (top[i].p1.coz + ofst));
                             }
 
-                            if (a_tr_2[int_for].p3.coz + ofst > melev)
+                            if (top[i].p3.coz + ofst > melev)
                             {
-                                sw.WriteLine(a_tr_2[int_for].p3.cox + " " + a_tr_2[int_for].p3.coy + " " + a_tr_2[int_for].p3.coz);
+                                sw.WriteLine(top[i].p3.cox + " " + top[i].p3.coy + " " + top[i].p3.coz);
                             }
                             else
                             {
-                                sw.WriteLine(a_tr_2[int_for].p3.cox + " " + a_tr_2[int_for].p3.coy + " " + (a_tr_2[int_for].p3.coz + ofst));
+                                sw.WriteLine(top[i].p3.cox + " " + top[i].p3.coy + " " + (top[i].p3.coz + ofst));
                             }
                         }
                         else
                         {
-                            sw.WriteLine(a_tr_2[int_for].p0.cox + " " + a_tr_2[int_for].p0.coy + " " + (a_tr_2[int_for].p0.coz + ofst));
-                            sw.WriteLine(a_tr_2[int_for].p1.cox + " " + a_tr_2[int_for].p1.coy + " " + (a_tr_2[int_for].p1.coz + ofst));
-                            sw.WriteLine(a_tr_2[int_for].p3.cox + " " + a_tr_2[int_for].p3.coy + " " + (a_tr_2[int_for].p3.coz + ofst));
+                            sw.WriteLine(top[i].p0.cox + " " + top[i].p0.coy + " " + (top[i].p0.coz + ofst));
+                            sw.WriteLine(top[i].p1.cox + " " + top[i].p1.coy + " " + (top[i].p1.coz + ofst));
+                            sw.WriteLine(top[i].p3.cox + " " + top[i].p3.coy + " " + (top[i].p3.coz + ofst));
                         }
                     }
                     else
                     {
-                        sw.WriteLine(a_tr_2[int_for].p0.cox + " " + a_tr_2[int_for].p0.coy + " " + a_tr_2[int_for].p0.coz);
-                        sw.WriteLine(a_tr_2[int_for].p1.cox + " " + a_tr_2[int_for].p1.coy + " " + a_tr_2[int_for].p1.coz);
-                        sw.WriteLine(a_tr_2[int_for].p3.cox + " " + a_tr_2[int_for].p3.coy + " " + a_tr_2[int_for].p3.coz);
+                        sw.WriteLine(top[i].p0.cox + " " + top[i].p0.coy + " " + top[i].p0.coz);
+                        sw.WriteLine(top[i].p1.cox + " " + top[i].p1.coy + " " + top[i].p1.coz);
+                        sw.WriteLine(top[i].p3.cox + " " + top[i].p3.coy + " " + top[i].p3.coz);
                     }
                 }
             }
 
             using (StreamWriter sw = File.CreateText(name2 + "\\finer_" + name3 + "_Grid.FLAC3D"))
             {
-                for (int int_for = 0; int_for < v; int_for++)
+                for (int i = 0; i < nGrid; i++)
                 {
-                    sw.WriteLine("G " + co_all_t[int_for].cid + ", " + co_all_t[int_for].cox + ", " + co_all_t[int_for].coy + ", " + co_all_t[int_for].coz);
+                    sw.WriteLine("G " + grid[i].cid + ", " + grid[i].cox + ", " + grid[i].coy + ", " + grid[i].coz);
                 }
-                for (int int_for = 0; int_for < t; int_for++)
+                for (int i = 0; i < nZones; i++)
                 {
-                    if (co[int_for].nam == "T4")
+                    if (zones[i].nam == "T4")
                     {
-                        sw.WriteLine("Z " + co[int_for].nam + " " + co[int_for].zoid + ", " + co[int_for].p0 + ", " + co[int_for].p1 + ", " + co[int_for].p2 + ", " + co[int_for].p3);
+                        sw.WriteLine("Z " + zones[i].nam + " " + zones[i].zoid + ", " + zones[i].p0 + ", " + zones[i].p1 + ", " + zones[i].p2 + ", " + zones[i].p3);
                     }
 
-                    if (co[int_for].nam == "P5")
+                    if (zones[i].nam == "P5")
                     {
-                        sw.WriteLine("Z " + co[int_for].nam + " " + co[int_for].zoid + ", " + co[int_for].p0 + ", " + co[int_for].p1 + ", " + co[int_for].p2 + ", " + co[int_for].p3 + ", " + co[int_for].p4);
+                        sw.WriteLine("Z " + zones[i].nam + " " + zones[i].zoid + ", " + zones[i].p0 + ", " + zones[i].p1 + ", " + zones[i].p2 + ", " + zones[i].p3 + ", " + zones[i].p4);
                     }
 
-                    if (co[int_for].nam == "W6")
+                    if (zones[i].nam == "W6")
                     {
-                        sw.WriteLine("Z " + co[int_for].nam + " " + co[int_for].zoid + ", " + co[int_for].p0 + ", " + co[int_for].p1 + ", " + co[int_for].p2 + ", " + co[int_for].p3 + ", " + co[int_for].p4 + ", " + co[int_for].p5);
+                        sw.WriteLine("Z " + zones[i].nam + " " + zones[i].zoid + ", " + zones[i].p0 + ", " + zones[i].p1 + ", " + zones[i].p2 + ", " + zones[i].p3 + ", " + zones[i].p4 + ", " + zones[i].p5);
                     }
                 }
 
-                if (t > 0)
+                if (nZones > 0)
                 {
-                    sw.WriteLine("ZGROUP '" + co[0].gro1 + "' slot 1");
+                    sw.WriteLine("ZGROUP '" + zones[0].gro1 + "' slot 1");
                 }
-                p = 0;
-                aq = "";
-                for (int int_for = 0; int_for < t; int_for++)
+                groupCount = 0;
+                groupLine = "";
+                for (int i = 0; i < nZones; i++)
                 {
-                    if ((p + 1) % 16 == 0)
+                    if ((groupCount + 1) % 16 == 0)
                     {
-                        sw.WriteLine(aq);
-                        aq = "";
-                        p++;
+                        sw.WriteLine(groupLine);
+                        groupLine = "";
+                        groupCount++;
                     }
-                    p++;
-                    aq = aq + co[int_for].zoid + " ";
+                    groupCount++;
+                    groupLine = groupLine + zones[i].zoid + " ";
                 }
 
-                sw.WriteLine(aq);
+                sw.WriteLine(groupLine);
             }
 
             using (StreamWriter sw2 = File.CreateText(name2 + "\\finer_" + name3 + ".dat"))
