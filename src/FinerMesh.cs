@@ -12,7 +12,7 @@ namespace GM_330
             int nPoints = 0, nBottom = 0, nTop = 0;
             double dist, tx0, ty0, tz0, tx1, ty1, tz1, tx3, ty3, tz3, x0, y0, z0, x1, y1, z1, x3, y3, z3;
             string groupLine;
-            double dx0, dy0, dx1, dy1, len13, len03, len01, ay, az, ba, off1, off2, slope, px, py, angle;
+            double dx0, dy0, dx1, dy1, len13, len03, len01, off1, off2, slope, px, py, angle;
             bool refine, inside, found;
             bool[] same = new bool[4];
 
@@ -22,7 +22,6 @@ namespace GM_330
             coor[] points = new coor[3000000];
             coor_er[] nearest = new coor_er[22];
             coor[] local = new coor[3000000];
-            coor[] co_all = new coor[3000000];
             coor[] grid = new coor[3000000];
             coor[] co_res = new coor[3000000];
 
