@@ -625,8 +625,8 @@ namespace GM_330
                             if (same[1] == true)
                             {
                                 localId = 0;
-                                off1 = (tz3 - z3) / 1;
-                                off2 = (tz1 - z1) / 1;
+                                off1 = tz3 - z3;
+                                off2 = tz1 - z1;
 
                                 nLocal = 0;
                                 if (name4 == "true")
@@ -931,8 +931,8 @@ namespace GM_330
                             if (same[2] == true)
                             {
                                 localId = 0;
-                                off1 = (tz0 - z0) / 1;
-                                off2 = (tz3 - z3) / 1;
+                                off1 = tz0 - z0;
+                                off2 = tz3 - z3;
 
                                 nLocal = 0;
                                 if (name4 == "true")
@@ -1237,8 +1237,8 @@ namespace GM_330
                             if (same[3] == true)
                             {
                                 localId = 0;
-                                off1 = (tz1 - z1) / 1;
-                                off2 = (tz0 - z0) / 1;
+                                off1 = tz1 - z1;
+                                off2 = tz0 - z0;
 
                                 nLocal = 0;
                                 if (name4 == "true")
@@ -1546,7 +1546,7 @@ namespace GM_330
                             if (same[1] == true && same[2] == true)
                             {
                                 localId = 0;
-                                off1 = (tz3 - z3) / 1;
+                                off1 = tz3 - z3;
 
                                 nLocal = 0;
 
@@ -1744,7 +1744,7 @@ namespace GM_330
                             if (same[1] == true && same[3] == true)
                             {
                                 localId = 0;
-                                off1 = (tz1 - z1) / 1;
+                                off1 = tz1 - z1;
 
                                 nLocal = 0;
 
@@ -1942,7 +1942,7 @@ namespace GM_330
                             if (same[2] == true && same[3] == true)
                             {
                                 localId = 0;
-                                off1 = (tz0 - z0) / 1;
+                                off1 = tz0 - z0;
 
                                 nLocal = 0;
 

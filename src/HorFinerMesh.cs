@@ -799,8 +799,8 @@ namespace GM_330
                             {
                                 localId = 0;
 
-                                off1 = (tz3 - z3) / 1;
-                                off2 = (tz1 - z1) / 1;
+                                off1 = tz3 - z3;
+                                off2 = tz1 - z1;
 
                                 nLocal = 0;
 
@@ -925,8 +925,8 @@ namespace GM_330
                             {
                                 localId = 0;
 
-                                off1 = (tz0 - z0) / 1;
-                                off2 = (tz3 - z3) / 1;
+                                off1 = tz0 - z0;
+                                off2 = tz3 - z3;
 
                                 nLocal = 0;
 
@@ -1052,8 +1052,8 @@ namespace GM_330
                             {
                                 localId = 0;
 
-                                off1 = (tz1 - z1) / 1;
-                                off2 = (tz0 - z0) / 1;
+                                off1 = tz1 - z1;
+                                off2 = tz0 - z0;
 
                                 nLocal = 0;
 
@@ -1183,7 +1183,7 @@ namespace GM_330
                             {
                                 localId = 0;
 
-                                off1 = (tz3 - z3) / 1;
+                                off1 = tz3 - z3;
 
                                 nLocal = 0;
 
@@ -1265,7 +1265,7 @@ namespace GM_330
                             {
                                 localId = 0;
 
-                                off1 = (tz1 - z1) / 1;
+                                off1 = tz1 - z1;
 
                                 nLocal = 0;
 
@@ -1347,7 +1347,7 @@ namespace GM_330
                             {
                                 localId = 0;
 
-                                off1 = (tz0 - z0) / 1;
+                                off1 = tz0 - z0;
 
                                 nLocal = 0;
 
