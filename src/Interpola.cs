@@ -7,7 +7,7 @@ namespace GM_330
     {
         public void interpola_z_v3(string name1, string name2, double ofst, double melev, string name3, string opt_int, string opt2)
         {
-            int w = 0;
+            int nRes = 0;
             double x, y, z;
             coor[] co_res = new coor[3000000];
 
@@ -16,11 +16,11 @@ namespace GM_330
                 string[] arq1 = File.ReadAllLines(name2 + ".txt");
                 foreach (string line in arq1)
                 {
-                    co_res[w] = new coor();
-                    co_res[w].cox = Convert.ToDouble(line.Split(' ')[0]);
-                    co_res[w].coy = Convert.ToDouble(line.Split(' ')[1]);
-                    co_res[w].coz = Convert.ToDouble(line.Split(' ')[2]) + ofst;
-                    w++;
+                    co_res[nRes] = new coor();
+                    co_res[nRes].cox = Convert.ToDouble(line.Split(' ')[0]);
+                    co_res[nRes].coy = Convert.ToDouble(line.Split(' ')[1]);
+                    co_res[nRes].coz = Convert.ToDouble(line.Split(' ')[2]) + ofst;
+                    nRes++;
                 }
             }
 
@@ -35,7 +35,7 @@ namespace GM_330
                     z = Convert.ToDouble(line.Split(' ')[2]) + ofst;
                     if (opt_int == "true")
                     {
-                        z = interpola_finer(x, y, z, w, co_res);
+                        z = interpola_finer(x, y, z, nRes, co_res);
                     }
                     if (opt2 == "true" && z > melev)
                     {
