@@ -12,13 +12,13 @@ namespace GM_330
         static void Main(string[] args)
         {
 
-            string argument, mesh, spline, new_spl, output, output_2, input1, input2, input3, edge_check, cond_2;
-            string[] zona = new string[17];
+            string argument, mesh, points, output, interp, cap, bottom, top, group, layer_groups, merge, fix_file, slot1, slot2, snap, smooth, first_flag, dir, name, split, attach;
+            string[] flags = new string[17];
 
-            double base_in, side_in, B1, B2, Z, Z1, Z2, Z3, Z4, Z5, slope1, slope2, area, min, max, seg_max, width,
-                length, slope, ratio, ratio_min, ratio_max, min_a, length_max, min_l, min_r, ratio_out, Z_Up, Z_Do, Z_Up_2, Z_Do_2, bm_out;
+            double dx, angle, offset, max_elev, hei, h_max1, h_max2, zmin, zmax, fix, ratio, crest_elev, crest_width, up_slope, down_slope, x1, y1, x2, y2, x3, y3, x4, y4,
+                cx, cy, bottom_elev, radius, depth, slope, elev, overdig, a, b, c, d, cut, tolerance;
 
-            int n_coor, i, j, cont3, cont4, chor_change, n2, volcat, nu_h, puid_2;
+            int n_coor, i, cont3, flac_version, interface_id;
 
             Program core1 = new Program();
 
@@ -52,10 +52,10 @@ namespace GM_330
                     mesh = args[1];
                     mesh = core1.Add_Spa(mesh);
 
-                    base_in = Convert.ToDouble(args[2]);
-                    side_in = Convert.ToDouble(args[3]);
+                    dx = Convert.ToDouble(args[2]);
+                    angle = Convert.ToDouble(args[3]);
 
-                    core1.gen_flat_mesh(mesh, base_in, side_in);
+                    core1.gen_flat_mesh(mesh, dx, angle);
                 }
 
             }
@@ -85,22 +85,22 @@ namespace GM_330
                     mesh = args[1];
                     mesh = core1.Add_Spa(mesh);
 
-                    spline = args[2];
-                    spline = core1.Add_Spa(spline);
+                    points = args[2];
+                    points = core1.Add_Spa(points);
 
-                    B1 = Convert.ToDouble(args[3]);
+                    offset = Convert.ToDouble(args[3]);
 
-                    B2 = Convert.ToDouble(args[4]);
+                    max_elev = Convert.ToDouble(args[4]);
 
                     output = args[5];
 
-                    input1 = args[6];
+                    interp = args[6];
 
-                    input2 = args[7];
+                    cap = args[7];
 
 
 
-                    core1.interpola_z_v3(mesh, spline, B1, B2, output, input1, input2);
+                    core1.interpola_z_v3(mesh, points, offset, max_elev, output, interp, cap);
                 }
 
             }
@@ -109,8 +109,6 @@ namespace GM_330
 
             if (argument == "3")
             {
-
-                // Meshing inputs: spa, spl, input, output, fac_r, teta, rug, cli, shock, base, side, rug_d, input_f, output_f, cond, unif
 
                 if (args.Length != 18)
                 {
@@ -125,40 +123,40 @@ namespace GM_330
                 else
                 {
 
-                    mesh = args[1];
-                    mesh = core1.Add_Spa(mesh);
+                    bottom = args[1];
+                    bottom = core1.Add_Spa(bottom);
 
-                    spline = args[2];
-                    spline = core1.Add_Spa(spline);
+                    top = args[2];
+                    top = core1.Add_Spa(top);
 
 
-                    input1 = args[3];
+                    group = args[3];
                     output = args[4];
                     output = core1.Add_Spa(output);
 
 
 
-                    B1 = Convert.ToDouble(args[5]);
-                    B2 = Convert.ToDouble(args[6]);
-                    Z1 = Convert.ToDouble(args[7]);
-                    input2 = args[8];
-                    input3 = args[9];
+                    hei = Convert.ToDouble(args[5]);
+                    h_max1 = Convert.ToDouble(args[6]);
+                    h_max2 = Convert.ToDouble(args[7]);
+                    layer_groups = args[8];
+                    merge = args[9];
 
                     
-                    Z2 = Convert.ToDouble(args[10]);
-                    Z3 = Convert.ToDouble(args[11]);
-                    Z4 = Convert.ToDouble(args[12]);
-                    volcat = Convert.ToInt32(args[16]);
-                    Z5 = Convert.ToDouble(args[17]);
+                    zmin = Convert.ToDouble(args[10]);
+                    zmax = Convert.ToDouble(args[11]);
+                    fix = Convert.ToDouble(args[12]);
+                    flac_version = Convert.ToInt32(args[16]);
+                    ratio = Convert.ToDouble(args[17]);
 
 
-                    edge_check = args[13];
-                    output_2 = args[14];
-                    cond_2 = args[15];
+                    fix_file = args[13];
+                    slot1 = args[14];
+                    slot2 = args[15];
 
 
                     
-                    core1.meshing_v3_par_p2 (mesh, spline, input1, output, B1, B2, Z1, input2, input3, Z2, Z3, Z4, edge_check, output_2, cond_2, volcat, Z5);
+                    core1.meshing_v3_par_p2 (bottom, top, group, output, hei, h_max1, h_max2, layer_groups, merge, zmin, zmax, fix, fix_file, slot1, slot2, flac_version, ratio);
 
             
                 }
@@ -185,19 +183,19 @@ namespace GM_330
                         mesh = core1.Add_Spa(mesh);
 
 
-                        base_in = Convert.ToDouble(args[2]);
-                        side_in = Convert.ToDouble(args[3]);
+                        crest_elev = Convert.ToDouble(args[2]);
+                        crest_width = Convert.ToDouble(args[3]);
 
-                        slope1 = Convert.ToDouble(args[4]);
-                        slope2 = Convert.ToDouble(args[5]);
+                        up_slope = Convert.ToDouble(args[4]);
+                        down_slope = Convert.ToDouble(args[5]);
 
-                        ratio_min = Convert.ToDouble(args[6]);
-                        ratio_max = Convert.ToDouble(args[7]);
+                        x1 = Convert.ToDouble(args[6]);
+                        y1 = Convert.ToDouble(args[7]);
 
-                        min_a = Convert.ToDouble(args[8]);
-                        min_l = Convert.ToDouble(args[9]);
+                        x2 = Convert.ToDouble(args[8]);
+                        y2 = Convert.ToDouble(args[9]);
 
-                        core1.dam(mesh, base_in, side_in, slope1, slope2, ratio_min, ratio_max, min_a, min_l, 0, 0, 0, 0, 0, args[10]);
+                        core1.dam(mesh, crest_elev, crest_width, up_slope, down_slope, x1, y1, x2, y2, 0, 0, 0, 0, 0, args[10]);
 
 
                     }
@@ -208,23 +206,23 @@ namespace GM_330
                         mesh = core1.Add_Spa(mesh);
 
 
-                        base_in = Convert.ToDouble(args[2]);
-                        side_in = Convert.ToDouble(args[3]);
+                        crest_elev = Convert.ToDouble(args[2]);
+                        crest_width = Convert.ToDouble(args[3]);
 
-                        slope1 = Convert.ToDouble(args[4]);
-                        slope2 = Convert.ToDouble(args[5]);
+                        up_slope = Convert.ToDouble(args[4]);
+                        down_slope = Convert.ToDouble(args[5]);
 
-                        ratio_min = Convert.ToDouble(args[6]);
-                        ratio_max = Convert.ToDouble(args[7]);
+                        x1 = Convert.ToDouble(args[6]);
+                        y1 = Convert.ToDouble(args[7]);
 
-                        min_a = Convert.ToDouble(args[8]);
-                        min_l = Convert.ToDouble(args[9]);
+                        x2 = Convert.ToDouble(args[8]);
+                        y2 = Convert.ToDouble(args[9]);
 
-                        Z_Up = Convert.ToDouble(args[10]);
+                        x3 = Convert.ToDouble(args[10]);
 
-                        Z_Do = Convert.ToDouble(args[11]);
+                        y3 = Convert.ToDouble(args[11]);
 
-                        core1.dam(mesh, base_in, side_in, slope1, slope2, ratio_min, ratio_max, min_a, min_l, Z_Up, Z_Do, 0, 0, 1, args[12]);
+                        core1.dam(mesh, crest_elev, crest_width, up_slope, down_slope, x1, y1, x2, y2, x3, y3, 0, 0, 1, args[12]);
 
 
                     }
@@ -234,28 +232,28 @@ namespace GM_330
                         mesh = core1.Add_Spa(mesh);
 
 
-                        base_in = Convert.ToDouble(args[2]);
-                        side_in = Convert.ToDouble(args[3]);
+                        crest_elev = Convert.ToDouble(args[2]);
+                        crest_width = Convert.ToDouble(args[3]);
 
-                        slope1 = Convert.ToDouble(args[4]);
-                        slope2 = Convert.ToDouble(args[5]);
+                        up_slope = Convert.ToDouble(args[4]);
+                        down_slope = Convert.ToDouble(args[5]);
 
-                        ratio_min = Convert.ToDouble(args[6]);
-                        ratio_max = Convert.ToDouble(args[7]);
+                        x1 = Convert.ToDouble(args[6]);
+                        y1 = Convert.ToDouble(args[7]);
 
-                        min_a = Convert.ToDouble(args[8]);
-                        min_l = Convert.ToDouble(args[9]);
+                        x2 = Convert.ToDouble(args[8]);
+                        y2 = Convert.ToDouble(args[9]);
 
-                        Z_Up = Convert.ToDouble(args[10]);
+                        x3 = Convert.ToDouble(args[10]);
 
-                        Z_Do = Convert.ToDouble(args[11]);
+                        y3 = Convert.ToDouble(args[11]);
 
 
-                        Z_Up_2 = Convert.ToDouble(args[12]);
+                        x4 = Convert.ToDouble(args[12]);
 
-                        Z_Do_2 = Convert.ToDouble(args[13]);
+                        y4 = Convert.ToDouble(args[13]);
 
-                        core1.dam(mesh, base_in, side_in, slope1, slope2, ratio_min, ratio_max, min_a, min_l, Z_Up, Z_Do, Z_Up_2, Z_Do_2, 2, args[14]);
+                        core1.dam(mesh, crest_elev, crest_width, up_slope, down_slope, x1, y1, x2, y2, x3, y3, x4, y4, 2, args[14]);
 
 
                     }
@@ -282,16 +280,16 @@ namespace GM_330
                     mesh = args[1];
                     mesh = core1.Add_Spa(mesh);
 
-                    length = Convert.ToDouble(args[2]);
-                    width = Convert.ToDouble(args[3]);
+                    cx = Convert.ToDouble(args[2]);
+                    cy = Convert.ToDouble(args[3]);
 
-                    slope1 = Convert.ToDouble(args[4]);
-                    slope2 = Convert.ToDouble(args[5]);
+                    bottom_elev = Convert.ToDouble(args[4]);
+                    radius = Convert.ToDouble(args[5]);
 
-                    min = Convert.ToDouble(args[6]);
-                    seg_max = Convert.ToDouble(args[7]);
+                    depth = Convert.ToDouble(args[6]);
+                    slope = Convert.ToDouble(args[7]);
 
-                    core1.cir_exc_v2(mesh, length, width, slope1, slope2, min, seg_max, args[8]);
+                    core1.cir_exc_v2(mesh, cx, cy, bottom_elev, radius, depth, slope, args[8]);
 
 
                 }
@@ -338,11 +336,11 @@ namespace GM_330
                     bord[n_coor].cox = bord[0].cox;
                     bord[n_coor].coy = bord[0].coy;
 
-                    seg_max = Convert.ToDouble(args[cont3]);
+                    elev = Convert.ToDouble(args[cont3]);
                     cont3++;
 
 
-                    core1.mse_v3(mesh, bord, seg_max, n_coor, args[cont3]);
+                    core1.mse_v3(mesh, bord, elev, n_coor, args[cont3]);
 
 
                 }
@@ -397,50 +395,50 @@ namespace GM_330
                     bord_3d[n_coor + 1].coy = bord_3d[1].coy;
                     bord_3d[n_coor + 1].coz = bord_3d[1].coz;
 
-                    seg_max = Convert.ToDouble(args[cont3]);
+                    slope = Convert.ToDouble(args[cont3]);
                     cont3++;
 
-                    length = Convert.ToDouble(args[cont3]);
+                    overdig = Convert.ToDouble(args[cont3]);
                     cont3++;
-                    width = Convert.ToDouble(args[cont3]);
+                    elev = Convert.ToDouble(args[cont3]);
                     cont3++;
-                    area = Convert.ToDouble(args[cont3]);
-                    cont3++;
-
-                    slope1 = Convert.ToDouble(args[cont3]);
-                    cont3++;
-                    slope2 = Convert.ToDouble(args[cont3]);
+                    a = Convert.ToDouble(args[cont3]);
                     cont3++;
 
-                    min_a = Convert.ToDouble(args[cont3]);
+                    b = Convert.ToDouble(args[cont3]);
+                    cont3++;
+                    c = Convert.ToDouble(args[cont3]);
                     cont3++;
 
-                    zona[16] = args[cont3];
+                    d = Convert.ToDouble(args[cont3]);
                     cont3++;
 
-                    edge_check = args[cont3];
+                    flags[16] = args[cont3];
                     cont3++;
 
-                    cond_2 = args[cont3];
+                    snap = args[cont3];
                     cont3++;
 
-                    if (cond_2 == "true")
+                    smooth = args[cont3];
+                    cont3++;
+
+                    if (smooth == "true")
                     {
-                        input1 = args[cont3];
+                        first_flag = args[cont3];
                         cont3++;
 
                         for (i = 1; i < n_coor; i++)
                         {
-                            zona[i] = args[cont3];
+                            flags[i] = args[cont3];
 
                             cont3++;
                         }
 
-                        zona[n_coor] = input1;
+                        flags[n_coor] = first_flag;
 
                     }
 
-                    core1.exc_rell_v2(mesh, bord_3d, seg_max, length, args[1], width, area, slope1, slope2, min_a, zona[16], n_coor, edge_check, cond_2, zona);
+                    core1.exc_rell_v2(mesh, bord_3d, slope, overdig, args[1], elev, a, b, c, d, flags[16], n_coor, snap, smooth, flags);
 
 
                 }
@@ -470,18 +468,18 @@ namespace GM_330
                     mesh = args[1];
                     mesh = core1.Add_Spa(mesh);
 
-                    spline = args[2];
-                    spline = core1.Add_Spa(spline);
+                    dir = args[2];
+                    dir = core1.Add_Spa(dir);
 
-                    new_spl = args[3];
-                    output = args[4];
+                    name = args[3];
+                    split = args[4];
 
                     n_coor = Convert.ToInt32(args[5]); // numero de vertices a analizar
 
-                    Z = Convert.ToDouble(args[6]);
-                    max = Convert.ToDouble(args[9]);
-                    seg_max = Convert.ToDouble(args[12]);
-                    chor_change = Convert.ToInt32(args[13]);
+                    hei = Convert.ToDouble(args[6]);
+                    max_elev = Convert.ToDouble(args[9]);
+                    offset = Convert.ToDouble(args[12]);
+                    flac_version = Convert.ToInt32(args[13]);
 
 
                     cont3 = 14;
@@ -503,7 +501,7 @@ namespace GM_330
                     bord[n_coor].coy = bord[0].coy;
 
 
-                    core1.finer_mesh_v3(mesh, spline, new_spl, output, bord, n_coor, Z, args[7], args[8], max, args[10], args[11], seg_max, chor_change);
+                    core1.finer_mesh_v3(mesh, dir, name, split, bord, n_coor, hei, args[7], args[8], max_elev, args[10], args[11], offset, flac_version);
 
                 }
 
@@ -580,9 +578,9 @@ namespace GM_330
 
                     mesh = args[1];
                     mesh=core1.Add_Spa(mesh);
-                    bm_out = Convert.ToDouble(args[2]);
+                    tolerance = Convert.ToDouble(args[2]);
 
-                    core1.clean_coor(mesh, bm_out);
+                    core1.clean_coor(mesh, tolerance);
                 }
             }
             if (argument == "13") //Add_inter
@@ -623,12 +621,12 @@ namespace GM_330
                     bord[n_coor].cox = bord[0].cox;
                     bord[n_coor].coy = bord[0].coy;
 
-                    nu_h = Convert.ToInt32(args[cont3]);
+                    interface_id = Convert.ToInt32(args[cont3]);
                     cont3++;
-                    puid_2 = Convert.ToInt32(args[cont3]);
+                    flac_version = Convert.ToInt32(args[cont3]);
                     cont3++;
 
-                    core1.add_inter(mesh, bord, n_coor, nu_h, puid_2, args[cont3]);
+                    core1.add_inter(mesh, bord, n_coor, interface_id, flac_version, args[cont3]);
 
                 }
             }
@@ -647,16 +645,16 @@ namespace GM_330
                 {
                     mesh = args[1];
                     mesh=core1.Add_Spa(mesh);
-                    output=args[2];
-                    output=core1.Add_Spa(output);
-                    spline = args[3];
+                    dir=args[2];
+                    dir=core1.Add_Spa(dir);
+                    name = args[3];
                     n_coor = Convert.ToInt32(args[4]);
 
-                    Z = Convert.ToDouble(args[7]);
-                    n2 = Convert.ToInt32(args[8]);
-                    max = Convert.ToDouble(args[9]);
+                    max_elev = Convert.ToDouble(args[7]);
+                    flac_version = Convert.ToInt32(args[8]);
+                    cut = Convert.ToDouble(args[9]);
 
-                    input1 = args[10];
+                    attach = args[10];
 
                     cont3 = 11;
 
@@ -676,7 +674,7 @@ namespace GM_330
                     bord[n_coor].cox = bord[0].cox;
                     bord[n_coor].coy = bord[0].coy;
 
-                    core1.hor_finer_mesh(mesh, output, spline, bord, n_coor, args[5], args[6], Z, n2, max, input1);
+                    core1.hor_finer_mesh(mesh, dir, name, bord, n_coor, args[5], args[6], max_elev, flac_version, cut, attach);
 
                 }
             }
