@@ -11,7 +11,6 @@ namespace GM_330
 
         public conect[] li_con = new conect[5000000];
 
-        public Cor_tr[] li_tr_s = new Cor_tr[5000];
         public ma55 m55 = new ma55();
  public void ass_val(ref double dimin, double di)
  {
