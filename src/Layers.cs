@@ -47,42 +47,42 @@ namespace GM_330
             return res;
         }
 
-        public void set_min(int f, int d)
+        public void set_min(int nTr, int nPu)
         {
-            int t = 0, u = 0, v = 0, s = 0;
-            for (int c1 = 0; c1 < f; c1 = c1 + 1)
+            int n1 = 0, n2 = 0, n3 = 0, idmise = 0;
+            for (int c1 = 0; c1 < nTr; c1 = c1 + 1)
             {
-                for (int d1 = 0; d1 < d; d1 = d1 + 1)
+                for (int d1 = 0; d1 < nPu; d1 = d1 + 1)
                 {
-                    if (li_tr[c1].p1 == li_pu[d1].puid) { t = li_pu[d1].nuse; }
-                    if (li_tr[c1].p2 == li_pu[d1].puid) { u = li_pu[d1].nuse; }
-                    if (li_tr[c1].p3 == li_pu[d1].puid) { v = li_pu[d1].nuse; }
+                    if (li_tr[c1].p1 == li_pu[d1].puid) { n1 = li_pu[d1].nuse; }
+                    if (li_tr[c1].p2 == li_pu[d1].puid) { n2 = li_pu[d1].nuse; }
+                    if (li_tr[c1].p3 == li_pu[d1].puid) { n3 = li_pu[d1].nuse; }
                 }
-                if (t <= u) if (t <= v) s = 1;
-                if (u <= t) if (u <= v) s = 2;
-                if (v <= t) if (v <= u) s = 3;
-                li_tr[c1].idmise = s;
+                if (n1 <= n2) if (n1 <= n3) idmise = 1;
+                if (n2 <= n1) if (n2 <= n3) idmise = 2;
+                if (n3 <= n1) if (n3 <= n2) idmise = 3;
+                li_tr[c1].idmise = idmise;
             }
         }
 
-        public void che_min(int f, int d)
+        public void che_min(int nTr, int nPu)
         {
-            int t = 0, u = 0, v = 0, p = 0;
+            int n1 = 0, n2 = 0, n3 = 0, minId = 0;
             cond = false;
-            for (int c1 = 0; c1 < f; c1 = c1 + 1)
+            for (int c1 = 0; c1 < nTr; c1 = c1 + 1)
             {
-                if (li_tr[c1].idmise == 1) { p = li_tr[c1].p1; }
-                if (li_tr[c1].idmise == 2) { p = li_tr[c1].p2; }
-                if (li_tr[c1].idmise == 3) { p = li_tr[c1].p3; }
-                for (int d1 = 0; d1 < d; d1 = d1 + 1)
+                if (li_tr[c1].idmise == 1) { minId = li_tr[c1].p1; }
+                if (li_tr[c1].idmise == 2) { minId = li_tr[c1].p2; }
+                if (li_tr[c1].idmise == 3) { minId = li_tr[c1].p3; }
+                for (int d1 = 0; d1 < nPu; d1 = d1 + 1)
                 {
-                    if (li_tr[c1].p1 == li_pu[d1].puid) { t = li_pu[d1].nuse; }
-                    if (li_tr[c1].p2 == li_pu[d1].puid) { u = li_pu[d1].nuse; }
-                    if (li_tr[c1].p3 == li_pu[d1].puid) { v = li_pu[d1].nuse; }
+                    if (li_tr[c1].p1 == li_pu[d1].puid) { n1 = li_pu[d1].nuse; }
+                    if (li_tr[c1].p2 == li_pu[d1].puid) { n2 = li_pu[d1].nuse; }
+                    if (li_tr[c1].p3 == li_pu[d1].puid) { n3 = li_pu[d1].nuse; }
                 }
-                for (int d1 = 0; d1 < d; d1 = d1 + 1)
+                for (int d1 = 0; d1 < nPu; d1 = d1 + 1)
                 {
-                    if (li_pu[d1].puid == p && Math.Max(t, Math.Max(u, v)) - li_pu[d1].nuse > 1)
+                    if (li_pu[d1].puid == minId && Math.Max(n1, Math.Max(n2, n3)) - li_pu[d1].nuse > 1)
                     {
                         li_pu[d1].nuse = li_pu[d1].nuse + 1;
                         cond = true;
