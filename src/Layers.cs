@@ -107,7 +107,7 @@ namespace GM_330
                     {
                         zz = cz[a] + (k + l) * dz[a];
                         id[a, l] = 0;
-                        for (int j = 0; j < cont5; j = j + 1)
+                        for (int j = 0; j < nCor; j = j + 1)
                         {
                             if (li_cor[j].cox == cx[a] && li_cor[j].coy == cy[a] && li_cor[j].coz == zz)
                             {
@@ -117,46 +117,46 @@ namespace GM_330
                         }
                         if (id[a, l] == 0)
                         {
-                            puid_2 = puid_2 + 1;
-                            li_cor[cont5] = new coor();
-                            li_cor[cont5].cid = puid_2;
-                            li_cor[cont5].cox = cx[a];
-                            li_cor[cont5].coy = cy[a];
-                            li_cor[cont5].coz = zz;
-                            id[a, l] = puid_2;
-                            cont5 = cont5 + 1;
+                            lastGridId = lastGridId + 1;
+                            li_cor[nCor] = new coor();
+                            li_cor[nCor].cid = lastGridId;
+                            li_cor[nCor].cox = cx[a];
+                            li_cor[nCor].coy = cy[a];
+                            li_cor[nCor].coz = zz;
+                            id[a, l] = lastGridId;
+                            nCor = nCor + 1;
                         }
                     }
                 }
-                zonu++;
-                li_con[cont6] = new conect();
-                li_con[cont6].nam = typ;
-                li_con[cont6].gro1 = name;
+                lastZoneId++;
+                li_con[nCon] = new conect();
+                li_con[nCon].nam = typ;
+                li_con[nCon].gro1 = name;
                 if (gr_bo)
                 {
-                    li_con[cont6].gro2 = name + "_" + pp.ToString();
+                    li_con[nCon].gro2 = name + "_" + pp.ToString();
                 }
-                li_con[cont6].zoid = zonu;
+                li_con[nCon].zoid = lastZoneId;
                 if (typ == "T4")
                 {
-                    li_con[cont6].p0 = id[0, 0];
-                    li_con[cont6].p1 = id[0, 1];
-                    li_con[cont6].p2 = id[1, 0];
-                    li_con[cont6].p3 = id[2, 0];
+                    li_con[nCon].p0 = id[0, 0];
+                    li_con[nCon].p1 = id[0, 1];
+                    li_con[nCon].p2 = id[1, 0];
+                    li_con[nCon].p3 = id[2, 0];
                 }
                 else
                 {
-                    li_con[cont6].p0 = id[0, 0];
-                    li_con[cont6].p1 = id[1, 0];
-                    li_con[cont6].p2 = id[0, 1];
-                    li_con[cont6].p3 = id[2, 0];
-                    li_con[cont6].p4 = id[1, 1];
+                    li_con[nCon].p0 = id[0, 0];
+                    li_con[nCon].p1 = id[1, 0];
+                    li_con[nCon].p2 = id[0, 1];
+                    li_con[nCon].p3 = id[2, 0];
+                    li_con[nCon].p4 = id[1, 1];
                 }
                 if (typ == "W6")
                 {
-                    li_con[cont6].p5 = id[2, 1];
+                    li_con[nCon].p5 = id[2, 1];
                 }
-                cont6 = cont6 + 1;
+                nCon = nCon + 1;
             }
         }
     }

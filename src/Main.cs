@@ -7,7 +7,7 @@ namespace GM_330
     partial class Program
     {
         public bool cond = false;
-        public int cont5, cont6, zonu, puid_2, nu_h;
+        public int nCor, nCon, lastZoneId, lastGridId, nLayers;
 
         static void Main(string[] args)
         {

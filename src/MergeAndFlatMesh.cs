@@ -24,7 +24,7 @@ namespace GM_330
             iz31 = 0;
             izm1 = 0;
 
-            for (int i = 0; i < cont6; i++)
+            for (int i = 0; i < nCon; i++)
             {
                 n1 = 1E8;
                 n2 = 1E8;
@@ -48,7 +48,7 @@ namespace GM_330
                     z8 = false;
                     z9 = false;
 
-                    for (int j = 0; j < cont5; j++)
+                    for (int j = 0; j < nCor; j++)
                     {
                         if (li_con[i].p0 == li_cor[j].cid)
                         {
@@ -118,7 +118,7 @@ namespace GM_330
                             }
                         }
                     }
-                    for (int ji = 0; ji < cont6; ji++)
+                    for (int ji = 0; ji < nCon; ji++)
                     {
                         z3 = false;
                         if (li_con[ji].nam == "W6")
@@ -161,7 +161,7 @@ namespace GM_330
                                 z8 = false;
                                 z9 = false;
 
-                                for (int k = 0; k < cont5; k++)
+                                for (int k = 0; k < nCor; k++)
                                 {
                                     if (li_con[ji].p0 == li_cor[k].cid)
                                     {
@@ -332,32 +332,32 @@ namespace GM_330
                             }
                             if (z2 == false)
                             {
-                                zonu++;
+                                lastZoneId++;
                                 li_con[i].nam = "null";
                                 li_con[izm1].nam = "null";
 
-                                li_con[cont6] = new conect();
-                                li_con[cont6].nam = "B8";
+                                li_con[nCon] = new conect();
+                                li_con[nCon].nam = "B8";
                                 if (gr_bo == false)
                                 {
-                                    li_con[cont6].gro1 = name;
+                                    li_con[nCon].gro1 = name;
                                 }
                                 else
                                 {
-                                    li_con[cont6].gro1 = name;
-                                    li_con[cont6].gro2 = name + "_" + pp.ToString();
+                                    li_con[nCon].gro1 = name;
+                                    li_con[nCon].gro2 = name + "_" + pp.ToString();
                                 }
 
-                                li_con[cont6].zoid = zonu;
-                                li_con[cont6].p0 = iz1;
-                                li_con[cont6].p1 = iz2;
-                                li_con[cont6].p2 = iz14;
-                                li_con[cont6].p3 = iz6;
-                                li_con[cont6].p4 = iz35;
-                                li_con[cont6].p5 = iz5;
-                                li_con[cont6].p6 = iz13;
-                                li_con[cont6].p7 = iz25;
-                                cont6 = cont6 + 1;
+                                li_con[nCon].zoid = lastZoneId;
+                                li_con[nCon].p0 = iz1;
+                                li_con[nCon].p1 = iz2;
+                                li_con[nCon].p2 = iz14;
+                                li_con[nCon].p3 = iz6;
+                                li_con[nCon].p4 = iz35;
+                                li_con[nCon].p5 = iz5;
+                                li_con[nCon].p6 = iz13;
+                                li_con[nCon].p7 = iz25;
+                                nCon = nCon + 1;
                             }
                         }
 
@@ -377,7 +377,7 @@ namespace GM_330
                     z6 = false;
                     z7 = false;
                     z8 = false;
-                    for (int j = 0; j < cont5; j++)
+                    for (int j = 0; j < nCor; j++)
                     {
                         if (li_con[i].p0 == li_cor[j].cid)
                         {
@@ -436,7 +436,7 @@ namespace GM_330
                             }
                         }
                     }
-                    for (int ji = 0; ji < cont6; ji++)
+                    for (int ji = 0; ji < nCon; ji++)
                     {
                         z3 = false;
                         if (li_con[ji].nam == "T4")
@@ -476,7 +476,7 @@ namespace GM_330
                                 z6 = false;
                                 z7 = false;
 
-                                for (int k = 0; k < cont5; k++)
+                                for (int k = 0; k < nCor; k++)
                                 {
                                     if (li_con[ji].p1 == li_cor[k].cid)
                                     {
@@ -611,31 +611,31 @@ namespace GM_330
                             if (z2 == false)
                             {
                                 z1 = true;
-                                zonu++;
+                                lastZoneId++;
                                 li_con[i].nam = "null";
                                 li_con[izm1].nam = "null";
 
-                                li_con[cont6] = new conect();
-                                li_con[cont6].nam = "W6";
+                                li_con[nCon] = new conect();
+                                li_con[nCon].nam = "W6";
                                 if (gr_bo == false)
                                 {
-                                    li_con[cont6].gro1 = name;
+                                    li_con[nCon].gro1 = name;
                                 }
                                 else
                                 {
-                                    li_con[cont6].gro1 = name;
-                                    li_con[cont6].gro2 = name + "_" + pp.ToString();
+                                    li_con[nCon].gro1 = name;
+                                    li_con[nCon].gro2 = name + "_" + pp.ToString();
                                 }
 
-                                li_con[cont6].zoid = zonu;
-                                li_con[cont6].p0 = iz1;
-                                li_con[cont6].p1 = iz2;
-                                li_con[cont6].p2 = iz14;
-                                li_con[cont6].p3 = iz6;
-                                li_con[cont6].p4 = iz35;
-                                li_con[cont6].p5 = iz5;
+                                li_con[nCon].zoid = lastZoneId;
+                                li_con[nCon].p0 = iz1;
+                                li_con[nCon].p1 = iz2;
+                                li_con[nCon].p2 = iz14;
+                                li_con[nCon].p3 = iz6;
+                                li_con[nCon].p4 = iz35;
+                                li_con[nCon].p5 = iz5;
 
-                                cont6 = cont6 + 1;
+                                nCon = nCon + 1;
                             }
 
 
@@ -649,7 +649,7 @@ namespace GM_330
                 {
 
                     iz6 = iz5;
-                    for (int ji = 0; ji < cont6; ji++)
+                    for (int ji = 0; ji < nCon; ji++)
                     {
                         z3 = false;
                         if (li_con[ji].nam == "T4")
@@ -690,7 +690,7 @@ namespace GM_330
                                 z6 = false;
                                 z7 = false;
 
-                                for (int k = 0; k < cont5; k++)
+                                for (int k = 0; k < nCor; k++)
                                 {
                                     if (li_con[ji].p1 == li_cor[k].cid)
                                     {
@@ -822,31 +822,31 @@ namespace GM_330
                             }
                             if (z2 == false)
                             {
-                                zonu++;
+                                lastZoneId++;
                                 li_con[i].nam = "null";
                                 li_con[izm1].nam = "null";
 
-                                li_con[cont6] = new conect();
-                                li_con[cont6].nam = "W6";
+                                li_con[nCon] = new conect();
+                                li_con[nCon].nam = "W6";
                                 if (gr_bo == false)
                                 {
-                                    li_con[cont6].gro1 = name;
+                                    li_con[nCon].gro1 = name;
                                 }
                                 else
                                 {
-                                    li_con[cont6].gro1 = name;
-                                    li_con[cont6].gro2 = name + "_" + pp.ToString();
+                                    li_con[nCon].gro1 = name;
+                                    li_con[nCon].gro2 = name + "_" + pp.ToString();
                                 }
 
-                                li_con[cont6].zoid = zonu;
-                                li_con[cont6].p0 = iz1;
-                                li_con[cont6].p1 = iz2;
-                                li_con[cont6].p2 = iz14;
-                                li_con[cont6].p3 = iz6;
-                                li_con[cont6].p4 = iz35;
-                                li_con[cont6].p5 = iz5;
+                                li_con[nCon].zoid = lastZoneId;
+                                li_con[nCon].p0 = iz1;
+                                li_con[nCon].p1 = iz2;
+                                li_con[nCon].p2 = iz14;
+                                li_con[nCon].p3 = iz6;
+                                li_con[nCon].p4 = iz35;
+                                li_con[nCon].p5 = iz5;
 
-                                cont6 = cont6 + 1;
+                                nCon = nCon + 1;
                             }
 
 

@@ -187,9 +187,9 @@ namespace GM_330
             string path1 = name4 + "_mesh.gmm";
             CaRa heights = new CaRa();
             heights = CalcRatio(zmin, zmax, hei, rat);
-            nu_h = heights.nzo;
+            nLayers = heights.nzo;
 
-            if (nu_h <= 0)
+            if (nLayers <= 0)
             {
                 using (StreamWriter writer = File.CreateText(path1))
                 {
@@ -203,15 +203,15 @@ namespace GM_330
             }
             if (zmin == 10000000000 && zmax == -10000000000)
             {
-                nu_h = 0;
+                nLayers = 0;
             }
-            puid_2 = 0;
-            zonu = 0;
+            lastGridId = 0;
+            lastZoneId = 0;
             double nivel = zmin;
-            for (int pp = 1; pp <= nu_h; pp = pp + 1)
+            for (int pp = 1; pp <= nLayers; pp = pp + 1)
             {
                 lastId = 0;
-                Console.WriteLine("Processing file number " + pp.ToString() + " out of " + nu_h.ToString());
+                Console.WriteLine("Processing file number " + pp.ToString() + " out of " + nLayers.ToString());
                 if (pp > 1)
                 {
                     for (int t1 = 0; t1 < nTri; t1 = t1 + 1)
@@ -286,7 +286,7 @@ namespace GM_330
                         }
                     }
                 }
-                if (pp == nu_h)
+                if (pp == nLayers)
                 {
                     for (int ii = 0; ii < nTri; ii = ii + 1)
                     {
@@ -577,8 +577,8 @@ namespace GM_330
                     che_min(nTr, nPu);
                     set_min(nTr, nPu);
                 }
-                cont5 = 0;
-                cont6 = 0;
+                nCor = 0;
+                nCon = 0;
                 flconv = name3;
                 for (int c1 = 0; c1 < nTr; c1 = c1 + 1)
                 {
@@ -856,19 +856,19 @@ namespace GM_330
                     merge_v2(flconv, layerGroups, pp);
                 }
                 mu_fl2g[pp] = new fl3d();
-                if (cont5 == 0) { mu_fl2g[pp].fi3d[nLine] = "No_G"; }
+                if (nCor == 0) { mu_fl2g[pp].fi3d[nLine] = "No_G"; }
                 else
                 {
-                    for (int c1 = 0; c1 < cont5; c1 = c1 + 1)
+                    for (int c1 = 0; c1 < nCor; c1 = c1 + 1)
                     {
                         mu_fl2g[pp].fi3d[nLine] = "G " + li_cor[c1].cid.ToString() + ", " + li_cor[c1].cox.ToString() + ", " + li_cor[c1].coy.ToString() + ", " + li_cor[c1].coz.ToString();
                         nLine = nLine + 1;
                     }
                 }
-                if (cont6 == 0) { mu_fl2g[pp].fi3d[nLine] = "No_Z"; }
+                if (nCon == 0) { mu_fl2g[pp].fi3d[nLine] = "No_Z"; }
                 else
                 {
-                    for (int c1 = 0; c1 < cont6; c1 = c1 + 1)
+                    for (int c1 = 0; c1 < nCon; c1 = c1 + 1)
                     {
                         if (li_con[c1].nam == "T4") { mu_fl2g[pp].fi3d[nLine] = "Z " + li_con[c1].nam + " " + li_con[c1].zoid.ToString() + ", " + li_con[c1].p0.ToString() + ", " + li_con[c1].p1.ToString() + ", " + li_con[c1].p2.ToString() + ", " + li_con[c1].p3.ToString(); }
                         if (li_con[c1].nam == "P5") { mu_fl2g[pp].fi3d[nLine] = "Z " + li_con[c1].nam + " " + li_con[c1].zoid.ToString() + ", " + li_con[c1].p0.ToString() + ", " + li_con[c1].p1.ToString() + ", " + li_con[c1].p2.ToString() + ", " + li_con[c1].p3.ToString() + ", " + li_con[c1].p4.ToString(); }
@@ -877,14 +877,14 @@ namespace GM_330
                         if (li_con[c1].nam != "null") { nLine = nLine + 1; }
                     }
                 }
-                if (cont6 != 0)
+                if (nCon != 0)
                 {
                     mu_fl2g[pp].fi3d[nLine] = "ZGROUP '" + li_con[0].gro1 + "' slot " + slt1;
                     nLine = nLine + 1;
                 }
                 groupCount = 0;
 
-                for (int c1 = 0; c1 < cont6; c1 = c1 + 1)
+                for (int c1 = 0; c1 < nCon; c1 = c1 + 1)
                 {
                     if ((groupCount + 1) % 16 == 0)
                     {
@@ -915,14 +915,14 @@ namespace GM_330
                 if (slt2 != "0")
                 {
                     nLine = nLine + 1;
-                    if (cont6 != 0)
+                    if (nCon != 0)
                     {
                         mu_fl2g[pp].fi3d[nLine] = "ZGROUP '" + li_con[0].gro2 + "' slot " + slt2;
                         nLine = nLine + 1;
                     }
                     groupCount = 0;
 
-                    for (int c1 = 0; c1 < cont6; c1 = c1 + 1)
+                    for (int c1 = 0; c1 < nCon; c1 = c1 + 1)
                     {
                         if ((groupCount + 1) % 16 == 0)
                         {
@@ -955,7 +955,7 @@ namespace GM_330
             }
             using (StreamWriter writer = File.CreateText(name4 + "_Grid.FLAC3D"))
             {
-                for (int r1 = 1; r1 <= nu_h; r1++)
+                for (int r1 = 1; r1 <= nLayers; r1++)
                 {
                     for (int c1 = 0; c1 <= mu_fl2g[r1].cfi; c1 = c1 + 1)
                     {
