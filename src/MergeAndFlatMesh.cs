@@ -8,107 +8,107 @@ namespace GM_330
     {
         public void merge_v2(string name, bool gr_bo, int pp)
         {
-            bool z1 = false, z2 = false, z3 = false, z4 = false, z5 = false, z6 = false, z7 = false, z8 = false, z9 = false;
-            double aa1 = 0, aa2 = 0, aa3 = 0, aa4 = 0, aa5 = 0, aa6 = 0;
-            double c1 = 0, c2 = 0, c3 = 0, c4 = 0, c5 = 0, c6 = 0, c7 = 0, c8 = 0;
-            double n1 = 0, n2 = 0, n3 = 0, n4 = 0, n5 = 0, n6 = 0, n7 = 0, n8 = 0, n9 = 0, n10 = 0, n11 = 0, n12 = 0;
-            double a1 = 0, a2 = 0, a3 = 0, a4 = 0, a5 = 0, a6 = 0, a7 = 0, a8 = 0, a9 = 0, a10 = 0, a11 = 0, a12 = 0;
-            double a13 = 0, a14 = 0, a15 = 0, a16 = 0, a17 = 0, a18 = 0, a19 = 0, a20 = 0, a21 = 0, a22 = 0, a23 = 0, a24 = 0;
-            int iz1 = 0, iz2 = 0, iz5 = 0, iz6 = 0, iz13 = 0, iz14 = 0, iz17 = 0, iz18 = 0, iz19 = 0, iz25 = 0;
-            int iz28 = 0, iz30 = 0, iz31 = 0, iz35 = 0, izm1 = 0;
-            iz28 = 0;
-            iz17 = 0;
-            iz18 = 0;
-            iz19 = 0;
-            iz30 = 0;
-            iz31 = 0;
-            izm1 = 0;
+            bool merged = false, match = false, paired = false, found0 = false, found1 = false, found2 = false, found3 = false, found4 = false, found5 = false;
+            double px = 0, py = 0, pz = 0, qx = 0, qy = 0, qz = 0;
+            double pa1 = 0, pb1 = 0, pc1 = 0, pd1 = 0, pa2 = 0, pb2 = 0, pc2 = 0, pd2 = 0;
+            double z0 = 0, z1 = 0, z2 = 0, z3 = 0, z4 = 0, z5 = 0, nz0 = 0, nz1 = 0, nz2 = 0, nz3 = 0, nz4 = 0, nz5 = 0;
+            double x0 = 0, y0 = 0, x1 = 0, y1 = 0, x2 = 0, y2 = 0, x3 = 0, y3 = 0, x4 = 0, y4 = 0, x5 = 0, y5 = 0;
+            double nx0 = 0, ny0 = 0, nx1 = 0, ny1 = 0, nx2 = 0, ny2 = 0, nx3 = 0, ny3 = 0, nx4 = 0, ny4 = 0, nx5 = 0, ny5 = 0;
+            int id0 = 0, id1 = 0, id5 = 0, id3 = 0, id6 = 0, id2 = 0, nid1 = 0, nid2 = 0, nid3 = 0, id7 = 0;
+            int nid0 = 0, nid4 = 0, nid5 = 0, id4 = 0, nb = 0;
+            nid0 = 0;
+            nid1 = 0;
+            nid2 = 0;
+            nid3 = 0;
+            nid4 = 0;
+            nid5 = 0;
+            nb = 0;
 
             for (int i = 0; i < nCon; i++)
             {
-                n1 = 1E8;
-                n2 = 1E8;
-                n3 = 1E8;
-                n4 = 1E8;
-                n5 = 1E8;
-                n6 = 1E8;
-                n7 = 1E8;
-                n8 = 1E8;
-                n9 = 1E8;
-                n10 = 1E8;
-                n11 = 1E8;
-                n12 = 1E8;
+                z0 = 1E8;
+                z1 = 1E8;
+                z2 = 1E8;
+                z3 = 1E8;
+                z4 = 1E8;
+                z5 = 1E8;
+                nz0 = 1E8;
+                nz1 = 1E8;
+                nz2 = 1E8;
+                nz3 = 1E8;
+                nz4 = 1E8;
+                nz5 = 1E8;
 
                 if (li_con[i].nam == "W6")
                 {
-                    z4 = false;
-                    z5 = false;
-                    z6 = false;
-                    z7 = false;
-                    z8 = false;
-                    z9 = false;
+                    found0 = false;
+                    found1 = false;
+                    found2 = false;
+                    found3 = false;
+                    found4 = false;
+                    found5 = false;
 
                     for (int j = 0; j < nCor; j++)
                     {
                         if (li_con[i].p0 == li_cor[j].cid)
                         {
-                            a1 = li_cor[j].cox;
-                            a2 = li_cor[j].coy;
-                            n1 = li_cor[j].coz;
-                            iz6 = li_cor[j].cid;
-                            z4 = true;
+                            x0 = li_cor[j].cox;
+                            y0 = li_cor[j].coy;
+                            z0 = li_cor[j].coz;
+                            id3 = li_cor[j].cid;
+                            found0 = true;
                         }
                         if (li_con[i].p1 == li_cor[j].cid)
                         {
-                            a3 = li_cor[j].cox;
-                            a4 = li_cor[j].coy;
-                            n2 = li_cor[j].coz;
-                            iz13 = li_cor[j].cid;
-                            z5 = true;
+                            x1 = li_cor[j].cox;
+                            y1 = li_cor[j].coy;
+                            z1 = li_cor[j].coz;
+                            id6 = li_cor[j].cid;
+                            found1 = true;
                         }
                         if (li_con[i].p2 == li_cor[j].cid)
                         {
-                            a5 = li_cor[j].cox;
-                            a6 = li_cor[j].coy;
-                            n3 = li_cor[j].coz;
-                            iz1 = li_cor[j].cid;
-                            z6 = true;
+                            x2 = li_cor[j].cox;
+                            y2 = li_cor[j].coy;
+                            z2 = li_cor[j].coz;
+                            id0 = li_cor[j].cid;
+                            found2 = true;
                         }
                         if (li_con[i].p3 == li_cor[j].cid)
                         {
-                            a7 = li_cor[j].cox;
-                            a8 = li_cor[j].coy;
-                            n4 = li_cor[j].coz;
-                            iz5 = li_cor[j].cid;
-                            z7 = true;
+                            x3 = li_cor[j].cox;
+                            y3 = li_cor[j].coy;
+                            z3 = li_cor[j].coz;
+                            id5 = li_cor[j].cid;
+                            found3 = true;
                         }
                         if (li_con[i].p4 == li_cor[j].cid)
                         {
-                            a9 = li_cor[j].cox;
-                            a10 = li_cor[j].coy;
-                            n5 = li_cor[j].coz;
-                            iz2 = li_cor[j].cid;
-                            z8 = true;
+                            x4 = li_cor[j].cox;
+                            y4 = li_cor[j].coy;
+                            z4 = li_cor[j].coz;
+                            id1 = li_cor[j].cid;
+                            found4 = true;
                         }
                         if (li_con[i].p5 == li_cor[j].cid)
                         {
-                            a11 = li_cor[j].cox;
-                            a12 = li_cor[j].coy;
-                            n6 = li_cor[j].coz;
-                            iz14 = li_cor[j].cid;
-                            z9 = true;
+                            x5 = li_cor[j].cox;
+                            y5 = li_cor[j].coy;
+                            z5 = li_cor[j].coz;
+                            id2 = li_cor[j].cid;
+                            found5 = true;
                         }
-                        if (z4 == true)
+                        if (found0 == true)
                         {
-                            if (z5 == true)
+                            if (found1 == true)
                             {
-                                if (z6 == true)
+                                if (found2 == true)
                                 {
-                                    if (z7 == true)
+                                    if (found3 == true)
                                     {
-                                        if (z8 == true)
+                                        if (found4 == true)
                                         {
-                                            if (z9 == true)
+                                            if (found5 == true)
                                             {
                                                 break;
                                             }
@@ -120,110 +120,110 @@ namespace GM_330
                     }
                     for (int ji = 0; ji < nCon; ji++)
                     {
-                        z3 = false;
+                        paired = false;
                         if (li_con[ji].nam == "W6")
                         {
-                            z2 = false;
-                            if (li_con[ji].p0 == iz5 || li_con[ji].p0 == iz13)
+                            match = false;
+                            if (li_con[ji].p0 == id5 || li_con[ji].p0 == id6)
                             {
-                                if (li_con[ji].p3 == iz5 || li_con[ji].p3 == iz13)
+                                if (li_con[ji].p3 == id5 || li_con[ji].p3 == id6)
                                 {
-                                    z2 = true;
+                                    match = true;
                                 }
                             }
-                            if (li_con[ji].p1 == iz5 || li_con[ji].p1 == iz13)
+                            if (li_con[ji].p1 == id5 || li_con[ji].p1 == id6)
                             {
-                                if (li_con[ji].p3 == iz5 || li_con[ji].p3 == iz13)
+                                if (li_con[ji].p3 == id5 || li_con[ji].p3 == id6)
                                 {
-                                    z2 = true;
+                                    match = true;
                                 }
                             }
-                            if (li_con[ji].p1 == iz5 || li_con[ji].p1 == iz13)
+                            if (li_con[ji].p1 == id5 || li_con[ji].p1 == id6)
                             {
-                                if (li_con[ji].p0 == iz5 || li_con[ji].p0 == iz13)
+                                if (li_con[ji].p0 == id5 || li_con[ji].p0 == id6)
                                 {
-                                    z2 = true;
+                                    match = true;
                                 }
                             }
                             if (ji == i)
                             {
-                                z2 = false;
+                                match = false;
                             }
-                            if (z2)
+                            if (match)
                             {
-                                izm1 = ji;
+                                nb = ji;
 
 
-                                z4 = false;
-                                z5 = false;
-                                z6 = false;
-                                z7 = false;
-                                z8 = false;
-                                z9 = false;
+                                found0 = false;
+                                found1 = false;
+                                found2 = false;
+                                found3 = false;
+                                found4 = false;
+                                found5 = false;
 
                                 for (int k = 0; k < nCor; k++)
                                 {
                                     if (li_con[ji].p0 == li_cor[k].cid)
                                     {
-                                        a13 = li_cor[k].cox;
-                                        a14 = li_cor[k].coy;
-                                        n7 = li_cor[k].coz;
-                                        iz28 = li_cor[k].cid;
-                                        z4 = true;
+                                        nx0 = li_cor[k].cox;
+                                        ny0 = li_cor[k].coy;
+                                        nz0 = li_cor[k].coz;
+                                        nid0 = li_cor[k].cid;
+                                        found0 = true;
                                     }
                                     if (li_con[ji].p1 == li_cor[k].cid)
                                     {
-                                        a15 = li_cor[k].cox;
-                                        a16 = li_cor[k].coy;
-                                        n8 = li_cor[k].coz;
-                                        iz17 = li_cor[k].cid;
-                                        z5 = true;
+                                        nx1 = li_cor[k].cox;
+                                        ny1 = li_cor[k].coy;
+                                        nz1 = li_cor[k].coz;
+                                        nid1 = li_cor[k].cid;
+                                        found1 = true;
                                     }
                                     if (li_con[ji].p2 == li_cor[k].cid)
                                     {
-                                        a17 = li_cor[k].cox;
-                                        a18 = li_cor[k].coy;
-                                        n9 = li_cor[k].coz;
-                                        iz18 = li_cor[k].cid;
-                                        z6 = true;
+                                        nx2 = li_cor[k].cox;
+                                        ny2 = li_cor[k].coy;
+                                        nz2 = li_cor[k].coz;
+                                        nid2 = li_cor[k].cid;
+                                        found2 = true;
                                     }
                                     if (li_con[ji].p3 == li_cor[k].cid)
                                     {
-                                        a19 = li_cor[k].cox;
-                                        a20 = li_cor[k].coy;
-                                        n10 = li_cor[k].coz;
-                                        iz19 = li_cor[k].cid;
-                                        z7 = true;
+                                        nx3 = li_cor[k].cox;
+                                        ny3 = li_cor[k].coy;
+                                        nz3 = li_cor[k].coz;
+                                        nid3 = li_cor[k].cid;
+                                        found3 = true;
                                     }
                                     if (li_con[ji].p4 == li_cor[k].cid)
                                     {
-                                        a21 = li_cor[k].cox;
-                                        a22 = li_cor[k].coy;
-                                        n11 = li_cor[k].coz;
-                                        iz30 = li_cor[k].cid;
-                                        z8 = true;
+                                        nx4 = li_cor[k].cox;
+                                        ny4 = li_cor[k].coy;
+                                        nz4 = li_cor[k].coz;
+                                        nid4 = li_cor[k].cid;
+                                        found4 = true;
                                     }
                                     if (li_con[ji].p5 == li_cor[k].cid)
                                     {
-                                        a23 = li_cor[k].cox;
-                                        a24 = li_cor[k].coy;
-                                        n12 = li_cor[k].coz;
-                                        iz31 = li_cor[k].cid;
-                                        z9 = true;
+                                        nx5 = li_cor[k].cox;
+                                        ny5 = li_cor[k].coy;
+                                        nz5 = li_cor[k].coz;
+                                        nid5 = li_cor[k].cid;
+                                        found5 = true;
                                     }
-                                    if (z4 == true)
+                                    if (found0 == true)
                                     {
-                                        if (z5 == true)
+                                        if (found1 == true)
                                         {
-                                            if (z6 == true)
+                                            if (found2 == true)
                                             {
-                                                if (z7 == true)
+                                                if (found3 == true)
                                                 {
-                                                    if (z8 == true)
+                                                    if (found4 == true)
                                                     {
-                                                        if (z9 == true)
+                                                        if (found5 == true)
                                                         {
-                                                            z3 = true;
+                                                            paired = true;
 
                                                             break;
                                                         }
@@ -236,105 +236,105 @@ namespace GM_330
                             }
                         }
 
-                        if (z3 == true)
+                        if (paired == true)
                         {
 
                             break;
                         }
                     }
-                    if (z3 == true)
+                    if (paired == true)
                     {
 
-                        if (iz28 == iz5 || iz28 == iz13)
+                        if (nid0 == id5 || nid0 == id6)
                         {
-                            if (iz19 == iz5 || iz19 == iz13)
+                            if (nid3 == id5 || nid3 == id6)
                             {
-                                iz25 = iz17;
-                                aa1 = a15;
-                                aa2 = a16;
-                                aa3 = n8;
-                                iz35 = iz30;
-                                aa4 = a21;
-                                aa5 = a22;
-                                aa6 = n11;
+                                id7 = nid1;
+                                px = nx1;
+                                py = ny1;
+                                pz = nz1;
+                                id4 = nid4;
+                                qx = nx4;
+                                qy = ny4;
+                                qz = nz4;
                             }
                         }
-                        if (iz17 == iz5 || iz17 == iz13)
+                        if (nid1 == id5 || nid1 == id6)
                         {
-                            if (iz19 == iz5 || iz19 == iz13)
+                            if (nid3 == id5 || nid3 == id6)
                             {
-                                iz25 = iz28;
-                                aa1 = a13;
-                                aa2 = a14;
-                                aa3 = n7;
-                                iz35 = iz18;
-                                aa4 = a17;
-                                aa5 = a18;
-                                aa6 = n9;
+                                id7 = nid0;
+                                px = nx0;
+                                py = ny0;
+                                pz = nz0;
+                                id4 = nid2;
+                                qx = nx2;
+                                qy = ny2;
+                                qz = nz2;
                             }
                         }
-                        if (iz28 == iz5 || iz28 == iz13)
+                        if (nid0 == id5 || nid0 == id6)
                         {
-                            if (iz17 == iz5 || iz17 == iz13)
+                            if (nid1 == id5 || nid1 == id6)
                             {
-                                iz25 = iz19;
-                                aa1 = a19;
-                                aa2 = a20;
-                                aa3 = n10;
-                                iz35 = iz31;
-                                aa4 = a23;
-                                aa5 = a24;
-                                aa6 = n12;
+                                id7 = nid3;
+                                px = nx3;
+                                py = ny3;
+                                pz = nz3;
+                                id4 = nid5;
+                                qx = nx5;
+                                qy = ny5;
+                                qz = nz5;
                             }
                         }
 
-                        c1 = (a4 - a2) * (n4 - n1) - (a8 - a2) * (n2 - n1);
-                        c2 = -1.0 * ((a3 - a1) * (n4 - n1) - (a7 - a1) * (n2 - n1));
-                        c3 = (a3 - a1) * (a8 - a2) - (a7 - a1) * (a4 - a2);
-                        c4 = -1.0 * (c1 * a1 + c2 * a2 + c3 * n1);
+                        pa1 = (y1 - y0) * (z3 - z0) - (y3 - y0) * (z1 - z0);
+                        pb1 = -1.0 * ((x1 - x0) * (z3 - z0) - (x3 - x0) * (z1 - z0));
+                        pc1 = (x1 - x0) * (y3 - y0) - (x3 - x0) * (y1 - y0);
+                        pd1 = -1.0 * (pa1 * x0 + pb1 * y0 + pc1 * z0);
 
-                        c5 = (a10 - a6) * (n6 - n3) - (a12 - a6) * (n5 - n3);
-                        c6 = -1.0 * ((a9 - a5) * (n6 - n3) - (a11 - a5) * (n5 - n3));
-                        c7 = (a9 - a5) * (a12 - a6) - (a11 - a5) * (a10 - a6);
-                        c8 = -1.0 * (c5 * a5 + c6 * a6 + c7 * n3);
-                        if (Math.Pow(Math.Pow(c1 * aa1 + c2 * aa2 + c3 * aa3 + c4, 2.0), 0.5) < 0.01 && Math.Pow(Math.Pow(c5 * aa4 + c6 * aa5 + c7 * aa6 + c8, 2.0), 0.5) < 0.01)
+                        pa2 = (y4 - y2) * (z5 - z2) - (y5 - y2) * (z4 - z2);
+                        pb2 = -1.0 * ((x4 - x2) * (z5 - z2) - (x5 - x2) * (z4 - z2));
+                        pc2 = (x4 - x2) * (y5 - y2) - (x5 - x2) * (y4 - y2);
+                        pd2 = -1.0 * (pa2 * x2 + pb2 * y2 + pc2 * z2);
+                        if (Math.Pow(Math.Pow(pa1 * px + pb1 * py + pc1 * pz + pd1, 2.0), 0.5) < 0.01 && Math.Pow(Math.Pow(pa2 * qx + pb2 * qy + pc2 * qz + pd2, 2.0), 0.5) < 0.01)
                         {
-                            z2 = false;
-                            if ((a1 - aa1) == 0.0)
+                            match = false;
+                            if ((x0 - px) == 0.0)
                             {
-                                if ((a7 - aa1) == 0.0 || (a3 - aa1) == 0.0)
+                                if ((x3 - px) == 0.0 || (x1 - px) == 0.0)
                                 {
-                                    z2 = true;
+                                    match = true;
                                 }
                             }
-                            else if (Math.Pow(Math.Pow(a8 - aa2 - (a2 - aa2) / (a1 - aa1) * (a7 - aa1), 2.0), 0.5) < 0.1)
+                            else if (Math.Pow(Math.Pow(y3 - py - (y0 - py) / (x0 - px) * (x3 - px), 2.0), 0.5) < 0.1)
                             {
-                                z2 = true;
+                                match = true;
                             }
-                            else if (Math.Pow(Math.Pow(a4 - aa2 - (a2 - aa2) / (a1 - aa1) * (a3 - aa1), 2.0), 0.5) < 0.1)
+                            else if (Math.Pow(Math.Pow(y1 - py - (y0 - py) / (x0 - px) * (x1 - px), 2.0), 0.5) < 0.1)
                             {
-                                z2 = true;
+                                match = true;
                             }
 
-                            if (z2 == false)
+                            if (match == false)
                             {
-                                if (in_tria(a7, a8, aa1, aa2, a1, a2, a3, a4) == true)
+                                if (in_tria(x3, y3, px, py, x0, y0, x1, y1) == true)
                                 {
-                                    z2 = true;
+                                    match = true;
                                 }
                             }
-                            if (z2 == false)
+                            if (match == false)
                             {
-                                if (in_tria(a3, a4, aa1, aa2, a1, a2, a7, a8) == true)
+                                if (in_tria(x1, y1, px, py, x0, y0, x3, y3) == true)
                                 {
-                                    z2 = true;
+                                    match = true;
                                 }
                             }
-                            if (z2 == false)
+                            if (match == false)
                             {
                                 lastZoneId++;
                                 li_con[i].nam = "null";
-                                li_con[izm1].nam = "null";
+                                li_con[nb].nam = "null";
 
                                 li_con[nCon] = new conect();
                                 li_con[nCon].nam = "B8";
@@ -349,14 +349,14 @@ namespace GM_330
                                 }
 
                                 li_con[nCon].zoid = lastZoneId;
-                                li_con[nCon].p0 = iz1;
-                                li_con[nCon].p1 = iz2;
-                                li_con[nCon].p2 = iz14;
-                                li_con[nCon].p3 = iz6;
-                                li_con[nCon].p4 = iz35;
-                                li_con[nCon].p5 = iz5;
-                                li_con[nCon].p6 = iz13;
-                                li_con[nCon].p7 = iz25;
+                                li_con[nCon].p0 = id0;
+                                li_con[nCon].p1 = id1;
+                                li_con[nCon].p2 = id2;
+                                li_con[nCon].p3 = id3;
+                                li_con[nCon].p4 = id4;
+                                li_con[nCon].p5 = id5;
+                                li_con[nCon].p6 = id6;
+                                li_con[nCon].p7 = id7;
                                 nCon = nCon + 1;
                             }
                         }
@@ -371,63 +371,63 @@ namespace GM_330
 
                 if (li_con[i].nam == "P5")
                 {
-                    z1 = false;
-                    z4 = false;
-                    z5 = false;
-                    z6 = false;
-                    z7 = false;
-                    z8 = false;
+                    merged = false;
+                    found0 = false;
+                    found1 = false;
+                    found2 = false;
+                    found3 = false;
+                    found4 = false;
                     for (int j = 0; j < nCor; j++)
                     {
                         if (li_con[i].p0 == li_cor[j].cid)
                         {
-                            a1 = li_cor[j].cox;
-                            a2 = li_cor[j].coy;
-                            n1 = li_cor[j].coz;
-                            iz2 = li_cor[j].cid;
-                            z4 = true;
+                            x0 = li_cor[j].cox;
+                            y0 = li_cor[j].coy;
+                            z0 = li_cor[j].coz;
+                            id1 = li_cor[j].cid;
+                            found0 = true;
                         }
                         if (li_con[i].p1 == li_cor[j].cid)
                         {
-                            a3 = li_cor[j].cox;
-                            a4 = li_cor[j].coy;
-                            n2 = li_cor[j].coz;
-                            iz35 = li_cor[j].cid;
-                            z5 = true;
+                            x1 = li_cor[j].cox;
+                            y1 = li_cor[j].coy;
+                            z1 = li_cor[j].coz;
+                            id4 = li_cor[j].cid;
+                            found1 = true;
                         }
                         if (li_con[i].p2 == li_cor[j].cid)
                         {
-                            a5 = li_cor[j].cox;
-                            a6 = li_cor[j].coy;
-                            n3 = li_cor[j].coz;
-                            iz1 = li_cor[j].cid;
-                            z6 = true;
+                            x2 = li_cor[j].cox;
+                            y2 = li_cor[j].coy;
+                            z2 = li_cor[j].coz;
+                            id0 = li_cor[j].cid;
+                            found2 = true;
                         }
                         if (li_con[i].p3 == li_cor[j].cid)
                         {
-                            a7 = li_cor[j].cox;
-                            a8 = li_cor[j].coy;
-                            n4 = li_cor[j].coz;
-                            iz5 = li_cor[j].cid;
-                            z7 = true;
+                            x3 = li_cor[j].cox;
+                            y3 = li_cor[j].coy;
+                            z3 = li_cor[j].coz;
+                            id5 = li_cor[j].cid;
+                            found3 = true;
                         }
                         if (li_con[i].p4 == li_cor[j].cid)
                         {
-                            a9 = li_cor[j].cox;
-                            a10 = li_cor[j].coy;
-                            n5 = li_cor[j].coz;
-                            iz14 = li_cor[j].cid;
-                            z8 = true;
+                            x4 = li_cor[j].cox;
+                            y4 = li_cor[j].coy;
+                            z4 = li_cor[j].coz;
+                            id2 = li_cor[j].cid;
+                            found4 = true;
                         }
-                        if (z4 == true)
+                        if (found0 == true)
                         {
-                            if (z5 == true)
+                            if (found1 == true)
                             {
-                                if (z6 == true)
+                                if (found2 == true)
                                 {
-                                    if (z7 == true)
+                                    if (found3 == true)
                                     {
-                                        if (z8 == true)
+                                        if (found4 == true)
                                         {
                                             break;
                                         }
@@ -438,78 +438,78 @@ namespace GM_330
                     }
                     for (int ji = 0; ji < nCon; ji++)
                     {
-                        z3 = false;
+                        paired = false;
                         if (li_con[ji].nam == "T4")
                         {
-                            z2 = false;
-                            if (li_con[ji].p2 == iz5 || li_con[ji].p2 == iz2)
+                            match = false;
+                            if (li_con[ji].p2 == id5 || li_con[ji].p2 == id1)
                             {
-                                if (li_con[ji].p3 == iz5 || li_con[ji].p3 == iz2)
+                                if (li_con[ji].p3 == id5 || li_con[ji].p3 == id1)
                                 {
-                                    z2 = true;
+                                    match = true;
                                 }
                             }
-                            if (li_con[ji].p1 == iz5 || li_con[ji].p1 == iz2)
+                            if (li_con[ji].p1 == id5 || li_con[ji].p1 == id1)
                             {
-                                if (li_con[ji].p3 == iz5 || li_con[ji].p3 == iz2)
+                                if (li_con[ji].p3 == id5 || li_con[ji].p3 == id1)
                                 {
-                                    z2 = true;
+                                    match = true;
                                 }
                             }
-                            if (li_con[ji].p1 == iz5 || li_con[ji].p1 == iz2)
+                            if (li_con[ji].p1 == id5 || li_con[ji].p1 == id1)
                             {
-                                if (li_con[ji].p2 == iz5 || li_con[ji].p2 == iz2)
+                                if (li_con[ji].p2 == id5 || li_con[ji].p2 == id1)
                                 {
-                                    z2 = true;
+                                    match = true;
                                 }
                             }
                             if (ji == i)
                             {
-                                z2 = false;
+                                match = false;
                             }
-                            if (z2)
+                            if (match)
                             {
-                                izm1 = ji;
+                                nb = ji;
 
 
-                                z5 = false;
-                                z6 = false;
-                                z7 = false;
+                                found1 = false;
+                                found2 = false;
+                                found3 = false;
 
                                 for (int k = 0; k < nCor; k++)
                                 {
                                     if (li_con[ji].p1 == li_cor[k].cid)
                                     {
 
-                                        a15 = li_cor[k].cox;
-                                        a16 = li_cor[k].coy;
-                                        n8 = li_cor[k].coz;
-                                        iz17 = li_cor[k].cid;
-                                        z5 = true;
+                                        nx1 = li_cor[k].cox;
+                                        ny1 = li_cor[k].coy;
+                                        nz1 = li_cor[k].coz;
+                                        nid1 = li_cor[k].cid;
+                                        found1 = true;
                                     }
                                     if (li_con[ji].p2 == li_cor[k].cid)
                                     {
-                                        a17 = li_cor[k].cox;
-                                        a18 = li_cor[k].coy;
-                                        n9 = li_cor[k].coz;
-                                        iz18 = li_cor[k].cid;
-                                        z6 = true;
+                                        nx2 = li_cor[k].cox;
+                                        ny2 = li_cor[k].coy;
+                                        nz2 = li_cor[k].coz;
+                                        nid2 = li_cor[k].cid;
+                                        found2 = true;
                                     }
                                     if (li_con[ji].p3 == li_cor[k].cid)
                                     {
-                                        a19 = li_cor[k].cox;
-                                        a20 = li_cor[k].coy;
-                                        n10 = li_cor[k].coz;
-                                        iz19 = li_cor[k].cid;
-                                        z7 = true;
+                                        nx3 = li_cor[k].cox;
+                                        ny3 = li_cor[k].coy;
+                                        nz3 = li_cor[k].coz;
+                                        nid3 = li_cor[k].cid;
+                                        found3 = true;
                                     }
-                                    if (z5 == true)
+                                    if (found1 == true)
                                     {
-                                        if (z6 == true)
+                                        if (found2 == true)
                                         {
-                                            if (z7 == true)
+                                            if (found3 == true)
                                             {
-                                                z3 = true;
+                                                paired = true;
 
                                                 break;
                                             }
@@ -519,7 +519,7 @@ namespace GM_330
                             }
                         }
 
-                        if (z3 == true)
+                        if (paired == true)
                         {
 
                             break;
@@ -527,93 +527,93 @@ namespace GM_330
                     }
 
 
-                    if (z3 == true)
+                    if (paired == true)
                     {
 
 
-                        if (iz17 == iz5 || iz17 == iz2)
+                        if (nid1 == id5 || nid1 == id1)
                         {
-                            if (iz19 == iz5 || iz19 == iz2)
+                            if (nid3 == id5 || nid3 == id1)
                             {
-                                iz6 = iz18;
-                                aa1 = a17;
-                                aa2 = a18;
-                                aa3 = n9;
+                                id3 = nid2;
+                                px = nx2;
+                                py = ny2;
+                                pz = nz2;
                             }
                         }
-                        if (iz18 == iz5 || iz18 == iz2)
+                        if (nid2 == id5 || nid2 == id1)
                         {
 
-                            if (iz17 == iz5 || iz17 == iz2)
+                            if (nid1 == id5 || nid1 == id1)
                             {
-                                iz6 = iz19;
-                                aa1 = a19;
-                                aa2 = a20;
-                                aa3 = n10;
+                                id3 = nid3;
+                                px = nx3;
+                                py = ny3;
+                                pz = nz3;
                             }
                         }
-                        if (iz18 == iz5 || iz18 == iz2)
+                        if (nid2 == id5 || nid2 == id1)
                         {
-                            if (iz19 == iz5 || iz19 == iz2)
+                            if (nid3 == id5 || nid3 == id1)
                             {
-                                iz6 = iz17;
-                                aa1 = a15;
-                                aa2 = a16;
-                                aa3 = n8;
+                                id3 = nid1;
+                                px = nx1;
+                                py = ny1;
+                                pz = nz1;
                             }
                         }
 
 
 
 
-                        c1 = (a8 - a10) * (n3 - n5) - (a6 - a10) * (n4 - n5);
-                        c2 = -1.0 * ((a7 - a9) * (n3 - n5) - (a5 - a9) * (n4 - n5));
-                        c3 = (a7 - a9) * (a6 - a10) - (a5 - a9) * (a8 - a10);
-                        c4 = -1.0 * (c1 * a9 + c2 * a10 + c3 * n5);
+                        pa1 = (y3 - y4) * (z2 - z4) - (y2 - y4) * (z3 - z4);
+                        pb1 = -1.0 * ((x3 - x4) * (z2 - z4) - (x2 - x4) * (z3 - z4));
+                        pc1 = (x3 - x4) * (y2 - y4) - (x2 - x4) * (y3 - y4);
+                        pd1 = -1.0 * (pa1 * x4 + pb1 * y4 + pc1 * z4);
 
-                        c5 = (a8 - a4) * (n1 - n2) - (a2 - a4) * (n4 - n2);
-                        c6 = -1.0 * ((a7 - a3) * (n1 - n2) - (a1 - a3) * (n4 - n2));
-                        c7 = (a7 - a3) * (a2 - a4) - (a1 - a3) * (a8 - a4);
-                        c8 = -1.0 * (c5 * a3 + c6 * a4 + c7 * n2);
+                        pa2 = (y3 - y1) * (z0 - z1) - (y0 - y1) * (z3 - z1);
+                        pb2 = -1.0 * ((x3 - x1) * (z0 - z1) - (x0 - x1) * (z3 - z1));
+                        pc2 = (x3 - x1) * (y0 - y1) - (x0 - x1) * (y3 - y1);
+                        pd2 = -1.0 * (pa2 * x1 + pb2 * y1 + pc2 * z1);
 
-                        if (Math.Pow(Math.Pow(c1 * aa1 + c2 * aa2 + c3 * aa3 + c4, 2.0), 0.5) < 0.01 && Math.Pow(Math.Pow(c5 * aa1 + c6 * aa2 + c7 * aa3 + c8, 2.0), 0.5) < 0.01)
+                        if (Math.Pow(Math.Pow(pa1 * px + pb1 * py + pc1 * pz + pd1, 2.0), 0.5) < 0.01 && Math.Pow(Math.Pow(pa2 * px + pb2 * py + pc2 * pz + pd2, 2.0), 0.5) < 0.01)
                         {
-                            z2 = false;
-                            if ((a3 - aa1) == 0.0)
+                            match = false;
+                            if ((x1 - px) == 0.0)
                             {
-                                if ((a7 - aa1) == 0.0 || (a1 - aa1) == 0.0)
+                                if ((x3 - px) == 0.0 || (x0 - px) == 0.0)
                                 {
-                                    z2 = true;
+                                    match = true;
                                 }
                             }
-                            else if (Math.Pow(Math.Pow(a8 - aa2 - (a4 - aa2) / (a3 - aa1) * (a7 - aa1), 2.0), 0.5) < 0.1)
+                            else if (Math.Pow(Math.Pow(y3 - py - (y1 - py) / (x1 - px) * (x3 - px), 2.0), 0.5) < 0.1)
                             {
-                                z2 = true;
+                                match = true;
                             }
-                            else if (Math.Pow(Math.Pow(a2 - aa2 - (a4 - aa2) / (a3 - aa1) * (a1 - aa1), 2.0), 0.5) < 0.1)
+                            else if (Math.Pow(Math.Pow(y0 - py - (y1 - py) / (x1 - px) * (x0 - px), 2.0), 0.5) < 0.1)
                             {
-                                z2 = true;
+                                match = true;
                             }
-                            if (z2 == false)
+                            if (match == false)
                             {
-                                if (in_tria(a7, a8, aa1, aa2, a1, a2, a3, a4) == true)
+                                if (in_tria(x3, y3, px, py, x0, y0, x1, y1) == true)
                                 {
-                                    z2 = true;
+                                    match = true;
                                 }
                             }
-                            if (z2 == false)
+                            if (match == false)
                             {
-                                if (in_tria(a1, a2, aa1, aa2, a7, a8, a3, a4) == true)
+                                if (in_tria(x0, y0, px, py, x3, y3, x1, y1) == true)
                                 {
-                                    z2 = true;
+                                    match = true;
                                 }
                             }
-                            if (z2 == false)
+                            if (match == false)
                             {
-                                z1 = true;
+                                merged = true;
                                 lastZoneId++;
                                 li_con[i].nam = "null";
-                                li_con[izm1].nam = "null";
+                                li_con[nb].nam = "null";
 
                                 li_con[nCon] = new conect();
                                 li_con[nCon].nam = "W6";
@@ -628,12 +628,12 @@ namespace GM_330
                                 }
 
                                 li_con[nCon].zoid = lastZoneId;
-                                li_con[nCon].p0 = iz1;
-                                li_con[nCon].p1 = iz2;
-                                li_con[nCon].p2 = iz14;
-                                li_con[nCon].p3 = iz6;
-                                li_con[nCon].p4 = iz35;
-                                li_con[nCon].p5 = iz5;
+                                li_con[nCon].p0 = id0;
+                                li_con[nCon].p1 = id1;
+                                li_con[nCon].p2 = id2;
+                                li_con[nCon].p3 = id3;
+                                li_con[nCon].p4 = id4;
+                                li_con[nCon].p5 = id5;
 
                                 nCon = nCon + 1;
                             }
@@ -645,85 +645,85 @@ namespace GM_330
                     }
 
                 }
-                if (!z1 && li_con[i].nam == "P5")
+                if (!merged && li_con[i].nam == "P5")
                 {
 
-                    iz6 = iz5;
+                    id3 = id5;
                     for (int ji = 0; ji < nCon; ji++)
                     {
-                        z3 = false;
+                        paired = false;
                         if (li_con[ji].nam == "T4")
                         {
-                            z2 = false;
+                            match = false;
 
-                            if (li_con[ji].p2 == iz6 || li_con[ji].p2 == iz35)
+                            if (li_con[ji].p2 == id3 || li_con[ji].p2 == id4)
                             {
-                                if (li_con[ji].p3 == iz6 || li_con[ji].p3 == iz35)
+                                if (li_con[ji].p3 == id3 || li_con[ji].p3 == id4)
                                 {
-                                    z2 = true;
+                                    match = true;
                                 }
                             }
-                            if (li_con[ji].p1 == iz6 || li_con[ji].p1 == iz35)
+                            if (li_con[ji].p1 == id3 || li_con[ji].p1 == id4)
                             {
-                                if (li_con[ji].p3 == iz6 || li_con[ji].p3 == iz35)
+                                if (li_con[ji].p3 == id3 || li_con[ji].p3 == id4)
                                 {
-                                    z2 = true;
+                                    match = true;
                                 }
                             }
-                            if (li_con[ji].p1 == iz6 || li_con[ji].p1 == iz35)
+                            if (li_con[ji].p1 == id3 || li_con[ji].p1 == id4)
                             {
-                                if (li_con[ji].p2 == iz6 || li_con[ji].p2 == iz35)
+                                if (li_con[ji].p2 == id3 || li_con[ji].p2 == id4)
                                 {
-                                    z2 = true;
+                                    match = true;
                                 }
                             }
                             if (ji == i)
                             {
-                                z2 = false;
+                                match = false;
                             }
-                            if (z2)
+                            if (match)
                             {
-                                izm1 = ji;
+                                nb = ji;
 
 
-                                z5 = false;
-                                z6 = false;
-                                z7 = false;
+                                found1 = false;
+                                found2 = false;
+                                found3 = false;
 
                                 for (int k = 0; k < nCor; k++)
                                 {
                                     if (li_con[ji].p1 == li_cor[k].cid)
                                     {
-                                        a15 = li_cor[k].cox;
-                                        a16 = li_cor[k].coy;
-                                        n8 = li_cor[k].coz;
-                                        iz17 = li_cor[k].cid;
-                                        z5 = true;
+                                        nx1 = li_cor[k].cox;
+                                        ny1 = li_cor[k].coy;
+                                        nz1 = li_cor[k].coz;
+                                        nid1 = li_cor[k].cid;
+                                        found1 = true;
 
                                     }
                                     if (li_con[ji].p2 == li_cor[k].cid)
                                     {
-                                        a17 = li_cor[k].cox;
-                                        a18 = li_cor[k].coy;
-                                        n9 = li_cor[k].coz;
-                                        iz18 = li_cor[k].cid;
-                                        z6 = true;
+                                        nx2 = li_cor[k].cox;
+                                        ny2 = li_cor[k].coy;
+                                        nz2 = li_cor[k].coz;
+                                        nid2 = li_cor[k].cid;
+                                        found2 = true;
                                     }
                                     if (li_con[ji].p3 == li_cor[k].cid)
                                     {
-                                        a19 = li_cor[k].cox;
-                                        a20 = li_cor[k].coy;
-                                        n10 = li_cor[k].coz;
-                                        iz19 = li_cor[k].cid;
-                                        z7 = true;
+                                        nx3 = li_cor[k].cox;
+                                        ny3 = li_cor[k].coy;
+                                        nz3 = li_cor[k].coz;
+                                        nid3 = li_cor[k].cid;
+                                        found3 = true;
                                     }
-                                    if (z5 == true)
+                                    if (found1 == true)
                                     {
-                                        if (z6 == true)
+                                        if (found2 == true)
                                         {
-                                            if (z7 == true)
+                                            if (found3 == true)
                                             {
-                                                z3 = true;
+                                                paired = true;
                                                 break;
                                             }
                                         }
@@ -732,7 +732,7 @@ namespace GM_330
                             }
                         }
 
-                        if (z3 == true)
+                        if (paired == true)
                         {
 
                             break;
@@ -740,91 +740,91 @@ namespace GM_330
                     }
 
 
-                    if (z3 == true)
+                    if (paired == true)
                     {
 
 
-                        if (iz17 == iz6 || iz17 == iz35)
+                        if (nid1 == id3 || nid1 == id4)
                         {
-                            if (iz19 == iz6 || iz19 == iz35)
+                            if (nid3 == id3 || nid3 == id4)
                             {
-                                iz5 = iz18;
-                                aa1 = a17;
-                                aa2 = a18;
-                                aa3 = n9;
+                                id5 = nid2;
+                                px = nx2;
+                                py = ny2;
+                                pz = nz2;
                             }
                         }
-                        if (iz18 == iz6 || iz18 == iz35)
+                        if (nid2 == id3 || nid2 == id4)
                         {
 
-                            if (iz17 == iz6 || iz17 == iz35)
+                            if (nid1 == id3 || nid1 == id4)
                             {
-                                iz5 = iz19;
-                                aa1 = a19;
-                                aa2 = a20;
-                                aa3 = n10;
+                                id5 = nid3;
+                                px = nx3;
+                                py = ny3;
+                                pz = nz3;
                             }
                         }
-                        if (iz18 == iz6 || iz18 == iz35)
+                        if (nid2 == id3 || nid2 == id4)
                         {
-                            if (iz19 == iz6 || iz19 == iz35)
+                            if (nid3 == id3 || nid3 == id4)
                             {
-                                iz5 = iz17;
-                                aa1 = a15;
-                                aa2 = a16;
-                                aa3 = n8;
+                                id5 = nid1;
+                                px = nx1;
+                                py = ny1;
+                                pz = nz1;
                             }
                         }
 
 
 
 
-                        c1 = (a8 - a10) * (n3 - n5) - (a6 - a10) * (n4 - n5);
-                        c2 = -1.0 * ((a7 - a9) * (n3 - n5) - (a5 - a9) * (n4 - n5));
-                        c3 = (a7 - a9) * (a6 - a10) - (a5 - a9) * (a8 - a10);
-                        c4 = -1.0 * (c1 * a9 + c2 * a10 + c3 * n5);
+                        pa1 = (y3 - y4) * (z2 - z4) - (y2 - y4) * (z3 - z4);
+                        pb1 = -1.0 * ((x3 - x4) * (z2 - z4) - (x2 - x4) * (z3 - z4));
+                        pc1 = (x3 - x4) * (y2 - y4) - (x2 - x4) * (y3 - y4);
+                        pd1 = -1.0 * (pa1 * x4 + pb1 * y4 + pc1 * z4);
 
-                        c5 = (a8 - a4) * (n1 - n2) - (a2 - a4) * (n4 - n2);
-                        c6 = -1.0 * ((a7 - a3) * (n1 - n2) - (a1 - a3) * (n4 - n2));
-                        c7 = (a7 - a3) * (a2 - a4) - (a1 - a3) * (a8 - a4);
-                        c8 = -1.0 * (c5 * a3 + c6 * a4 + c7 * n2);
-                        if (Math.Pow(Math.Pow(c1 * aa1 + c2 * aa2 + c3 * aa3 + c4, 2.0), 0.5) < 0.01 && Math.Pow(Math.Pow(c5 * aa1 + c6 * aa2 + c7 * aa3 + c8, 2.0), 0.5) < 0.01)
+                        pa2 = (y3 - y1) * (z0 - z1) - (y0 - y1) * (z3 - z1);
+                        pb2 = -1.0 * ((x3 - x1) * (z0 - z1) - (x0 - x1) * (z3 - z1));
+                        pc2 = (x3 - x1) * (y0 - y1) - (x0 - x1) * (y3 - y1);
+                        pd2 = -1.0 * (pa2 * x1 + pb2 * y1 + pc2 * z1);
+                        if (Math.Pow(Math.Pow(pa1 * px + pb1 * py + pc1 * pz + pd1, 2.0), 0.5) < 0.01 && Math.Pow(Math.Pow(pa2 * px + pb2 * py + pc2 * pz + pd2, 2.0), 0.5) < 0.01)
                         {
-                            z2 = false;
-                            if ((a1 - aa1) == 0.0)
+                            match = false;
+                            if ((x0 - px) == 0.0)
                             {
-                                if ((a7 - aa1) == 0.0 || (a3 - aa1) == 0.0)
+                                if ((x3 - px) == 0.0 || (x1 - px) == 0.0)
                                 {
-                                    z2 = true;
+                                    match = true;
                                 }
                             }
-                            else if (Math.Pow(Math.Pow(a8 - aa2 - (a2 - aa2) / (a1 - aa1) * (a7 - aa1), 2.0), 0.5) < 0.1)
+                            else if (Math.Pow(Math.Pow(y3 - py - (y0 - py) / (x0 - px) * (x3 - px), 2.0), 0.5) < 0.1)
                             {
-                                z2 = true;
+                                match = true;
                             }
-                            else if (Math.Pow(Math.Pow(a4 - aa2 - (a2 - aa2) / (a1 - aa1) * (a3 - aa1), 2.0), 0.5) < 0.1)
+                            else if (Math.Pow(Math.Pow(y1 - py - (y0 - py) / (x0 - px) * (x1 - px), 2.0), 0.5) < 0.1)
                             {
-                                z2 = true;
+                                match = true;
                             }
-                            if (z2 == false)
+                            if (match == false)
                             {
-                                if (in_tria(a7, a8, aa1, aa2, a3, a4, a1, a2) == true)
+                                if (in_tria(x3, y3, px, py, x1, y1, x0, y0) == true)
                                 {
-                                    z2 = true;
+                                    match = true;
                                 }
                             }
-                            if (z2 == false)
+                            if (match == false)
                             {
-                                if (in_tria(a3, a4, aa1, aa2, a1, a2, a7, a8) == true)
+                                if (in_tria(x1, y1, px, py, x0, y0, x3, y3) == true)
                                 {
-                                    z2 = true;
+                                    match = true;
                                 }
                             }
-                            if (z2 == false)
+                            if (match == false)
                             {
                                 lastZoneId++;
                                 li_con[i].nam = "null";
-                                li_con[izm1].nam = "null";
+                                li_con[nb].nam = "null";
 
                                 li_con[nCon] = new conect();
                                 li_con[nCon].nam = "W6";
@@ -839,12 +839,12 @@ namespace GM_330
                                 }
 
                                 li_con[nCon].zoid = lastZoneId;
-                                li_con[nCon].p0 = iz1;
-                                li_con[nCon].p1 = iz2;
-                                li_con[nCon].p2 = iz14;
-                                li_con[nCon].p3 = iz6;
-                                li_con[nCon].p4 = iz35;
-                                li_con[nCon].p5 = iz5;
+                                li_con[nCon].p0 = id0;
+                                li_con[nCon].p1 = id1;
+                                li_con[nCon].p2 = id2;
+                                li_con[nCon].p3 = id3;
+                                li_con[nCon].p4 = id4;
+                                li_con[nCon].p5 = id5;
 
                                 nCon = nCon + 1;
                             }
