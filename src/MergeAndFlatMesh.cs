@@ -16,13 +16,6 @@ namespace GM_330
             double nx0 = 0, ny0 = 0, nx1 = 0, ny1 = 0, nx2 = 0, ny2 = 0, nx3 = 0, ny3 = 0, nx4 = 0, ny4 = 0, nx5 = 0, ny5 = 0;
             int id0 = 0, id1 = 0, id5 = 0, id3 = 0, id6 = 0, id2 = 0, nid1 = 0, nid2 = 0, nid3 = 0, id7 = 0;
             int nid0 = 0, nid4 = 0, nid5 = 0, id4 = 0, nb = 0;
-            nid0 = 0;
-            nid1 = 0;
-            nid2 = 0;
-            nid3 = 0;
-            nid4 = 0;
-            nid5 = 0;
-            nb = 0;
 
             for (int i = 0; i < nCon; i++)
             {
