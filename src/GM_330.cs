@@ -340,27 +340,27 @@ namespace GM_330
  }
  public void gm_to_CAD(string name1, string name2)
  {
-  int li_cor;
+  int n;
   double p1x, p1y, p1z;
   double[] cox_t = new double[3000000];
   double[] coy_t = new double[3000000];
   double[] coz_t = new double[3000000];
-  li_cor = 0;
+  n = 0;
   string[] lines = System.IO.File.ReadAllLines(name1 + ".gmm");
   for(int m =0; m<lines.Length;m++)
   {
-   cox_t[li_cor] = 0;
-   cox_t[li_cor] = Convert.ToDouble(lines[m].Split(new char[] { ' ' })[0]);
-   coy_t[li_cor] = 0;
-   coy_t[li_cor] = Convert.ToDouble(lines[m].Split(new char[] { ' ' })[1]);
-   coz_t[li_cor] = 0;
-   coz_t[li_cor] = Convert.ToDouble(lines[m].Split(new char[] { ' ' })[2]);
-    li_cor++;
+   cox_t[n] = 0;
+   cox_t[n] = Convert.ToDouble(lines[m].Split(new char[] { ' ' })[0]);
+   coy_t[n] = 0;
+   coy_t[n] = Convert.ToDouble(lines[m].Split(new char[] { ' ' })[1]);
+   coz_t[n] = 0;
+   coz_t[n] = Convert.ToDouble(lines[m].Split(new char[] { ' ' })[2]);
+    n++;
   }
 
   using (StreamWriter sw1 = System.IO.File.CreateText(name2 + ".scr"))
   {
-   for (int i_pid = 0; i_pid < li_cor; i_pid++)
+   for (int i_pid = 0; i_pid < n; i_pid++)
    {
     sw1.WriteLine("3DFace");
     sw1.WriteLine(cox_t[(i_pid)].ToString() + "," + coy_t[(i_pid)].ToString() + "," + coz_t[(i_pid)].ToString());
