@@ -295,11 +295,8 @@ namespace GM_330
   {
    if (lines[m] != "end coordinates" && lines[m] != "End Coordinates")
    {
-    cox_t[n] = 0;
     cox_t[n] = Convert.ToDouble(lines[m].Split(parsec, StringSplitOptions.RemoveEmptyEntries)[1]);
-    coy_t[n] = 0;
     coy_t[n] = Convert.ToDouble(lines[m].Split(parsec, StringSplitOptions.RemoveEmptyEntries)[2]);
-    coz_t[n] = 0;
     coz_t[n] = Convert.ToDouble(lines[m].Split(parsec, StringSplitOptions.RemoveEmptyEntries)[3]);
     n++;
    }
@@ -349,11 +346,8 @@ namespace GM_330
   string[] lines = System.IO.File.ReadAllLines(name1 + ".gmm");
   for(int m =0; m<lines.Length;m++)
   {
-   cox_t[n] = 0;
    cox_t[n] = Convert.ToDouble(lines[m].Split(new char[] { ' ' })[0]);
-   coy_t[n] = 0;
    coy_t[n] = Convert.ToDouble(lines[m].Split(new char[] { ' ' })[1]);
-   coz_t[n] = 0;
    coz_t[n] = Convert.ToDouble(lines[m].Split(new char[] { ' ' })[2]);
     n++;
   }
