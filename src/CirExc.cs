@@ -5,7 +5,7 @@ namespace GM_330
 {
     partial class Program
     {
-        public void cir_exc_v2(string name1, double cex, double cey, double ele_in, double radio, double dep, double slop, string opt)
+        public void cir_exc_v2(string mesh, double cex, double cey, double ele_in, double radio, double dep, double slop, string opt)
         {
             double reach, dist, minDist;
             double nearX = 0.0, nearY = 0.0;
@@ -14,7 +14,7 @@ namespace GM_330
             int nPoints = 0;
             int i;
 
-            string[] lines1 = System.IO.File.ReadAllLines(name1 + ".gmm");
+            string[] lines1 = System.IO.File.ReadAllLines(mesh + ".gmm");
 
             reach = dep * slop;
             Console.WriteLine("Generating mesh...(Circular Excavation)");
@@ -44,7 +44,7 @@ namespace GM_330
                 cey = nearY;
             }
 
-            using (StreamWriter arc1 = File.CreateText(name1 + "_cir.gmm"))
+            using (StreamWriter arc1 = File.CreateText(mesh + "_cir.gmm"))
             {
                 for (i = 0; i < nPoints; i++)
                 {

@@ -5,14 +5,14 @@ namespace GM_330
 {
     partial class Program
     {
-        public void clean_coor(string name1, double bm_out)
+        public void clean_coor(string mesh, double tol)
         {
             int n = 0, nd = 0;
             bool fo;
             coor[] cor_pp = new coor[3000000];
             coor[] cor_di = new coor[3000000];
 
-            string[] lines1 = System.IO.File.ReadAllLines(name1 + ".gmm");
+            string[] lines1 = System.IO.File.ReadAllLines(mesh + ".gmm");
 
             Console.WriteLine("Generating Clean Mesh...");
             for (int i = 0; i < lines1.Length; i++)
@@ -24,7 +24,7 @@ namespace GM_330
                 fo = false;
                 for (int j = 0; j < nd; j++)
                 {
-                    if (Math.Pow(Math.Pow(cor_pp[n].cox - cor_di[j].cox, 2) + Math.Pow(cor_pp[n].coy - cor_di[j].coy, 2) + Math.Pow(cor_pp[n].coz - cor_di[j].coz, 2), 0.5) <= bm_out)
+                    if (Math.Pow(Math.Pow(cor_pp[n].cox - cor_di[j].cox, 2) + Math.Pow(cor_pp[n].coy - cor_di[j].coy, 2) + Math.Pow(cor_pp[n].coz - cor_di[j].coz, 2), 0.5) <= tol)
                     {
                         cor_pp[n] = cor_di[j];
                         fo = true;
@@ -39,7 +39,7 @@ namespace GM_330
                 n++;
             }
 
-            using (StreamWriter sw = File.CreateText(name1 + "_clean.gmm"))
+            using (StreamWriter sw = File.CreateText(mesh + "_clean.gmm"))
             {
                 for (int i = 0; i + 2 < n; i = i + 3)
                 {

@@ -5,7 +5,7 @@ namespace GM_330
 {
     partial class Program
     {
-        public void dam(string name1,double c_ele,double c_wid,double upst,double dwst,double x1,double y1,double x2,double y2,double x3,double y3,double x4,double y4,int cpar,string opt)
+        public void dam(string mesh,double c_ele,double c_wid,double upst,double dwst,double x1,double y1,double x2,double y2,double x3,double y3,double x4,double y4,int extra,string opt)
         {
             double axisY = 0, ang1, ang2 = 0, ang3 = 0, bis2 = 0, bis3 = 0;
             double px, py, elev=0, dist, min1, min2, min3, min4;
@@ -15,7 +15,7 @@ namespace GM_330
 
             coor[] cor_pp = new coor[3000000];
 
-            string[] lines1 = System.IO.File.ReadAllLines(name1 + ".gmm");
+            string[] lines1 = System.IO.File.ReadAllLines(mesh + ".gmm");
 
             Console.WriteLine("Generating mesh...(Dam)");
             for (k = 0; k < lines1.Length; k++)
@@ -50,7 +50,7 @@ namespace GM_330
                         ny2 = cor_pp[k].coy;
                         min2 = dist;
                     }
-                    if (cpar == 1 || cpar == 2)
+                    if (extra == 1 || extra == 2)
                     {
                         dist = Math.Pow(Math.Pow((x3 - cor_pp[k].cox), 2) + Math.Pow((y3 - cor_pp[k].coy), 2), 0.5);
                         if (min3 > dist)
@@ -60,7 +60,7 @@ namespace GM_330
                             min3 = dist;
                         }
                     }
-                    if (cpar == 2)
+                    if (extra == 2)
                     {
                         dist = Math.Pow(Math.Pow((x4 - cor_pp[k].cox), 2) + Math.Pow((y4 - cor_pp[k].coy), 2), 0.5);
                         if (min4 > dist)
@@ -75,12 +75,12 @@ namespace GM_330
                 y1 = ny1;
                 x2 = nx2;
                 y2 = ny2;
-                if (cpar == 1 || cpar == 2)
+                if (extra == 1 || extra == 2)
                 {
                     x3 = nx3;
                     y3 = ny3;
                 }
-                if (cpar == 2)
+                if (extra == 2)
                 {
                     x4 = nx4;
                     y4 = ny4;
@@ -121,7 +121,7 @@ namespace GM_330
                 }
             }
 
-            if (cpar == 1 || cpar == 2)
+            if (extra == 1 || extra == 2)
             {
                 if (x3 == x2)
                 {
@@ -171,7 +171,7 @@ namespace GM_330
                 }
             }
 
-            if (cpar == 2)
+            if (extra == 2)
             {
                 if (x4 == x3)
                 {
@@ -221,20 +221,20 @@ namespace GM_330
                 }
             }
 
-            if (bis2 > 1.5707950e0 && cpar == 1)
+            if (bis2 > 1.5707950e0 && extra == 1)
             {
                 Console.WriteLine("ERROR: Not Possible Geometry");
                 Console.ReadKey();
                 return;
             }
 
-            using (StreamWriter arc1 = File.CreateText(name1 + "_dam.gmm"))
+            using (StreamWriter arc1 = File.CreateText(mesh + "_dam.gmm"))
             {
                 for (int i = 0; i < nPoints; i++)
                 {
                     px = cor_pp[i].cox;
                     py = cor_pp[i].coy;
-                    if (cpar == 1)
+                    if (extra == 1)
                     {
                         if (((x2 - px) * Math.Tan(bis2) + y2) > py)
                         {
@@ -324,7 +324,7 @@ namespace GM_330
                             }
                         }
                     }
-                    if (cpar == 2)
+                    if (extra == 2)
                     {
                         if (bis2 < 0 && bis3 < 0)
                         {
@@ -579,7 +579,7 @@ namespace GM_330
                             }
                         }
                     }
-                    if (cpar == 0)
+                    if (extra == 0)
                     {
                         axisY = (px - x1) * Math.Tan(ang1) + y1;
                         if (py < axisY)

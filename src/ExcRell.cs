@@ -5,7 +5,7 @@ namespace GM_330
 {
     partial class Program
     {
-        public void exc_rell_v2(string name1, coor_er[] list_cor_in_o, double slop, double overd, string hor_sur, double in_elev, double ap1, double bp1, double cp1, double dp1, string ch_ex_re, int ncor,string opt_snap, string opt_sm_in, string[] li_sm_in)
+        public void exc_rell_v2(string mesh, coor_er[] list_cor_in_o, double slop, double overd, string hor_sur, double in_elev, double ap1, double bp1, double cp1, double dp1, string ch_ex_re, int ncor,string opt_snap, string opt_sm_in, string[] li_sm_in)
         {
 
             double segSlope, dx1, dy1, dx2, dy2, windAngle, sign, px, py, distStart, distEnd, segLen, elevPrev = 0, elevNext = 0;
@@ -22,7 +22,7 @@ namespace GM_330
             {
                 hor_sur = "yes";
             }
-            string[] lines = System.IO.File.ReadAllLines(name1 + ".gmm");
+            string[] lines = System.IO.File.ReadAllLines(mesh + ".gmm");
             if (ch_ex_re == "exc")
             {
                 System.Console.WriteLine("Generating mesh...(Excavation)");
@@ -835,7 +835,7 @@ namespace GM_330
                 }
                 av_c++;
             }
-            using (StreamWriter sw = File.CreateText(name1 + "_"+ch_ex_re+".gmm"))
+            using (StreamWriter sw = File.CreateText(mesh + "_"+ch_ex_re+".gmm"))
             {
                 for (int i = 0; i < av_c; i++)
                 {

@@ -5,7 +5,7 @@ namespace GM_330
 {
     partial class Program
     {
-        public void finer_mesh_v3(string name1, string name2, string name3, string name4, coor[] li_cor_in, int n_li_cor_in, double hei, string opt, string opt2, double melev, string opt_int, string name5, double ofst, int flcopt)
+        public void finer_mesh_v3(string mesh, string dir, string name, string opt_split, coor[] li_cor_in, int n_li_cor_in, double hei, string opt, string opt2, double melev, string opt_int, string pts, double ofst, int flcopt)
         {
             int nZones = 0;
             int longSide = 0, groupCount, localId, sign, zoneId, gridId, sameCount, nLocal, nGrid = 0, nRes = 0;
@@ -27,7 +27,7 @@ namespace GM_330
 
             if (opt_int == "true")
             {
-                string[] arq1 = File.ReadAllLines(name5 + ".txt");
+                string[] arq1 = File.ReadAllLines(pts + ".txt");
                 foreach (string line in arq1)
                 {
                     co_res[nRes] = new coor();
@@ -38,7 +38,7 @@ namespace GM_330
                 }
             }
 
-            string[] arq = File.ReadAllLines(name1 + ".gmm");
+            string[] arq = File.ReadAllLines(mesh + ".gmm");
             foreach (string line in arq)
             {
                 points[nPoints] = new coor();
@@ -417,7 +417,7 @@ namespace GM_330
             gridId = 0;
             zoneId = 0;
 
-            using (StreamWriter sw = File.CreateText(name2 + "\\finer_" + name3 + ".gmm"))
+            using (StreamWriter sw = File.CreateText(dir + "\\finer_" + name + ".gmm"))
             {
 
                 for (int i = 0; i < nTop; i++)
@@ -629,7 +629,7 @@ namespace GM_330
                                 off2 = tz1 - z1;
 
                                 nLocal = 0;
-                                if (name4 == "true")
+                                if (opt_split == "true")
                                 {
                                     nLocal++;
                                     localId++;
@@ -798,13 +798,13 @@ namespace GM_330
                                     }
                                 }
 
-                                if (name4 == "true")
+                                if (opt_split == "true")
                                 {
                                     zoneId++;
                                     zones[nZones] = new conect();
                                     zones[nZones].nam = "T4";
-                                    zones[nZones].gro1 = "finer_" + name3;
-                                    zones[nZones].gro2 = "finer_" + name3;
+                                    zones[nZones].gro1 = "finer_" + name;
+                                    zones[nZones].gro2 = "finer_" + name;
                                     zones[nZones].zoid = zoneId;
                                     zones[nZones].p0 = local[7].cid;
                                     zones[nZones].p1 = local[5].cid;
@@ -815,8 +815,8 @@ namespace GM_330
                                     zoneId++;
                                     zones[nZones] = new conect();
                                     zones[nZones].nam = "P5";
-                                    zones[nZones].gro1 = "finer_" + name3;
-                                    zones[nZones].gro2 = "finer_" + name3;
+                                    zones[nZones].gro1 = "finer_" + name;
+                                    zones[nZones].gro2 = "finer_" + name;
                                     zones[nZones].zoid = zoneId;
                                     zones[nZones].p0 = local[7].cid;
                                     zones[nZones].p1 = local[6].cid;
@@ -828,8 +828,8 @@ namespace GM_330
                                     zoneId++;
                                     zones[nZones] = new conect();
                                     zones[nZones].nam = "P5";
-                                    zones[nZones].gro1 = "finer_" + name3;
-                                    zones[nZones].gro2 = "finer_" + name3;
+                                    zones[nZones].gro1 = "finer_" + name;
+                                    zones[nZones].gro2 = "finer_" + name;
                                     zones[nZones].zoid = zoneId;
                                     zones[nZones].p0 = local[5].cid;
                                     zones[nZones].p1 = local[7].cid;
@@ -843,8 +843,8 @@ namespace GM_330
                                         zoneId++;
                                         zones[nZones] = new conect();
                                         zones[nZones].nam = "W6";
-                                        zones[nZones].gro1 = "finer_2_" + name3;
-                                        zones[nZones].gro2 = "finer_2_" + name3;
+                                        zones[nZones].gro1 = "finer_2_" + name;
+                                        zones[nZones].gro2 = "finer_2_" + name;
                                         zones[nZones].zoid = zoneId;
                                         zones[nZones].p0 = local[4].cid;
                                         zones[nZones].p1 = local[3].cid;
@@ -857,8 +857,8 @@ namespace GM_330
                                         zoneId++;
                                         zones[nZones] = new conect();
                                         zones[nZones].nam = "W6";
-                                        zones[nZones].gro1 = "finer_2_" + name3;
-                                        zones[nZones].gro2 = "finer_2_" + name3;
+                                        zones[nZones].gro1 = "finer_2_" + name;
+                                        zones[nZones].gro2 = "finer_2_" + name;
                                         zones[nZones].zoid = zoneId;
                                         zones[nZones].p0 = local[1].cid;
                                         zones[nZones].p1 = local[3].cid;
@@ -874,8 +874,8 @@ namespace GM_330
                                     zoneId++;
                                     zones[nZones] = new conect();
                                     zones[nZones].nam = "T4";
-                                    zones[nZones].gro1 = "finer_" + name3;
-                                    zones[nZones].gro2 = "finer_" + name3;
+                                    zones[nZones].gro1 = "finer_" + name;
+                                    zones[nZones].gro2 = "finer_" + name;
                                     zones[nZones].zoid = zoneId;
                                     zones[nZones].p0 = local[3].cid;
                                     zones[nZones].p1 = local[5].cid;
@@ -886,8 +886,8 @@ namespace GM_330
                                     zoneId++;
                                     zones[nZones] = new conect();
                                     zones[nZones].nam = "T4";
-                                    zones[nZones].gro1 = "finer_" + name3;
-                                    zones[nZones].gro2 = "finer_" + name3;
+                                    zones[nZones].gro1 = "finer_" + name;
+                                    zones[nZones].gro2 = "finer_" + name;
                                     zones[nZones].zoid = zoneId;
                                     zones[nZones].p0 = local[3].cid;
                                     zones[nZones].p1 = local[5].cid;
@@ -898,8 +898,8 @@ namespace GM_330
                                     zoneId++;
                                     zones[nZones] = new conect();
                                     zones[nZones].nam = "T4";
-                                    zones[nZones].gro1 = "finer_" + name3;
-                                    zones[nZones].gro2 = "finer_" + name3;
+                                    zones[nZones].gro1 = "finer_" + name;
+                                    zones[nZones].gro2 = "finer_" + name;
                                     zones[nZones].zoid = zoneId;
                                     zones[nZones].p0 = local[3].cid;
                                     zones[nZones].p1 = local[4].cid;
@@ -908,7 +908,7 @@ namespace GM_330
                                     nZones++;
                                 }
 
-                                if (name4 == "true" && opt_int == "true")
+                                if (opt_split == "true" && opt_int == "true")
                                 {
                                     sw.WriteLine(local[10].cox + " " + local[10].coy + " " + local[10].coz);
                                     sw.WriteLine(local[9].cox + " " + local[9].coy + " " + local[9].coz);
@@ -935,7 +935,7 @@ namespace GM_330
                                 off2 = tz3 - z3;
 
                                 nLocal = 0;
-                                if (name4 == "true")
+                                if (opt_split == "true")
                                 {
                                     nLocal++;
                                     localId++;
@@ -1104,13 +1104,13 @@ namespace GM_330
                                     }
                                 }
 
-                                if (name4 == "true")
+                                if (opt_split == "true")
                                 {
                                     zoneId++;
                                     zones[nZones] = new conect();
                                     zones[nZones].nam = "T4";
-                                    zones[nZones].gro1 = "finer_" + name3;
-                                    zones[nZones].gro2 = "finer_" + name3;
+                                    zones[nZones].gro1 = "finer_" + name;
+                                    zones[nZones].gro2 = "finer_" + name;
                                     zones[nZones].zoid = zoneId;
                                     zones[nZones].p0 = local[7].cid;
                                     zones[nZones].p1 = local[5].cid;
@@ -1121,8 +1121,8 @@ namespace GM_330
                                     zoneId++;
                                     zones[nZones] = new conect();
                                     zones[nZones].nam = "P5";
-                                    zones[nZones].gro1 = "finer_" + name3;
-                                    zones[nZones].gro2 = "finer_" + name3;
+                                    zones[nZones].gro1 = "finer_" + name;
+                                    zones[nZones].gro2 = "finer_" + name;
                                     zones[nZones].zoid = zoneId;
                                     zones[nZones].p0 = local[7].cid;
                                     zones[nZones].p1 = local[6].cid;
@@ -1134,8 +1134,8 @@ namespace GM_330
                                     zoneId++;
                                     zones[nZones] = new conect();
                                     zones[nZones].nam = "P5";
-                                    zones[nZones].gro1 = "finer_" + name3;
-                                    zones[nZones].gro2 = "finer_" + name3;
+                                    zones[nZones].gro1 = "finer_" + name;
+                                    zones[nZones].gro2 = "finer_" + name;
                                     zones[nZones].zoid = zoneId;
                                     zones[nZones].p0 = local[5].cid;
                                     zones[nZones].p1 = local[7].cid;
@@ -1149,8 +1149,8 @@ namespace GM_330
                                         zoneId++;
                                         zones[nZones] = new conect();
                                         zones[nZones].nam = "W6";
-                                        zones[nZones].gro1 = "finer_2_" + name3;
-                                        zones[nZones].gro2 = "finer_2_" + name3;
+                                        zones[nZones].gro1 = "finer_2_" + name;
+                                        zones[nZones].gro2 = "finer_2_" + name;
                                         zones[nZones].zoid = zoneId;
                                         zones[nZones].p0 = local[4].cid;
                                         zones[nZones].p1 = local[3].cid;
@@ -1163,8 +1163,8 @@ namespace GM_330
                                         zoneId++;
                                         zones[nZones] = new conect();
                                         zones[nZones].nam = "W6";
-                                        zones[nZones].gro1 = "finer_2_" + name3;
-                                        zones[nZones].gro2 = "finer_2_" + name3;
+                                        zones[nZones].gro1 = "finer_2_" + name;
+                                        zones[nZones].gro2 = "finer_2_" + name;
                                         zones[nZones].zoid = zoneId;
                                         zones[nZones].p0 = local[1].cid;
                                         zones[nZones].p1 = local[3].cid;
@@ -1180,8 +1180,8 @@ namespace GM_330
                                     zoneId++;
                                     zones[nZones] = new conect();
                                     zones[nZones].nam = "T4";
-                                    zones[nZones].gro1 = "finer_" + name3;
-                                    zones[nZones].gro2 = "finer_" + name3;
+                                    zones[nZones].gro1 = "finer_" + name;
+                                    zones[nZones].gro2 = "finer_" + name;
                                     zones[nZones].zoid = zoneId;
                                     zones[nZones].p0 = local[3].cid;
                                     zones[nZones].p1 = local[5].cid;
@@ -1192,8 +1192,8 @@ namespace GM_330
                                     zoneId++;
                                     zones[nZones] = new conect();
                                     zones[nZones].nam = "T4";
-                                    zones[nZones].gro1 = "finer_" + name3;
-                                    zones[nZones].gro2 = "finer_" + name3;
+                                    zones[nZones].gro1 = "finer_" + name;
+                                    zones[nZones].gro2 = "finer_" + name;
                                     zones[nZones].zoid = zoneId;
                                     zones[nZones].p0 = local[3].cid;
                                     zones[nZones].p1 = local[5].cid;
@@ -1204,8 +1204,8 @@ namespace GM_330
                                     zoneId++;
                                     zones[nZones] = new conect();
                                     zones[nZones].nam = "T4";
-                                    zones[nZones].gro1 = "finer_" + name3;
-                                    zones[nZones].gro2 = "finer_" + name3;
+                                    zones[nZones].gro1 = "finer_" + name;
+                                    zones[nZones].gro2 = "finer_" + name;
                                     zones[nZones].zoid = zoneId;
                                     zones[nZones].p0 = local[3].cid;
                                     zones[nZones].p1 = local[4].cid;
@@ -1214,7 +1214,7 @@ namespace GM_330
                                     nZones++;
                                 }
 
-                                if (name4 == "true" && opt_int == "true")
+                                if (opt_split == "true" && opt_int == "true")
                                 {
                                     sw.WriteLine(local[10].cox + " " + local[10].coy + " " + local[10].coz);
                                     sw.WriteLine(local[9].cox + " " + local[9].coy + " " + local[9].coz);
@@ -1241,7 +1241,7 @@ namespace GM_330
                                 off2 = tz0 - z0;
 
                                 nLocal = 0;
-                                if (name4 == "true")
+                                if (opt_split == "true")
                                 {
                                     nLocal++;
                                     localId++;
@@ -1410,13 +1410,13 @@ namespace GM_330
                                     }
                                 }
 
-                                if (name4 == "true")
+                                if (opt_split == "true")
                                 {
                                     zoneId++;
                                     zones[nZones] = new conect();
                                     zones[nZones].nam = "T4";
-                                    zones[nZones].gro1 = "finer_" + name3;
-                                    zones[nZones].gro2 = "finer_" + name3;
+                                    zones[nZones].gro1 = "finer_" + name;
+                                    zones[nZones].gro2 = "finer_" + name;
                                     zones[nZones].zoid = zoneId;
                                     zones[nZones].p0 = local[7].cid;
                                     zones[nZones].p1 = local[5].cid;
@@ -1427,8 +1427,8 @@ namespace GM_330
                                     zoneId++;
                                     zones[nZones] = new conect();
                                     zones[nZones].nam = "P5";
-                                    zones[nZones].gro1 = "finer_" + name3;
-                                    zones[nZones].gro2 = "finer_" + name3;
+                                    zones[nZones].gro1 = "finer_" + name;
+                                    zones[nZones].gro2 = "finer_" + name;
                                     zones[nZones].zoid = zoneId;
                                     zones[nZones].p0 = local[7].cid;
                                     zones[nZones].p1 = local[6].cid;
@@ -1440,8 +1440,8 @@ namespace GM_330
                                     zoneId++;
                                     zones[nZones] = new conect();
                                     zones[nZones].nam = "P5";
-                                    zones[nZones].gro1 = "finer_" + name3;
-                                    zones[nZones].gro2 = "finer_" + name3;
+                                    zones[nZones].gro1 = "finer_" + name;
+                                    zones[nZones].gro2 = "finer_" + name;
                                     zones[nZones].zoid = zoneId;
                                     zones[nZones].p0 = local[5].cid;
                                     zones[nZones].p1 = local[7].cid;
@@ -1455,8 +1455,8 @@ namespace GM_330
                                         zoneId++;
                                         zones[nZones] = new conect();
                                         zones[nZones].nam = "W6";
-                                        zones[nZones].gro1 = "finer_2_" + name3;
-                                        zones[nZones].gro2 = "finer_2_" + name3;
+                                        zones[nZones].gro1 = "finer_2_" + name;
+                                        zones[nZones].gro2 = "finer_2_" + name;
                                         zones[nZones].zoid = zoneId;
                                         zones[nZones].p0 = local[4].cid;
                                         zones[nZones].p1 = local[3].cid;
@@ -1469,8 +1469,8 @@ namespace GM_330
                                         zoneId++;
                                         zones[nZones] = new conect();
                                         zones[nZones].nam = "W6";
-                                        zones[nZones].gro1 = "finer_2_" + name3;
-                                        zones[nZones].gro2 = "finer_2_" + name3;
+                                        zones[nZones].gro1 = "finer_2_" + name;
+                                        zones[nZones].gro2 = "finer_2_" + name;
                                         zones[nZones].zoid = zoneId;
                                         zones[nZones].p0 = local[1].cid;
                                         zones[nZones].p1 = local[3].cid;
@@ -1486,8 +1486,8 @@ namespace GM_330
                                     zoneId++;
                                     zones[nZones] = new conect();
                                     zones[nZones].nam = "T4";
-                                    zones[nZones].gro1 = "finer_" + name3;
-                                    zones[nZones].gro2 = "finer_" + name3;
+                                    zones[nZones].gro1 = "finer_" + name;
+                                    zones[nZones].gro2 = "finer_" + name;
                                     zones[nZones].zoid = zoneId;
                                     zones[nZones].p0 = local[3].cid;
                                     zones[nZones].p1 = local[5].cid;
@@ -1498,8 +1498,8 @@ namespace GM_330
                                     zoneId++;
                                     zones[nZones] = new conect();
                                     zones[nZones].nam = "T4";
-                                    zones[nZones].gro1 = "finer_" + name3;
-                                    zones[nZones].gro2 = "finer_" + name3;
+                                    zones[nZones].gro1 = "finer_" + name;
+                                    zones[nZones].gro2 = "finer_" + name;
                                     zones[nZones].zoid = zoneId;
                                     zones[nZones].p0 = local[3].cid;
                                     zones[nZones].p1 = local[5].cid;
@@ -1510,8 +1510,8 @@ namespace GM_330
                                     zoneId++;
                                     zones[nZones] = new conect();
                                     zones[nZones].nam = "T4";
-                                    zones[nZones].gro1 = "finer_" + name3;
-                                    zones[nZones].gro2 = "finer_" + name3;
+                                    zones[nZones].gro1 = "finer_" + name;
+                                    zones[nZones].gro2 = "finer_" + name;
                                     zones[nZones].zoid = zoneId;
                                     zones[nZones].p0 = local[3].cid;
                                     zones[nZones].p1 = local[4].cid;
@@ -1520,7 +1520,7 @@ namespace GM_330
                                     nZones++;
                                 }
 
-                                if (name4 == "true" && opt_int == "true")
+                                if (opt_split == "true" && opt_int == "true")
                                 {
                                     sw.WriteLine(local[10].cox + " " + local[10].coy + " " + local[10].coz);
                                     sw.WriteLine(local[9].cox + " " + local[9].coy + " " + local[9].coz);
@@ -1558,7 +1558,7 @@ namespace GM_330
                                 local[nLocal].coy = y3;
                                 local[nLocal].coz = z3;
 
-                                if (name4 == "true")
+                                if (opt_split == "true")
                                 {
                                     nLocal++;
                                     localId++;
@@ -1679,13 +1679,13 @@ namespace GM_330
                                     }
                                 }
 
-                                if (name4 == "true")
+                                if (opt_split == "true")
                                 {
                                     zoneId++;
                                     zones[nZones] = new conect();
                                     zones[nZones].nam = "W6";
-                                    zones[nZones].gro1 = "finer_" + name3;
-                                    zones[nZones].gro2 = "finer_" + name3;
+                                    zones[nZones].gro1 = "finer_" + name;
+                                    zones[nZones].gro2 = "finer_" + name;
                                     zones[nZones].zoid = zoneId;
                                     zones[nZones].p0 = local[5].cid;
                                     zones[nZones].p1 = local[1].cid;
@@ -1700,8 +1700,8 @@ namespace GM_330
                                         zoneId++;
                                         zones[nZones] = new conect();
                                         zones[nZones].nam = "W6";
-                                        zones[nZones].gro1 = "finer_2_" + name3;
-                                        zones[nZones].gro2 = "finer_2_" + name3;
+                                        zones[nZones].gro1 = "finer_2_" + name;
+                                        zones[nZones].gro2 = "finer_2_" + name;
                                         zones[nZones].zoid = zoneId;
                                         zones[nZones].p0 = local[2].cid;
                                         zones[nZones].p1 = local[4].cid;
@@ -1717,8 +1717,8 @@ namespace GM_330
                                     zoneId++;
                                     zones[nZones] = new conect();
                                     zones[nZones].nam = "T4";
-                                    zones[nZones].gro1 = "finer_" + name3;
-                                    zones[nZones].gro2 = "finer_" + name3;
+                                    zones[nZones].gro1 = "finer_" + name;
+                                    zones[nZones].gro2 = "finer_" + name;
                                     zones[nZones].zoid = zoneId;
                                     zones[nZones].p0 = local[1].cid;
                                     zones[nZones].p1 = local[2].cid;
@@ -1727,7 +1727,7 @@ namespace GM_330
                                     nZones++;
                                 }
 
-                                if (name4 == "true" && opt_int == "true")
+                                if (opt_split == "true" && opt_int == "true")
                                 {
                                     sw.WriteLine(local[8].cox + " " + local[8].coy + " " + local[8].coz);
                                     sw.WriteLine(local[9].cox + " " + local[9].coy + " " + local[9].coz);
@@ -1756,7 +1756,7 @@ namespace GM_330
                                 local[nLocal].coy = y1;
                                 local[nLocal].coz = z1;
 
-                                if (name4 == "true")
+                                if (opt_split == "true")
                                 {
                                     nLocal++;
                                     localId++;
@@ -1877,13 +1877,13 @@ namespace GM_330
                                     }
                                 }
 
-                                if (name4 == "true")
+                                if (opt_split == "true")
                                 {
                                     zoneId++;
                                     zones[nZones] = new conect();
                                     zones[nZones].nam = "W6";
-                                    zones[nZones].gro1 = "finer_" + name3;
-                                    zones[nZones].gro2 = "finer_" + name3;
+                                    zones[nZones].gro1 = "finer_" + name;
+                                    zones[nZones].gro2 = "finer_" + name;
                                     zones[nZones].zoid = zoneId;
                                     zones[nZones].p0 = local[5].cid;
                                     zones[nZones].p1 = local[1].cid;
@@ -1898,8 +1898,8 @@ namespace GM_330
                                         zoneId++;
                                         zones[nZones] = new conect();
                                         zones[nZones].nam = "W6";
-                                        zones[nZones].gro1 = "finer_2_" + name3;
-                                        zones[nZones].gro2 = "finer_2_" + name3;
+                                        zones[nZones].gro1 = "finer_2_" + name;
+                                        zones[nZones].gro2 = "finer_2_" + name;
                                         zones[nZones].zoid = zoneId;
                                         zones[nZones].p0 = local[2].cid;
                                         zones[nZones].p1 = local[4].cid;
@@ -1915,8 +1915,8 @@ namespace GM_330
                                     zoneId++;
                                     zones[nZones] = new conect();
                                     zones[nZones].nam = "T4";
-                                    zones[nZones].gro1 = "finer_" + name3;
-                                    zones[nZones].gro2 = "finer_" + name3;
+                                    zones[nZones].gro1 = "finer_" + name;
+                                    zones[nZones].gro2 = "finer_" + name;
                                     zones[nZones].zoid = zoneId;
                                     zones[nZones].p0 = local[1].cid;
                                     zones[nZones].p1 = local[2].cid;
@@ -1925,7 +1925,7 @@ namespace GM_330
                                     nZones++;
                                 }
 
-                                if (name4 == "true" && opt_int == "true")
+                                if (opt_split == "true" && opt_int == "true")
                                 {
                                     sw.WriteLine(local[8].cox + " " + local[8].coy + " " + local[8].coz);
                                     sw.WriteLine(local[9].cox + " " + local[9].coy + " " + local[9].coz);
@@ -1954,7 +1954,7 @@ namespace GM_330
                                 local[nLocal].coy = y0;
                                 local[nLocal].coz = z0;
 
-                                if (name4 == "true")
+                                if (opt_split == "true")
                                 {
                                     nLocal++;
                                     localId++;
@@ -2075,13 +2075,13 @@ namespace GM_330
                                     }
                                 }
 
-                                if (name4 == "true")
+                                if (opt_split == "true")
                                 {
                                     zoneId++;
                                     zones[nZones] = new conect();
                                     zones[nZones].nam = "W6";
-                                    zones[nZones].gro1 = "finer_" + name3;
-                                    zones[nZones].gro2 = "finer_" + name3;
+                                    zones[nZones].gro1 = "finer_" + name;
+                                    zones[nZones].gro2 = "finer_" + name;
                                     zones[nZones].zoid = zoneId;
                                     zones[nZones].p0 = local[5].cid;
                                     zones[nZones].p1 = local[1].cid;
@@ -2096,8 +2096,8 @@ namespace GM_330
                                         zoneId++;
                                         zones[nZones] = new conect();
                                         zones[nZones].nam = "W6";
-                                        zones[nZones].gro1 = "finer_2_" + name3;
-                                        zones[nZones].gro2 = "finer_2_" + name3;
+                                        zones[nZones].gro1 = "finer_2_" + name;
+                                        zones[nZones].gro2 = "finer_2_" + name;
                                         zones[nZones].zoid = zoneId;
                                         zones[nZones].p0 = local[2].cid;
                                         zones[nZones].p1 = local[4].cid;
@@ -2113,8 +2113,8 @@ namespace GM_330
                                     zoneId++;
                                     zones[nZones] = new conect();
                                     zones[nZones].nam = "T4";
-                                    zones[nZones].gro1 = "finer_" + name3;
-                                    zones[nZones].gro2 = "finer_" + name3;
+                                    zones[nZones].gro1 = "finer_" + name;
+                                    zones[nZones].gro2 = "finer_" + name;
                                     zones[nZones].zoid = zoneId;
                                     zones[nZones].p0 = local[1].cid;
                                     zones[nZones].p1 = local[2].cid;
@@ -2123,7 +2123,7 @@ namespace GM_330
                                     nZones++;
                                 }
 
-                                if (name4 == "true" && opt_int == "true")
+                                if (opt_split == "true" && opt_int == "true")
                                 {
                                     sw.WriteLine(local[8].cox + " " + local[8].coy + " " + local[8].coz);
                                     sw.WriteLine(local[9].cox + " " + local[9].coy + " " + local[9].coz);
@@ -2294,8 +2294,8 @@ namespace GM_330
                             zoneId++;
                             zones[nZones] = new conect();
                             zones[nZones].nam = "T4";
-                            zones[nZones].gro1 = "finer_" + name3;
-                            zones[nZones].gro2 = "finer_" + name3;
+                            zones[nZones].gro1 = "finer_" + name;
+                            zones[nZones].gro2 = "finer_" + name;
                             zones[nZones].zoid = zoneId;
                             zones[nZones].p0 = local[1].cid;
                             zones[nZones].p1 = local[9].cid;
@@ -2306,8 +2306,8 @@ namespace GM_330
                             zoneId++;
                             zones[nZones] = new conect();
                             zones[nZones].nam = "T4";
-                            zones[nZones].gro1 = "finer_" + name3;
-                            zones[nZones].gro2 = "finer_" + name3;
+                            zones[nZones].gro1 = "finer_" + name;
+                            zones[nZones].gro2 = "finer_" + name;
                             zones[nZones].zoid = zoneId;
                             zones[nZones].p0 = local[2].cid;
                             zones[nZones].p1 = local[7].cid;
@@ -2318,8 +2318,8 @@ namespace GM_330
                             zoneId++;
                             zones[nZones] = new conect();
                             zones[nZones].nam = "T4";
-                            zones[nZones].gro1 = "finer_" + name3;
-                            zones[nZones].gro2 = "finer_" + name3;
+                            zones[nZones].gro1 = "finer_" + name;
+                            zones[nZones].gro2 = "finer_" + name;
                             zones[nZones].zoid = zoneId;
                             zones[nZones].p0 = local[3].cid;
                             zones[nZones].p1 = local[8].cid;
@@ -2330,8 +2330,8 @@ namespace GM_330
                             zoneId++;
                             zones[nZones] = new conect();
                             zones[nZones].nam = "P5";
-                            zones[nZones].gro1 = "finer_" + name3;
-                            zones[nZones].gro2 = "finer_" + name3;
+                            zones[nZones].gro1 = "finer_" + name;
+                            zones[nZones].gro2 = "finer_" + name;
                             zones[nZones].zoid = zoneId;
                             zones[nZones].p0 = local[2].cid;
                             zones[nZones].p1 = local[3].cid;
@@ -2343,8 +2343,8 @@ namespace GM_330
                             zoneId++;
                             zones[nZones] = new conect();
                             zones[nZones].nam = "P5";
-                            zones[nZones].gro1 = "finer_" + name3;
-                            zones[nZones].gro2 = "finer_" + name3;
+                            zones[nZones].gro1 = "finer_" + name;
+                            zones[nZones].gro2 = "finer_" + name;
                             zones[nZones].zoid = zoneId;
                             zones[nZones].p0 = local[3].cid;
                             zones[nZones].p1 = local[2].cid;
@@ -2358,8 +2358,8 @@ namespace GM_330
                                 zoneId++;
                                 zones[nZones] = new conect();
                                 zones[nZones].nam = "W6";
-                                zones[nZones].gro1 = "finer_2_" + name3;
-                                zones[nZones].gro2 = "finer_2_" + name3;
+                                zones[nZones].gro1 = "finer_2_" + name;
+                                zones[nZones].gro2 = "finer_2_" + name;
                                 zones[nZones].zoid = zoneId;
                                 zones[nZones].p0 = local[9].cid;
                                 zones[nZones].p1 = local[4].cid;
@@ -2372,8 +2372,8 @@ namespace GM_330
                                 zoneId++;
                                 zones[nZones] = new conect();
                                 zones[nZones].nam = "W6";
-                                zones[nZones].gro1 = "finer_2_" + name3;
-                                zones[nZones].gro2 = "finer_2_" + name3;
+                                zones[nZones].gro1 = "finer_2_" + name;
+                                zones[nZones].gro2 = "finer_2_" + name;
                                 zones[nZones].zoid = zoneId;
                                 zones[nZones].p0 = local[6].cid;
                                 zones[nZones].p1 = local[9].cid;
@@ -2386,8 +2386,8 @@ namespace GM_330
                                 zoneId++;
                                 zones[nZones] = new conect();
                                 zones[nZones].nam = "W6";
-                                zones[nZones].gro1 = "finer_2_" + name3;
-                                zones[nZones].gro2 = "finer_2_" + name3;
+                                zones[nZones].gro1 = "finer_2_" + name;
+                                zones[nZones].gro2 = "finer_2_" + name;
                                 zones[nZones].zoid = zoneId;
                                 zones[nZones].p0 = local[8].cid;
                                 zones[nZones].p1 = local[7].cid;
@@ -2400,8 +2400,8 @@ namespace GM_330
                                 zoneId++;
                                 zones[nZones] = new conect();
                                 zones[nZones].nam = "W6";
-                                zones[nZones].gro1 = "finer_2_" + name3;
-                                zones[nZones].gro2 = "finer_2_" + name3;
+                                zones[nZones].gro1 = "finer_2_" + name;
+                                zones[nZones].gro2 = "finer_2_" + name;
                                 zones[nZones].zoid = zoneId;
                                 zones[nZones].p0 = local[7].cid;
                                 zones[nZones].p1 = local[8].cid;
@@ -2450,7 +2450,7 @@ namespace GM_330
                             }
                         }
                     }
-                    else if (name4 == "true")
+                    else if (opt_split == "true")
                     {
                         dist = Math.Pow(Math.Pow(x0 - x1, 2) + Math.Pow(y0 - y1, 2), 0.5);
                         len01 = dist;
@@ -2669,8 +2669,8 @@ namespace GM_330
                         zoneId++;
                         zones[nZones] = new conect();
                         zones[nZones].nam = "W6";
-                        zones[nZones].gro1 = "finer_" + name3;
-                        zones[nZones].gro2 = "finer_" + name3;
+                        zones[nZones].gro1 = "finer_" + name;
+                        zones[nZones].gro2 = "finer_" + name;
                         zones[nZones].zoid = zoneId;
                         zones[nZones].p0 = local[1].cid;
                         zones[nZones].p1 = local[6].cid;
@@ -2685,8 +2685,8 @@ namespace GM_330
                             zoneId++;
                             zones[nZones] = new conect();
                             zones[nZones].nam = "W6";
-                            zones[nZones].gro1 = "finer_2_" + name3;
-                            zones[nZones].gro2 = "finer_2_" + name3;
+                            zones[nZones].gro1 = "finer_2_" + name;
+                            zones[nZones].gro2 = "finer_2_" + name;
                             zones[nZones].zoid = zoneId;
                             zones[nZones].p0 = local[4].cid;
                             zones[nZones].p1 = local[3].cid;
@@ -2742,7 +2742,7 @@ namespace GM_330
                 }
             }
 
-            using (StreamWriter sw = File.CreateText(name2 + "\\finer_" + name3 + "_Grid.FLAC3D"))
+            using (StreamWriter sw = File.CreateText(dir + "\\finer_" + name + "_Grid.FLAC3D"))
             {
                 for (int i = 0; i < nGrid; i++)
                 {
@@ -2787,15 +2787,15 @@ namespace GM_330
                 sw.WriteLine(groupLine);
             }
 
-            using (StreamWriter sw2 = File.CreateText(name2 + "\\finer_" + name3 + ".dat"))
+            using (StreamWriter sw2 = File.CreateText(dir + "\\finer_" + name + ".dat"))
             {
                 if (flcopt == 1)
                 {
-                    sw2.WriteLine("impgrid \"finer_" + name3 + "_Grid.FLAC3D\"");
+                    sw2.WriteLine("impgrid \"finer_" + name + "_Grid.FLAC3D\"");
                 }
                 else
                 {
-                    sw2.WriteLine("zone import \"finer_" + name3 + "_Grid.FLAC3D\"");
+                    sw2.WriteLine("zone import \"finer_" + name + "_Grid.FLAC3D\"");
                 }
                 if (flcopt == 1)
                 {

@@ -274,14 +274,14 @@ namespace GM_330
    return ((Z1 / Math.Pow(dimin11, 2.0) + Z2 / Math.Pow(dimin12, 2.0) + Z3 / Math.Pow(dimin21, 2.0) + Z4 / Math.Pow(dimin22, 2.0)) / (1 / Math.Pow(dimin11, 2.0) + 1 / Math.Pow(dimin12, 2.0) + 1 / Math.Pow(dimin21, 2.0) + 1 / Math.Pow(dimin22, 2.0)));
   }
  }
- public void gid_to_gm(string name1, string name2)
+ public void gid_to_gm(string mesh, string output)
  {
   int rc = 0, n, i_idp;
   double[] cox_t = new double[3000000];
   double[] coy_t = new double[3000000];
   double[] coz_t = new double[3000000];
   char[] parsec = { ' ' };
-  string[] lines = System.IO.File.ReadAllLines(name1 + ".msh");
+  string[] lines = System.IO.File.ReadAllLines(mesh + ".msh");
   for(int m=0;m<lines.Length;m++)
   {
    if (lines[m] == "Coordinates")
@@ -314,7 +314,7 @@ namespace GM_330
     break;
    }
   }
-  using (StreamWriter sw1 = System.IO.File.CreateText(name2 + ".gmm"))
+  using (StreamWriter sw1 = System.IO.File.CreateText(output + ".gmm"))
   {
    for (int m = rc + 1; m < lines.Length; m++)
    {
@@ -335,7 +335,7 @@ namespace GM_330
   }
   return;
  }
- public void gm_to_CAD(string name1, string name2)
+ public void gm_to_CAD(string mesh, string output)
  {
   int n;
   double p1x, p1y, p1z;
@@ -343,7 +343,7 @@ namespace GM_330
   double[] coy_t = new double[3000000];
   double[] coz_t = new double[3000000];
   n = 0;
-  string[] lines = System.IO.File.ReadAllLines(name1 + ".gmm");
+  string[] lines = System.IO.File.ReadAllLines(mesh + ".gmm");
   for(int m =0; m<lines.Length;m++)
   {
    cox_t[n] = Convert.ToDouble(lines[m].Split(new char[] { ' ' })[0]);
@@ -352,7 +352,7 @@ namespace GM_330
     n++;
   }
 
-  using (StreamWriter sw1 = System.IO.File.CreateText(name2 + ".scr"))
+  using (StreamWriter sw1 = System.IO.File.CreateText(output + ".scr"))
   {
    for (int i_pid = 0; i_pid < n; i_pid++)
    {
@@ -370,7 +370,7 @@ namespace GM_330
    }
   }
  }
- public void add_inter(string name1, coor[] list_cor_in, int ncor, int intid, int flcopt, string opt)
+ public void add_inter(string mesh, coor[] list_cor_in, int ncor, int intid, int flcopt, string opt)
  {
   double x1, y1, z1, x2, y2, z2;
   double x3, y3, z3;
@@ -382,7 +382,7 @@ namespace GM_330
   int lic = 0;
   coor[] lis_cor = new coor[3000000];
   coor_er[] cor_link = new coor_er[22];
-  string[] lines = System.IO.File.ReadAllLines(name1 + ".gmm");
+  string[] lines = System.IO.File.ReadAllLines(mesh + ".gmm");
   Console.WriteLine("Generating Interface... ");
   for (int m = 0; m < lines.Length; m++)
   {
@@ -420,7 +420,7 @@ namespace GM_330
    list_cor_in[ncor].cox = cor_link[0].cox;
    list_cor_in[ncor].coy = cor_link[0].coy;
   }
-  using (StreamWriter sw1 = System.IO.File.CreateText(name1 + "_add_interface.dat"))
+  using (StreamWriter sw1 = System.IO.File.CreateText(mesh + "_add_interface.dat"))
   {
    sw1.WriteLine("def add_inter");
    sw1.WriteLine("   local zo_po");

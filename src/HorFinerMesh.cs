@@ -5,7 +5,7 @@ namespace GM_330
 {
     internal partial class Program
     {
-        public void hor_finer_mesh(string name1, string name2, string name3, coor[] li_cor_in, int n_li_cor_in, string opt, string opt2, double melev, int flcopt, double mcut, string attach)
+        public void hor_finer_mesh(string mesh, string dir, string name, coor[] li_cor_in, int n_li_cor_in, string opt, string opt2, double melev, int flcopt, double mcut, string attach)
         {
             int sign, zoneId, localId, gridId, sameCount;
             int longSide = 0;
@@ -38,7 +38,7 @@ namespace GM_330
             nZones = 0;
             nGrid = 0;
 
-            string[] li_cor1 = File.ReadAllLines(name1 + ".gmm");
+            string[] li_cor1 = File.ReadAllLines(mesh + ".gmm");
 
             for (n = 0; n < li_cor1.Length; n++)
             {
@@ -592,7 +592,7 @@ namespace GM_330
             gridId = 0;
             zoneId = 0;
 
-            using (StreamWriter sw1 = File.CreateText(name2 + "\\hfiner_" + name3 + ".gmm"))
+            using (StreamWriter sw1 = File.CreateText(dir + "\\hfiner_" + name + ".gmm"))
             {
 
                 for (int i = 0; i < nTop; i++)
@@ -878,8 +878,8 @@ namespace GM_330
                                 zoneId = zoneId + 1;
                                 zones[nZones] = new conect();
                                 zones[nZones].nam = "T4";
-                                zones[nZones].gro1 = "hor_finer_" + name3;
-                                zones[nZones].gro2 = "hor_finer_" + name3;
+                                zones[nZones].gro1 = "hor_finer_" + name;
+                                zones[nZones].gro2 = "hor_finer_" + name;
                                 zones[nZones].zoid = zoneId;
                                 zones[nZones].p0 = local[3].cid;
                                 zones[nZones].p1 = local[5].cid;
@@ -890,8 +890,8 @@ namespace GM_330
                                 zoneId = zoneId + 1;
                                 zones[nZones] = new conect();
                                 zones[nZones].nam = "T4";
-                                zones[nZones].gro1 = "hor_finer_" + name3;
-                                zones[nZones].gro2 = "hor_finer_" + name3;
+                                zones[nZones].gro1 = "hor_finer_" + name;
+                                zones[nZones].gro2 = "hor_finer_" + name;
                                 zones[nZones].zoid = zoneId;
                                 zones[nZones].p0 = local[3].cid;
                                 zones[nZones].p1 = local[5].cid;
@@ -902,8 +902,8 @@ namespace GM_330
                                 zoneId = zoneId + 1;
                                 zones[nZones] = new conect();
                                 zones[nZones].nam = "T4";
-                                zones[nZones].gro1 = "hor_finer_" + name3;
-                                zones[nZones].gro2 = "hor_finer_" + name3;
+                                zones[nZones].gro1 = "hor_finer_" + name;
+                                zones[nZones].gro2 = "hor_finer_" + name;
                                 zones[nZones].zoid = zoneId;
                                 zones[nZones].p0 = local[3].cid;
                                 zones[nZones].p1 = local[4].cid;
@@ -1006,8 +1006,8 @@ namespace GM_330
                                 zoneId = zoneId + 1;
                                 zones[nZones] = new conect();
                                 zones[nZones].nam = "T4";
-                                zones[nZones].gro1 = "hor_finer_" + name3;
-                                zones[nZones].gro2 = "hor_finer_" + name3;
+                                zones[nZones].gro1 = "hor_finer_" + name;
+                                zones[nZones].gro2 = "hor_finer_" + name;
                                 zones[nZones].zoid = zoneId;
                                 zones[nZones].p0 = local[3].cid;
                                 zones[nZones].p1 = local[5].cid;
@@ -1018,8 +1018,8 @@ namespace GM_330
                                 zoneId = zoneId + 1;
                                 zones[nZones] = new conect();
                                 zones[nZones].nam = "T4";
-                                zones[nZones].gro1 = "hor_finer_" + name3;
-                                zones[nZones].gro2 = "hor_finer_" + name3;
+                                zones[nZones].gro1 = "hor_finer_" + name;
+                                zones[nZones].gro2 = "hor_finer_" + name;
                                 zones[nZones].zoid = zoneId;
                                 zones[nZones].p0 = local[3].cid;
                                 zones[nZones].p1 = local[5].cid;
@@ -1030,8 +1030,8 @@ namespace GM_330
                                 zoneId = zoneId + 1;
                                 zones[nZones] = new conect();
                                 zones[nZones].nam = "T4";
-                                zones[nZones].gro1 = "hor_finer_" + name3;
-                                zones[nZones].gro2 = "hor_finer_" + name3;
+                                zones[nZones].gro1 = "hor_finer_" + name;
+                                zones[nZones].gro2 = "hor_finer_" + name;
                                 zones[nZones].zoid = zoneId;
                                 zones[nZones].p0 = local[3].cid;
                                 zones[nZones].p1 = local[4].cid;
@@ -1133,8 +1133,8 @@ namespace GM_330
                                 zoneId = zoneId + 1;
                                 zones[nZones] = new conect();
                                 zones[nZones].nam = "T4";
-                                zones[nZones].gro1 = "hor_finer_" + name3;
-                                zones[nZones].gro2 = "hor_finer_" + name3;
+                                zones[nZones].gro1 = "hor_finer_" + name;
+                                zones[nZones].gro2 = "hor_finer_" + name;
                                 zones[nZones].zoid = zoneId;
                                 zones[nZones].p0 = local[3].cid;
                                 zones[nZones].p1 = local[5].cid;
@@ -1145,8 +1145,8 @@ namespace GM_330
                                 zoneId = zoneId + 1;
                                 zones[nZones] = new conect();
                                 zones[nZones].nam = "T4";
-                                zones[nZones].gro1 = "hor_finer_" + name3;
-                                zones[nZones].gro2 = "hor_finer_" + name3;
+                                zones[nZones].gro1 = "hor_finer_" + name;
+                                zones[nZones].gro2 = "hor_finer_" + name;
                                 zones[nZones].zoid = zoneId;
                                 zones[nZones].p0 = local[3].cid;
                                 zones[nZones].p1 = local[5].cid;
@@ -1157,8 +1157,8 @@ namespace GM_330
                                 zoneId = zoneId + 1;
                                 zones[nZones] = new conect();
                                 zones[nZones].nam = "T4";
-                                zones[nZones].gro1 = "hor_finer_" + name3;
-                                zones[nZones].gro2 = "hor_finer_" + name3;
+                                zones[nZones].gro1 = "hor_finer_" + name;
+                                zones[nZones].gro2 = "hor_finer_" + name;
                                 zones[nZones].zoid = zoneId;
                                 zones[nZones].p0 = local[3].cid;
                                 zones[nZones].p1 = local[4].cid;
@@ -1247,8 +1247,8 @@ namespace GM_330
                                 zoneId = zoneId + 1;
                                 zones[nZones] = new conect();
                                 zones[nZones].nam = "T4";
-                                zones[nZones].gro1 = "hor_finer_" + name3;
-                                zones[nZones].gro2 = "hor_finer_" + name3;
+                                zones[nZones].gro1 = "hor_finer_" + name;
+                                zones[nZones].gro2 = "hor_finer_" + name;
                                 zones[nZones].zoid = zoneId;
                                 zones[nZones].p0 = local[1].cid;
                                 zones[nZones].p1 = local[2].cid;
@@ -1329,8 +1329,8 @@ namespace GM_330
                                 zoneId = zoneId + 1;
                                 zones[nZones] = new conect();
                                 zones[nZones].nam = "T4";
-                                zones[nZones].gro1 = "hor_finer_" + name3;
-                                zones[nZones].gro2 = "hor_finer_" + name3;
+                                zones[nZones].gro1 = "hor_finer_" + name;
+                                zones[nZones].gro2 = "hor_finer_" + name;
                                 zones[nZones].zoid = zoneId;
                                 zones[nZones].p0 = local[1].cid;
                                 zones[nZones].p1 = local[2].cid;
@@ -1411,8 +1411,8 @@ namespace GM_330
                                 zoneId = zoneId + 1;
                                 zones[nZones] = new conect();
                                 zones[nZones].nam = "T4";
-                                zones[nZones].gro1 = "hor_finer_" + name3;
-                                zones[nZones].gro2 = "hor_finer_" + name3;
+                                zones[nZones].gro1 = "hor_finer_" + name;
+                                zones[nZones].gro2 = "hor_finer_" + name;
                                 zones[nZones].zoid = zoneId;
                                 zones[nZones].p0 = local[1].cid;
                                 zones[nZones].p1 = local[2].cid;
@@ -1602,8 +1602,8 @@ namespace GM_330
                             zoneId = zoneId + 1;
                             zones[nZones] = new conect();
                             zones[nZones].nam = "T4";
-                            zones[nZones].gro1 = "hor_finer_" + name3;
-                            zones[nZones].gro2 = "hor_finer_" + name3;
+                            zones[nZones].gro1 = "hor_finer_" + name;
+                            zones[nZones].gro2 = "hor_finer_" + name;
                             zones[nZones].zoid = zoneId;
                             zones[nZones].p0 = local[1].cid;
                             zones[nZones].p1 = local[9].cid;
@@ -1614,8 +1614,8 @@ namespace GM_330
                             zoneId = zoneId + 1;
                             zones[nZones] = new conect();
                             zones[nZones].nam = "T4";
-                            zones[nZones].gro1 = "hor_finer_" + name3;
-                            zones[nZones].gro2 = "hor_finer_" + name3;
+                            zones[nZones].gro1 = "hor_finer_" + name;
+                            zones[nZones].gro2 = "hor_finer_" + name;
                             zones[nZones].zoid = zoneId;
                             zones[nZones].p0 = local[2].cid;
                             zones[nZones].p1 = local[7].cid;
@@ -1626,8 +1626,8 @@ namespace GM_330
                             zoneId = zoneId + 1;
                             zones[nZones] = new conect();
                             zones[nZones].nam = "T4";
-                            zones[nZones].gro1 = "hor_finer_" + name3;
-                            zones[nZones].gro2 = "hor_finer_" + name3;
+                            zones[nZones].gro1 = "hor_finer_" + name;
+                            zones[nZones].gro2 = "hor_finer_" + name;
                             zones[nZones].zoid = zoneId;
                             zones[nZones].p0 = local[3].cid;
                             zones[nZones].p1 = local[8].cid;
@@ -1638,8 +1638,8 @@ namespace GM_330
                             zoneId = zoneId + 1;
                             zones[nZones] = new conect();
                             zones[nZones].nam = "P5";
-                            zones[nZones].gro1 = "hor_finer_" + name3;
-                            zones[nZones].gro2 = "hor_finer_" + name3;
+                            zones[nZones].gro1 = "hor_finer_" + name;
+                            zones[nZones].gro2 = "hor_finer_" + name;
                             zones[nZones].zoid = zoneId;
                             zones[nZones].p0 = local[2].cid;
                             zones[nZones].p1 = local[3].cid;
@@ -1651,8 +1651,8 @@ namespace GM_330
                             zoneId = zoneId + 1;
                             zones[nZones] = new conect();
                             zones[nZones].nam = "P5";
-                            zones[nZones].gro1 = "hor_finer_" + name3;
-                            zones[nZones].gro2 = "hor_finer_" + name3;
+                            zones[nZones].gro1 = "hor_finer_" + name;
+                            zones[nZones].gro2 = "hor_finer_" + name;
                             zones[nZones].zoid = zoneId;
                             zones[nZones].p0 = local[3].cid;
                             zones[nZones].p1 = local[2].cid;
@@ -1689,7 +1689,7 @@ namespace GM_330
             }
             if (attach == "false")
             {
-                using (StreamWriter sw2 = File.CreateText(name2 + "\\hfiner_" + name3 + "_Grid.FLAC3D"))
+                using (StreamWriter sw2 = File.CreateText(dir + "\\hfiner_" + name + "_Grid.FLAC3D"))
                 {
                     for (int i = 0; i < nGrid; i++)
                     {
@@ -1720,15 +1720,15 @@ namespace GM_330
                     sw2.WriteLine(line);
                 }
 
-                using (StreamWriter sw3 = File.CreateText(name2 + "\\hfiner_" + name3 + ".dat"))
+                using (StreamWriter sw3 = File.CreateText(dir + "\\hfiner_" + name + ".dat"))
                 {
                     if (flcopt == 1)
                     {
-                        sw3.WriteLine("impgrid \"" + "hfiner_" + name3 + "_Grid.FLAC3D" + "\"");
+                        sw3.WriteLine("impgrid \"" + "hfiner_" + name + "_Grid.FLAC3D" + "\"");
                     }
                     else
                     {
-                        sw3.WriteLine("zone import \"" + "hfiner_" + name3 + "_Grid.FLAC3D" + "\"");
+                        sw3.WriteLine("zone import \"" + "hfiner_" + name + "_Grid.FLAC3D" + "\"");
                     }
                     if (flcopt == 1)
                     {

@@ -5,7 +5,7 @@ namespace GM_330
 {
     partial class Program
     {
-        public void interpola_z_v3(string name1, string name2, double ofst, double melev, string name3, string opt_int, string opt2)
+        public void interpola_z_v3(string mesh, string pts, double ofst, double melev, string output, string opt_int, string opt2)
         {
             int nRes = 0;
             double x, y, z;
@@ -13,7 +13,7 @@ namespace GM_330
 
             if (opt_int == "true")
             {
-                string[] arq1 = File.ReadAllLines(name2 + ".txt");
+                string[] arq1 = File.ReadAllLines(pts + ".txt");
                 foreach (string line in arq1)
                 {
                     co_res[nRes] = new coor();
@@ -24,9 +24,9 @@ namespace GM_330
                 }
             }
 
-            string[] arq = File.ReadAllLines(name1 + ".gmm");
+            string[] arq = File.ReadAllLines(mesh + ".gmm");
             Console.WriteLine("Generating Interpolated Mesh...");
-            using (StreamWriter sw = File.CreateText(name3 + ".gmm"))
+            using (StreamWriter sw = File.CreateText(output + ".gmm"))
             {
                 foreach (string line in arq)
                 {

@@ -916,12 +916,12 @@ namespace GM_330
         }
 
 
-        public void gen_flat_mesh(string name1, double dex, double ang)
+        public void gen_flat_mesh(string name, double dex, double ang)
         {
             double xmax = -1.0E11, xmin = 1.0E11, ymax = -1.0E11, ymin = 1.0E11, zmax = 0;
             double x, y, dy;
             int  xt, yt;
-            string[] lines = System.IO.File.ReadAllLines(name1 + ".txt");
+            string[] lines = System.IO.File.ReadAllLines(name + ".txt");
             zmax = System.Convert.ToDouble(lines[lines.Length - 1].Split(' ')[2]);
 
             foreach (string line in lines)
@@ -937,7 +937,7 @@ namespace GM_330
             dy = Math.Tan(ang / 180.0 * 3.14159) * dex;
             yt = (int)((ymax - ymin) / dy * 100.0) / 100;
             Console.WriteLine("Generating mesh...");
-            using (StreamWriter writer = File.CreateText(name1 + "_mesh.gmm"))
+            using (StreamWriter writer = File.CreateText(name + "_mesh.gmm"))
             {
                 for (int i = 0; i < xt; i++)
                 {

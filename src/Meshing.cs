@@ -5,7 +5,7 @@ namespace GM_330
 
     partial class Program
     {
-        public void meshing_v3_par_p2(string name1, string name2, string name3, string name4, double hei, double h_max1, double h_max2, string name5, string name6, double zmin, double zmax, double volu_min, string name7, string slt1, string slt2, int flcopt, double rat)
+        public void meshing_v3_par_p2(string bottom, string top, string group, string output, double hei, double h_max1, double h_max2, string opt_layer, string opt_merge, double zmin, double zmax, double fix, string fix_file, string slt1, string slt2, int flcopt, double rat)
         {
             int groupCount = 0;
             int cont1 = 0;
@@ -63,13 +63,13 @@ namespace GM_330
             coor[] li_cor_in = new coor[5000000];
             fl3d[] mu_fl2g = new fl3d[5000];
             string flconv;
-            flconv = name5;
+            flconv = opt_layer;
             bool layerGroups = false;
             if (flconv == "true")
             {
                 layerGroups = true;
             }
-            flconv = name6;
+            flconv = opt_merge;
             bool merge = false;
             if (flconv == "true")
             {
@@ -79,9 +79,9 @@ namespace GM_330
             nTri = 0;
             nFix = 0;
 
-            if (volu_min > 0)
+            if (fix > 0)
             {
-                string[] l5 = File.ReadAllLines(name7);
+                string[] l5 = File.ReadAllLines(fix_file);
                 foreach (string l6 in l5)
                 {
                     li_cor_in[nFix] = new coor();
@@ -92,8 +92,8 @@ namespace GM_330
                     nFix = nFix + 1;
                 }
             }
-            string[] left1 = File.ReadAllLines(name1 + ".gmm");
-            string[] right1 = File.ReadAllLines(name2 + ".gmm");
+            string[] left1 = File.ReadAllLines(bottom + ".gmm");
+            string[] right1 = File.ReadAllLines(top + ".gmm");
             for (int ppp = 0; ppp < left1.Length; ppp++)
             {
                 xbp1 = Convert.ToDouble(left1[ppp].Split(' ')[0]);
@@ -184,7 +184,7 @@ namespace GM_330
                     nTri = nTri + 1;
                 }
             }
-            string path1 = name4 + "_mesh.gmm";
+            string path1 = output + "_mesh.gmm";
             CaRa heights = new CaRa();
             heights = CalcRatio(zmin, zmax, hei, rat);
             nLayers = heights.nzo;
@@ -579,7 +579,7 @@ namespace GM_330
                 }
                 nCor = 0;
                 nCon = 0;
-                flconv = name3;
+                flconv = group;
                 for (int c1 = 0; c1 < nTr; c1 = c1 + 1)
                 {
                     for (int d1 = 0; d1 < nPu; d1 = d1 + 1)
@@ -953,7 +953,7 @@ namespace GM_330
                 }
                 mu_fl2g[pp].cfi = nLine;
             }
-            using (StreamWriter writer = File.CreateText(name4 + "_Grid.FLAC3D"))
+            using (StreamWriter writer = File.CreateText(output + "_Grid.FLAC3D"))
             {
                 for (int r1 = 1; r1 <= nLayers; r1++)
                 {

@@ -5,7 +5,7 @@ namespace GM_330
 {
     partial class Program
     {
-        public void mse_v3(string name1, coor[] list_cor_in, double elev, int ncor, string opt)
+        public void mse_v3(string mesh, coor[] list_cor_in, double elev, int ncor, string opt)
         {
             double cx, cy, dx0, dy0, dx1, dy1, angle, sign, x1 = 0.0, y1 = 0.0, z1 = 0.0, x2 = 0.0, y2 = 0.0, z2 = 0.0, x3 = 0.0, y3 = 0.0, z3 = 0.0, val;
             bool inside;
@@ -14,7 +14,7 @@ namespace GM_330
             coor[] cor_pp = new coor[3000000];
             coor_er[] nearest = new coor_er[22];
 
-            string[] lines1 = System.IO.File.ReadAllLines(name1 + ".gmm");
+            string[] lines1 = System.IO.File.ReadAllLines(mesh + ".gmm");
 
             Console.WriteLine("Generating mesh...(MSE)");
             for (i = 0; i < lines1.Length; i++)
@@ -56,7 +56,7 @@ namespace GM_330
                 list_cor_in[ncor].coy = nearest[0].coy;
             }
 
-            using (StreamWriter arc1 = File.CreateText(name1 + "_mse.gmm"))
+            using (StreamWriter arc1 = File.CreateText(mesh + "_mse.gmm"))
             {
                 for (i = 0; i < nPoints; i++)
                 {
