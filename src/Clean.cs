@@ -7,10 +7,10 @@ namespace GM_330
     {
         public void clean_coor(string mesh, double tol)
         {
-            int n = 0, nd = 0;
-            bool fo;
+            int n = 0, nDistinct = 0;
+            bool found;
             coor[] cor_pp = new coor[3000000];
-            coor[] cor_di = new coor[3000000];
+            coor[] distinct = new coor[3000000];
 
             string[] lines1 = System.IO.File.ReadAllLines(mesh + ".gmm");
 
@@ -21,20 +21,20 @@ namespace GM_330
                 cor_pp[n].cox = Convert.ToDouble(lines1[i].Split(' ')[0]);
                 cor_pp[n].coy = Convert.ToDouble(lines1[i].Split(' ')[1]);
                 cor_pp[n].coz = Convert.ToDouble(lines1[i].Split(' ')[2]);
-                fo = false;
-                for (int j = 0; j < nd; j++)
+                found = false;
+                for (int j = 0; j < nDistinct; j++)
                 {
-                    if (Math.Pow(Math.Pow(cor_pp[n].cox - cor_di[j].cox, 2) + Math.Pow(cor_pp[n].coy - cor_di[j].coy, 2) + Math.Pow(cor_pp[n].coz - cor_di[j].coz, 2), 0.5) <= tol)
+                    if (Math.Pow(Math.Pow(cor_pp[n].cox - distinct[j].cox, 2) + Math.Pow(cor_pp[n].coy - distinct[j].coy, 2) + Math.Pow(cor_pp[n].coz - distinct[j].coz, 2), 0.5) <= tol)
                     {
-                        cor_pp[n] = cor_di[j];
-                        fo = true;
+                        cor_pp[n] = distinct[j];
+                        found = true;
                         break;
                     }
                 }
-                if (fo == false)
+                if (found == false)
                 {
-                    cor_di[nd] = cor_pp[n];
-                    nd++;
+                    distinct[nDistinct] = cor_pp[n];
+                    nDistinct++;
                 }
                 n++;
             }

@@ -55,17 +55,17 @@ namespace GM_330
                 { d14, d24, d34, 0, 1, 0, 0, 0, 1, 0 },
                 { 1, 1, 1, 1, 0, 0, 0, 0, 0, 1 } };
             double f;
-            int p;
+            int pivot;
             for (int i = 0; i < 5; i++)
             {
-                p = i;
+                pivot = i;
                 for (int k = i + 1; k < 5; k++)
                 {
-                    if (Math.Abs(a[k, i]) > Math.Abs(a[p, i])) { p = k; }
+                    if (Math.Abs(a[k, i]) > Math.Abs(a[pivot, i])) { pivot = k; }
                 }
                 for (int j = 0; j < 10; j++)
                 {
-                    f = a[i, j]; a[i, j] = a[p, j]; a[p, j] = f;
+                    f = a[i, j]; a[i, j] = a[pivot, j]; a[pivot, j] = f;
                 }
                 f = a[i, i];
                 for (int j = 0; j < 10; j++)

@@ -918,11 +918,11 @@ namespace GM_330
 
         public void gen_flat_mesh(string name, double dex, double ang)
         {
-            double xmax = -1.0E11, xmin = 1.0E11, ymax = -1.0E11, ymin = 1.0E11, zmax = 0;
+            double xmax = -1.0E11, xmin = 1.0E11, ymax = -1.0E11, ymin = 1.0E11, elev = 0;
             double x, y, dy;
-            int  xt, yt;
+            int  nx, ny;
             string[] lines = System.IO.File.ReadAllLines(name + ".txt");
-            zmax = System.Convert.ToDouble(lines[lines.Length - 1].Split(' ')[2]);
+            elev = System.Convert.ToDouble(lines[lines.Length - 1].Split(' ')[2]);
 
             foreach (string line in lines)
             {
@@ -933,15 +933,15 @@ namespace GM_330
                 if (y < ymin) { ymin = y; }
                 if (y > ymax) { ymax = y; }
             }
-            xt = (int)((xmax - xmin) / dex);
+            nx = (int)((xmax - xmin) / dex);
             dy = Math.Tan(ang / 180.0 * 3.14159) * dex;
-            yt = (int)((ymax - ymin) / dy * 100.0) / 100;
+            ny = (int)((ymax - ymin) / dy * 100.0) / 100;
             Console.WriteLine("Generating mesh...");
             using (StreamWriter writer = File.CreateText(name + "_mesh.gmm"))
             {
-                for (int i = 0; i < xt; i++)
+                for (int i = 0; i < nx; i++)
                 {
-                    for (int j = 0; j < yt; j++)
+                    for (int j = 0; j < ny; j++)
                     {
                         if (i % 2 == 0)
                         {
@@ -949,44 +949,44 @@ namespace GM_330
                             {
                                 x = Math.Round(i * dex + xmin, 3);
                                 y = Math.Round(j * dy + ymin, 3);
-                                writer.WriteLine(x.ToString() + " " + y.ToString() + " " + zmax.ToString());
+                                writer.WriteLine(x.ToString() + " " + y.ToString() + " " + elev.ToString());
                                 x = Math.Round((i + 1) * dex + xmin, 3);
                                 y = Math.Round(j * dy + ymin, 3);
-                                writer.WriteLine(x.ToString() + " " + y.ToString() + " " + zmax.ToString());
+                                writer.WriteLine(x.ToString() + " " + y.ToString() + " " + elev.ToString());
                                 x = Math.Round((i + 1) * dex + xmin, 3);
                                 y = Math.Round((j + 1) * dy + ymin, 3);
-                                writer.WriteLine(x.ToString() + " " + y.ToString() + " " + zmax.ToString());
+                                writer.WriteLine(x.ToString() + " " + y.ToString() + " " + elev.ToString());
                                 x = Math.Round(i * dex + xmin, 3);
                                 y = Math.Round(j * dy + ymin, 3);
-                                writer.WriteLine(x.ToString() + " " + y.ToString() + " " + zmax.ToString());
+                                writer.WriteLine(x.ToString() + " " + y.ToString() + " " + elev.ToString());
                                 x = Math.Round((i + 1) * dex + xmin, 3);
                                 y = Math.Round((j + 1) * dy + ymin, 3);
-                                writer.WriteLine(x.ToString() + " " + y.ToString() + " " + zmax.ToString());
+                                writer.WriteLine(x.ToString() + " " + y.ToString() + " " + elev.ToString());
                                 x = Math.Round(i * dex + xmin, 3);
                                 y = Math.Round((j + 1) * dy + ymin, 3);
-                                writer.WriteLine(x.ToString() + " " + y.ToString() + " " + zmax.ToString());
+                                writer.WriteLine(x.ToString() + " " + y.ToString() + " " + elev.ToString());
                             }
                             else
                             {
 
                                 x = Math.Round(i * dex + xmin, 3);
                                 y = Math.Round(j * dy + ymin, 3);
-                                writer.WriteLine(x.ToString() + " " + y.ToString() + " " + zmax.ToString());
+                                writer.WriteLine(x.ToString() + " " + y.ToString() + " " + elev.ToString());
                                 x = Math.Round((i + 1) * dex + xmin, 3);
                                 y = Math.Round(j * dy + ymin, 3);
-                                writer.WriteLine(x.ToString() + " " + y.ToString() + " " + zmax.ToString());
+                                writer.WriteLine(x.ToString() + " " + y.ToString() + " " + elev.ToString());
                                 x = Math.Round(i * dex + xmin, 3);
                                 y = Math.Round((j + 1) * dy + ymin, 3);
-                                writer.WriteLine(x.ToString() + " " + y.ToString() + " " + zmax.ToString());
+                                writer.WriteLine(x.ToString() + " " + y.ToString() + " " + elev.ToString());
                                 x = Math.Round((i + 1) * dex + xmin, 3);
                                 y = Math.Round(j * dy + ymin, 3);
-                                writer.WriteLine(x.ToString() + " " + y.ToString() + " " + zmax.ToString());
+                                writer.WriteLine(x.ToString() + " " + y.ToString() + " " + elev.ToString());
                                 x = Math.Round((i + 1) * dex + xmin, 3);
                                 y = Math.Round((j + 1) * dy + ymin, 3);
-                                writer.WriteLine(x.ToString() + " " + y.ToString() + " " + zmax.ToString());
+                                writer.WriteLine(x.ToString() + " " + y.ToString() + " " + elev.ToString());
                                 x = Math.Round(i * dex + xmin, 3);
                                 y = Math.Round((j + 1) * dy + ymin, 3);
-                                writer.WriteLine(x.ToString() + " " + y.ToString() + " " + zmax.ToString());
+                                writer.WriteLine(x.ToString() + " " + y.ToString() + " " + elev.ToString());
                             }
                         }
                         else
@@ -995,43 +995,43 @@ namespace GM_330
                             {
                                 x = Math.Round(i * dex + xmin, 3);
                                 y = Math.Round(j * dy + ymin, 3);
-                                writer.WriteLine(x.ToString() + " " + y.ToString() + " " + zmax.ToString());
+                                writer.WriteLine(x.ToString() + " " + y.ToString() + " " + elev.ToString());
                                 x = Math.Round((i + 1) * dex + xmin, 3);
                                 y = Math.Round(j * dy + ymin, 3);
-                                writer.WriteLine(x.ToString() + " " + y.ToString() + " " + zmax.ToString());
+                                writer.WriteLine(x.ToString() + " " + y.ToString() + " " + elev.ToString());
                                 x = Math.Round(i * dex + xmin, 3);
                                 y = Math.Round((j + 1) * dy + ymin, 3);
-                                writer.WriteLine(x.ToString() + " " + y.ToString() + " " + zmax.ToString());
+                                writer.WriteLine(x.ToString() + " " + y.ToString() + " " + elev.ToString());
                                 x = Math.Round((i + 1) * dex + xmin, 3);
                                 y = Math.Round(j * dy + ymin, 3);
-                                writer.WriteLine(x.ToString() + " " + y.ToString() + " " + zmax.ToString());
+                                writer.WriteLine(x.ToString() + " " + y.ToString() + " " + elev.ToString());
                                 x = Math.Round((i + 1) * dex + xmin, 3);
                                 y = Math.Round((j + 1) * dy + ymin, 3);
-                                writer.WriteLine(x.ToString() + " " + y.ToString() + " " + zmax.ToString());
+                                writer.WriteLine(x.ToString() + " " + y.ToString() + " " + elev.ToString());
                                 x = Math.Round(i * dex + xmin, 3);
                                 y = Math.Round((j + 1) * dy + ymin, 3);
-                                writer.WriteLine(x.ToString() + " " + y.ToString() + " " + zmax.ToString());
+                                writer.WriteLine(x.ToString() + " " + y.ToString() + " " + elev.ToString());
                             }
                             else
                             {
                                 x = Math.Round(i * dex + xmin, 3);
                                 y = Math.Round(j * dy + ymin, 3);
-                                writer.WriteLine(x.ToString() + " " + y.ToString() + " " + zmax.ToString());
+                                writer.WriteLine(x.ToString() + " " + y.ToString() + " " + elev.ToString());
                                 x = Math.Round((i + 1) * dex + xmin, 3);
                                 y = Math.Round(j * dy + ymin, 3);
-                                writer.WriteLine(x.ToString() + " " + y.ToString() + " " + zmax.ToString());
+                                writer.WriteLine(x.ToString() + " " + y.ToString() + " " + elev.ToString());
                                 x = Math.Round((i + 1) * dex + xmin, 3);
                                 y = Math.Round((j + 1) * dy + ymin, 3);
-                                writer.WriteLine(x.ToString() + " " + y.ToString() + " " + zmax.ToString());
+                                writer.WriteLine(x.ToString() + " " + y.ToString() + " " + elev.ToString());
                                 x = Math.Round(i * dex + xmin, 3);
                                 y = Math.Round(j * dy + ymin, 3);
-                                writer.WriteLine(x.ToString() + " " + y.ToString() + " " + zmax.ToString());
+                                writer.WriteLine(x.ToString() + " " + y.ToString() + " " + elev.ToString());
                                 x = Math.Round((i + 1) * dex + xmin, 3);
                                 y = Math.Round((j + 1) * dy + ymin, 3);
-                                writer.WriteLine(x.ToString() + " " + y.ToString() + " " + zmax.ToString());
+                                writer.WriteLine(x.ToString() + " " + y.ToString() + " " + elev.ToString());
                                 x = Math.Round(i * dex + xmin, 3);
                                 y = Math.Round((j + 1) * dy + ymin, 3);
-                                writer.WriteLine(x.ToString() + " " + y.ToString() + " " + zmax.ToString());
+                                writer.WriteLine(x.ToString() + " " + y.ToString() + " " + elev.ToString());
 
                             }
                         }
