@@ -32,7 +32,7 @@ namespace GM_330
   double d12, d13, d14, d23, d24, d34;
   double r1, r2, r3, r4, r5;
   double w1, w2, w3, w4;
-  bool lop;
+  bool found;
   ma55 m550 = new ma55();
   double dimin11 = 100000.0, dimin12 = 100000.0, dimin21 = 100000.0, dimin22 = 100000.0;
   double di11 = 100000.0, di12 = 100000.0, di21 = 100000.0, di22 = 100000.0;
@@ -244,12 +244,12 @@ namespace GM_330
   {
    return ((Z1 + Z2 + Z3 + Z4) / 4.0);
   }
-  lop = true;
+  found = true;
   if (dimin11 == 100000.0 || dimin12 == 100000.0 || dimin21 == 100000.0 || dimin22 == 100000.0)
   {
-   lop = false;
+   found = false;
   }
-  if (lop == true)
+  if (found == true)
   {
    d12 = Math.Pow(Math.Pow(X1 - X2, 2.0) + Math.Pow(Y1 - Y2, 2.0), 0.5);
    d13 = Math.Pow(Math.Pow(X1 - X3, 2.0) + Math.Pow(Y1 - Y3, 2.0), 0.5);
@@ -378,70 +378,70 @@ namespace GM_330
   double normx, normy, normz, d, dy12, dx12, dy10, dx10;
   double dx, dy, dz, val, m_norm;
   double dx_21, dy_21, dz_21;
-  bool lop;
-  int lic = 0;
-  coor[] lis_cor = new coor[3000000];
-  coor_er[] cor_link = new coor_er[22];
+  bool inside;
+  int nPoints = 0;
+  coor[] points = new coor[3000000];
+  coor_er[] nearest = new coor_er[22];
   string[] lines = System.IO.File.ReadAllLines(mesh + ".gmm");
   Console.WriteLine("Generating Interface... ");
   for (int m = 0; m < lines.Length; m++)
   {
-   lis_cor[lic] = new coor();
-   lis_cor[lic].cox = Convert.ToDouble(lines[m].Split(new char[] { ' ' })[0]);
-   lis_cor[lic].coy = Convert.ToDouble(lines[m].Split(new char[] { ' ' })[1]);
-   lis_cor[lic].coz = Convert.ToDouble(lines[m].Split(new char[] { ' ' })[2]);
-   lic++;
+   points[nPoints] = new coor();
+   points[nPoints].cox = Convert.ToDouble(lines[m].Split(new char[] { ' ' })[0]);
+   points[nPoints].coy = Convert.ToDouble(lines[m].Split(new char[] { ' ' })[1]);
+   points[nPoints].coz = Convert.ToDouble(lines[m].Split(new char[] { ' ' })[2]);
+   nPoints++;
   }
   if (opt == "true")
   {
    for (int nc = 0; nc < ncor; nc++)
    {
-    cor_link[nc] = new coor_er();
-    cor_link[nc].bet = 1e10;
+    nearest[nc] = new coor_er();
+    nearest[nc].bet = 1e10;
    }
-   for (int nl = 0; nl < lic; nl++)
+   for (int nl = 0; nl < nPoints; nl++)
    {
     for (int nc = 0; nc < ncor; nc++)
     {
-     val = Math.Pow(Math.Pow(list_cor_in[nc].cox - lis_cor[nl].cox, 2) + Math.Pow(list_cor_in[nc].coy - lis_cor[nl].coy, 2), 0.5);
-      if (cor_link[nc].bet > val)
+     val = Math.Pow(Math.Pow(list_cor_in[nc].cox - points[nl].cox, 2) + Math.Pow(list_cor_in[nc].coy - points[nl].coy, 2), 0.5);
+      if (nearest[nc].bet > val)
       {
-        cor_link[nc].cox = lis_cor[nl].cox;
-        cor_link[nc].coy = lis_cor[nl].coy;
-        cor_link[nc].bet = val;
+        nearest[nc].cox = points[nl].cox;
+        nearest[nc].coy = points[nl].coy;
+        nearest[nc].bet = val;
       }
     }
    }
    for (int nc = 0; nc < ncor; nc++)
    {
-     list_cor_in[nc].cox = cor_link[nc].cox;
-     list_cor_in[nc].coy = cor_link[nc].coy;
+     list_cor_in[nc].cox = nearest[nc].cox;
+     list_cor_in[nc].coy = nearest[nc].coy;
    }
-   list_cor_in[ncor].cox = cor_link[0].cox;
-   list_cor_in[ncor].coy = cor_link[0].coy;
+   list_cor_in[ncor].cox = nearest[0].cox;
+   list_cor_in[ncor].coy = nearest[0].coy;
   }
   using (StreamWriter sw1 = System.IO.File.CreateText(mesh + "_add_interface.dat"))
   {
    sw1.WriteLine("def add_inter");
    sw1.WriteLine("   local zo_po");
    sw1.WriteLine("   global zo_id_int");
-   for (int i_pidn = 0; i_pidn < lic; i_pidn++)
+   for (int i_pidn = 0; i_pidn < nPoints; i_pidn++)
    {
-    x1 = lis_cor[i_pidn].cox;
-    y1 = lis_cor[i_pidn].coy;
-    z1 = lis_cor[i_pidn].coz;
+    x1 = points[i_pidn].cox;
+    y1 = points[i_pidn].coy;
+    z1 = points[i_pidn].coz;
     i_pidn++;
-    x2 = lis_cor[i_pidn].cox;
-    y2 = lis_cor[i_pidn].coy;
-    z2 = lis_cor[i_pidn].coz;
+    x2 = points[i_pidn].cox;
+    y2 = points[i_pidn].coy;
+    z2 = points[i_pidn].coz;
     i_pidn++;
-    x3 = lis_cor[i_pidn].cox;
-    y3 = lis_cor[i_pidn].coy;
-    z3 = lis_cor[i_pidn].coz;
+    x3 = points[i_pidn].cox;
+    y3 = points[i_pidn].coy;
+    z3 = points[i_pidn].coz;
     cox = (x1 + x2 + x3) / 3;
     coy = (y1 + y2 + y3) / 3;
     coz = ((z1 + z2 + z3) / 3) - 0.1;
-    lop = false;
+    inside = false;
     val = 0;
     for (int pnts = 0; pnts < ncor; pnts++)
     {
@@ -458,14 +458,14 @@ namespace GM_330
          {
           if (list_cor_in[pnts].coy >= coy && coy >= list_cor_in[pnts + 1].coy)
           {
-            lop = true;
+            inside = true;
           }
          }
          else
          {
           if (list_cor_in[pnts].coy <= coy && coy <= list_cor_in[pnts + 1].coy)
           {
-            lop = true;
+            inside = true;
           }
          }  
        }
@@ -480,9 +480,9 @@ namespace GM_330
     }
     if (Math.Pow(Math.Pow(val, 2), 0.5) > 0.1)
     {
-      lop = true;
+      inside = true;
     }
-    if (lop == true)
+    if (inside == true)
     {
       dx = x1 - x2;
       dy = y1 - y2;
