@@ -41,7 +41,6 @@ namespace GM_330
                 ground[nGround].coz = Convert.ToDouble((lines[i].Split(' '))[2]);
                 nGround++;
             }
-            //开始
             //按照设定是否地面点贴线
             if (opt_snap == "true")
             {

@@ -18,7 +18,7 @@ namespace GM_330
             double dx, angle, offset, max_elev, hei, h_max1, h_max2, zmin, zmax, fix, ratio, crest_elev, crest_width, up_slope, down_slope, x1, y1, x2, y2, x3, y3, x4, y4,
                 cx, cy, bottom_elev, radius, depth, slope, elev, overdig, a, b, c, d, cut, tolerance;
 
-            int n_coor, i, cont3, flac_version, interface_id;
+            int n_coor, i, pos, flac_version, interface_id;
 
             Program core1 = new Program();
 
@@ -318,17 +318,17 @@ namespace GM_330
 
                     n_coor = Convert.ToInt32(args[2]);
 
-                    cont3 = 3;
+                    pos = 3;
 
                     for (i = 0; i < n_coor; i++)
                     {
 
                         bord[i] = new coor();
 
-                        bord[i].cox = Convert.ToDouble(args[cont3]);
-                        cont3++;
-                        bord[i].coy = Convert.ToDouble(args[cont3]);
-                        cont3++;
+                        bord[i].cox = Convert.ToDouble(args[pos]);
+                        pos++;
+                        bord[i].coy = Convert.ToDouble(args[pos]);
+                        pos++;
                     }
 
                     bord[n_coor] = new coor();
@@ -336,11 +336,11 @@ namespace GM_330
                     bord[n_coor].cox = bord[0].cox;
                     bord[n_coor].coy = bord[0].coy;
 
-                    elev = Convert.ToDouble(args[cont3]);
-                    cont3++;
+                    elev = Convert.ToDouble(args[pos]);
+                    pos++;
 
 
-                    core1.mse_v3(mesh, bord, elev, n_coor, args[cont3]);
+                    core1.mse_v3(mesh, bord, elev, n_coor, args[pos]);
 
 
                 }
@@ -368,19 +368,19 @@ namespace GM_330
 
                     n_coor = Convert.ToInt32(args[3]);
 
-                    cont3 = 4;
+                    pos = 4;
 
                     for (i = 0; i < n_coor; i++)
                     {
 
                         bord_3d[i] = new coor_er();
 
-                        bord_3d[i].cox = Convert.ToDouble(args[cont3]);
-                        cont3++;
-                        bord_3d[i].coy = Convert.ToDouble(args[cont3]);
-                        cont3++;
-                        bord_3d[i].coz = Convert.ToDouble(args[cont3]);
-                        cont3++;
+                        bord_3d[i].cox = Convert.ToDouble(args[pos]);
+                        pos++;
+                        bord_3d[i].coy = Convert.ToDouble(args[pos]);
+                        pos++;
+                        bord_3d[i].coz = Convert.ToDouble(args[pos]);
+                        pos++;
                     }
 
                     bord_3d[n_coor] = new coor_er();
@@ -395,43 +395,43 @@ namespace GM_330
                     bord_3d[n_coor + 1].coy = bord_3d[1].coy;
                     bord_3d[n_coor + 1].coz = bord_3d[1].coz;
 
-                    slope = Convert.ToDouble(args[cont3]);
-                    cont3++;
+                    slope = Convert.ToDouble(args[pos]);
+                    pos++;
 
-                    overdig = Convert.ToDouble(args[cont3]);
-                    cont3++;
-                    elev = Convert.ToDouble(args[cont3]);
-                    cont3++;
-                    a = Convert.ToDouble(args[cont3]);
-                    cont3++;
+                    overdig = Convert.ToDouble(args[pos]);
+                    pos++;
+                    elev = Convert.ToDouble(args[pos]);
+                    pos++;
+                    a = Convert.ToDouble(args[pos]);
+                    pos++;
 
-                    b = Convert.ToDouble(args[cont3]);
-                    cont3++;
-                    c = Convert.ToDouble(args[cont3]);
-                    cont3++;
+                    b = Convert.ToDouble(args[pos]);
+                    pos++;
+                    c = Convert.ToDouble(args[pos]);
+                    pos++;
 
-                    d = Convert.ToDouble(args[cont3]);
-                    cont3++;
+                    d = Convert.ToDouble(args[pos]);
+                    pos++;
 
-                    flags[16] = args[cont3];
-                    cont3++;
+                    flags[16] = args[pos];
+                    pos++;
 
-                    snap = args[cont3];
-                    cont3++;
+                    snap = args[pos];
+                    pos++;
 
-                    smooth = args[cont3];
-                    cont3++;
+                    smooth = args[pos];
+                    pos++;
 
                     if (smooth == "true")
                     {
-                        first_flag = args[cont3];
-                        cont3++;
+                        first_flag = args[pos];
+                        pos++;
 
                         for (i = 1; i < n_coor; i++)
                         {
-                            flags[i] = args[cont3];
+                            flags[i] = args[pos];
 
-                            cont3++;
+                            pos++;
                         }
 
                         flags[n_coor] = first_flag;
@@ -482,17 +482,17 @@ namespace GM_330
                     flac_version = Convert.ToInt32(args[13]);
 
 
-                    cont3 = 14;
+                    pos = 14;
 
                     for (i = 0; i < n_coor; i++)
                     {
 
                         bord[i] = new coor();
 
-                        bord[i].cox = Convert.ToDouble(args[cont3]);
-                        cont3++;
-                        bord[i].coy = Convert.ToDouble(args[cont3]);
-                        cont3++;
+                        bord[i].cox = Convert.ToDouble(args[pos]);
+                        pos++;
+                        bord[i].coy = Convert.ToDouble(args[pos]);
+                        pos++;
                     }
 
                     bord[n_coor] = new coor();
@@ -602,17 +602,17 @@ namespace GM_330
                     mesh=core1.Add_Spa(mesh);
                     n_coor = Convert.ToInt32(args[2]);
 
-                    cont3 = 3;
+                    pos = 3;
 
                     for (i = 0; i < n_coor; i++)
                     {
 
                         bord[i] = new coor();
 
-                        bord[i].cox = Convert.ToDouble(args[cont3]);
-                        cont3++;
-                        bord[i].coy = Convert.ToDouble(args[cont3]);
-                        cont3++;
+                        bord[i].cox = Convert.ToDouble(args[pos]);
+                        pos++;
+                        bord[i].coy = Convert.ToDouble(args[pos]);
+                        pos++;
                     }
 
 
@@ -621,12 +621,12 @@ namespace GM_330
                     bord[n_coor].cox = bord[0].cox;
                     bord[n_coor].coy = bord[0].coy;
 
-                    interface_id = Convert.ToInt32(args[cont3]);
-                    cont3++;
-                    flac_version = Convert.ToInt32(args[cont3]);
-                    cont3++;
+                    interface_id = Convert.ToInt32(args[pos]);
+                    pos++;
+                    flac_version = Convert.ToInt32(args[pos]);
+                    pos++;
 
-                    core1.add_inter(mesh, bord, n_coor, interface_id, flac_version, args[cont3]);
+                    core1.add_inter(mesh, bord, n_coor, interface_id, flac_version, args[pos]);
 
                 }
             }
@@ -656,17 +656,17 @@ namespace GM_330
 
                     attach = args[10];
 
-                    cont3 = 11;
+                    pos = 11;
 
                     for (i = 0; i < n_coor; i++)
                     {
 
                         bord[i] = new coor();
 
-                        bord[i].cox = Convert.ToDouble(args[cont3]);
-                        cont3++;
-                        bord[i].coy = Convert.ToDouble(args[cont3]);
-                        cont3++;
+                        bord[i].cox = Convert.ToDouble(args[pos]);
+                        pos++;
+                        bord[i].coy = Convert.ToDouble(args[pos]);
+                        pos++;
                     }
 
                     bord[n_coor] = new coor();
