@@ -19,10 +19,6 @@ namespace GM_330
    dimin = di;
   }
  }
- public void ass_val2(ref double xyz, double val)
- {
-  xyz = val;
- }
  public double interpola_finer(double xx, double yy, double zz, int li_top, coor[] lst_top)
  {
   double X1 = 0.0, Y1 = 0.0, Z1 = 0.0;
@@ -113,10 +109,10 @@ namespace GM_330
    {
     if (Math.Pow(Math.Pow(x - lst_top[jj].cox, 2.0) + Math.Pow(y - lst_top[jj].coy, 2.0), 0.5) < 0.1)
     {
-      ass_val2(ref Z1, lst_top[jj].coz);
-      ass_val2(ref Z2, lst_top[jj].coz);
-      ass_val2(ref Z3, lst_top[jj].coz);
-      ass_val2(ref Z4, lst_top[jj].coz);
+      Z1 = lst_top[jj].coz;
+      Z2 = lst_top[jj].coz;
+      Z3 = lst_top[jj].coz;
+      Z4 = lst_top[jj].coz;
       ass_val(ref dimin11, 0.0); ass_val(ref dimin12, 0.0); ass_val(ref dimin21, 0.0); ass_val(ref dimin22, 0.0);
     }
     else
@@ -131,7 +127,7 @@ namespace GM_330
         if (di < dimin11)
         {
           ass_val(ref dimin11, di);
-          ass_val2(ref X1, lst_top[jj].cox); ass_val2(ref Y1, lst_top[jj].coy); ass_val2(ref Z1, lst_top[jj].coz);
+          X1 = lst_top[jj].cox; Y1 = lst_top[jj].coy; Z1 = lst_top[jj].coz;
         }
       }
       if (x - lst_top[jj].cox < dimin12 &&
@@ -143,7 +139,7 @@ namespace GM_330
         if (di < dimin12)
         {
           ass_val(ref dimin12, di);
-          ass_val2(ref X2, lst_top[jj].cox); ass_val2(ref Y2, lst_top[jj].coy); ass_val2(ref Z2, lst_top[jj].coz);
+          X2 = lst_top[jj].cox; Y2 = lst_top[jj].coy; Z2 = lst_top[jj].coz;
         }
       }
       if (x - lst_top[jj].cox < dimin21 &&
@@ -155,7 +151,7 @@ namespace GM_330
         if (di < dimin21)
         {
           ass_val(ref dimin21, di);
-          ass_val2(ref X3, lst_top[jj].cox); ass_val2(ref Y3, lst_top[jj].coy); ass_val2(ref Z3, lst_top[jj].coz);
+          X3 = lst_top[jj].cox; Y3 = lst_top[jj].coy; Z3 = lst_top[jj].coz;
         }
       }
       if (lst_top[jj].cox - x < dimin22 &&
@@ -167,7 +163,7 @@ namespace GM_330
         if (di < dimin22)
         {
           ass_val(ref dimin22, di);
-          ass_val2(ref X4, lst_top[jj].cox); ass_val2(ref Y4, lst_top[jj].coy); ass_val2(ref Z4, lst_top[jj].coz);
+          X4 = lst_top[jj].cox; Y4 = lst_top[jj].coy; Z4 = lst_top[jj].coz;
         }
       }
     }
@@ -180,8 +176,8 @@ namespace GM_330
    {
     if (Math.Pow(Math.Pow(x - lst_top[jj].cox, 2.0) + Math.Pow(y - lst_top[jj].coy, 2.0), 0.5) < 0.1)
     {
-      ass_val2(ref Z1, lst_top[jj].coz); ass_val2(ref Z2, lst_top[jj].coz); ass_val2(ref Z3, lst_top[jj].coz);
-      ass_val2(ref Z4, lst_top[jj].coz);
+      Z1 = lst_top[jj].coz; Z2 = lst_top[jj].coz; Z3 = lst_top[jj].coz;
+      Z4 = lst_top[jj].coz;
       ass_val(ref dimin11, 0.0); ass_val(ref dimin12, 0.0); ass_val(ref dimin21, 0.0); ass_val(ref dimin22, 0.0);
     }
     else
@@ -196,7 +192,7 @@ namespace GM_330
         if (di < dimin11)
         {
           ass_val(ref dimin11, di);
-          ass_val2(ref X1, lst_top[jj].cox); ass_val2(ref Y1, lst_top[jj].coy); ass_val2(ref Z1, lst_top[jj].coz);
+          X1 = lst_top[jj].cox; Y1 = lst_top[jj].coy; Z1 = lst_top[jj].coz;
         }
       }
 
@@ -209,7 +205,7 @@ namespace GM_330
         if (di < dimin12)
         {
           ass_val(ref dimin12, di);
-          ass_val2(ref X2, lst_top[jj].cox); ass_val2(ref Y2, lst_top[jj].coy); ass_val2(ref Z2, lst_top[jj].coz);
+          X2 = lst_top[jj].cox; Y2 = lst_top[jj].coy; Z2 = lst_top[jj].coz;
         }
       }
       if (x - lst_top[jj].cox < dimin21 &&
@@ -221,7 +217,7 @@ namespace GM_330
         if (di < dimin21)
         {
           ass_val(ref dimin21, di);
-          ass_val2(ref X3, lst_top[jj].cox); ass_val2(ref Y3, lst_top[jj].coy); ass_val2(ref Z3, lst_top[jj].coz);
+          X3 = lst_top[jj].cox; Y3 = lst_top[jj].coy; Z3 = lst_top[jj].coz;
         }
       }
 
@@ -234,7 +230,7 @@ namespace GM_330
         if (di < dimin22)
         {
           ass_val(ref dimin22, di);
-          ass_val2(ref X4, lst_top[jj].cox); ass_val2(ref Y4, lst_top[jj].coy); ass_val2(ref Z4, lst_top[jj].coz);
+          X4 = lst_top[jj].cox; Y4 = lst_top[jj].coy; Z4 = lst_top[jj].coz;
         }
       }
     }
