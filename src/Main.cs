@@ -687,7 +687,7 @@ namespace GM_330
 
             for (int i = 0; i < st_2.Length; i++)
             {
-                if (Convert.ToChar(st_2[i]) == 169)
+                if (st_2[i] == 169)
                 {
                     st_2 = st_2.Substring(0, i) + " " + st_2.Substring(i + 1, st_2.Length - i - 1);
                 }
