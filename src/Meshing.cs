@@ -62,16 +62,13 @@ namespace GM_330
             Cor_tr[] li_pu_mo_bot = new Cor_tr[5000000];
             coor[] li_cor_in = new coor[5000000];
             fl3d[] mu_fl2g = new fl3d[5000];
-            string flconv;
-            flconv = opt_layer;
             bool layerGroups = false;
-            if (flconv == "true")
+            if (opt_layer == "true")
             {
                 layerGroups = true;
             }
-            flconv = opt_merge;
             bool merge = false;
-            if (flconv == "true")
+            if (opt_merge == "true")
             {
                 merge = true;
             }
@@ -579,7 +576,6 @@ namespace GM_330
                 }
                 nCor = 0;
                 nCon = 0;
-                flconv = group;
                 for (int c1 = 0; c1 < nTr; c1 = c1 + 1)
                 {
                     for (int d1 = 0; d1 < nPu; d1 = d1 + 1)
@@ -649,21 +645,21 @@ namespace GM_330
                             vxt23 = -(ztp3 - zbp3) / n2;
                             vzt23 = -(ztp2 - zbp2) / n2;
                             vyt23 = 0;
-                            make_mesh(xtp3, ytp3, ztp3, xtp2, ytp2, ztp2, xtp1, ytp1, ztp1, n2, vxt23, vzt23, vyt23, flconv, layerGroups, pp, "P5");
+                            make_mesh(xtp3, ytp3, ztp3, xtp2, ytp2, ztp2, xtp1, ytp1, ztp1, n2, vxt23, vzt23, vyt23, group, layerGroups, pp, "P5");
                         }
                         if (same[2] == true)
                         {
                             vxt31 = -(ztp1 - zbp1) / n3;
                             vzt31 = -(ztp3 - zbp3) / n3;
                             vyt31 = 0;
-                            make_mesh(xtp1, ytp1, ztp1, xtp3, ytp3, ztp3, xtp2, ytp2, ztp2, n3, vxt31, vzt31, vyt31, flconv, layerGroups, pp, "P5");
+                            make_mesh(xtp1, ytp1, ztp1, xtp3, ytp3, ztp3, xtp2, ytp2, ztp2, n3, vxt31, vzt31, vyt31, group, layerGroups, pp, "P5");
                         }
                         if (same[3] == true)
                         {
                             vxt1 = -(ztp2 - zbp2) / n1;
                             vzt1 = -(ztp1 - zbp1) / n1;
                             vyt1 = 0;
-                            make_mesh(xtp2, ytp2, ztp2, xtp1, ytp1, ztp1, xtp3, ytp3, ztp3, n1, vxt1, vzt1, vyt1, flconv, layerGroups, pp, "P5");
+                            make_mesh(xtp2, ytp2, ztp2, xtp1, ytp1, ztp1, xtp3, ytp3, ztp3, n1, vxt1, vzt1, vyt1, group, layerGroups, pp, "P5");
                         }
                     }
                     if (kind == 2)
@@ -673,21 +669,21 @@ namespace GM_330
                             vxt1 = (ztp3 - zbp3) / n3;
                             vzt1 = 0;
                             vyt1 = 0;
-                            make_mesh(xbp3, ybp3, zbp3, xbp2, ybp2, zbp2, xbp1, ybp1, zbp1, n3, vxt1, vzt1, vyt1, flconv, layerGroups, pp, "T4");
+                            make_mesh(xbp3, ybp3, zbp3, xbp2, ybp2, zbp2, xbp1, ybp1, zbp1, n3, vxt1, vzt1, vyt1, group, layerGroups, pp, "T4");
                         }
                         if (same[1] == true && same[3] == true)
                         {
                             vxt1 = (ztp2 - zbp2) / n2;
                             vzt1 = 0;
                             vyt1 = 0;
-                            make_mesh(xbp2, ybp2, zbp2, xbp1, ybp1, zbp1, xbp3, ybp3, zbp3, n2, vxt1, vzt1, vyt1, flconv, layerGroups, pp, "T4");
+                            make_mesh(xbp2, ybp2, zbp2, xbp1, ybp1, zbp1, xbp3, ybp3, zbp3, n2, vxt1, vzt1, vyt1, group, layerGroups, pp, "T4");
                         }
                         if (same[2] == true && same[3] == true)
                         {
                             vxt1 = (ztp1 - zbp1) / n1;
                             vzt1 = 0;
                             vyt1 = 0;
-                            make_mesh(xbp1, ybp1, zbp1, xbp3, ybp3, zbp3, xbp2, ybp2, zbp2, n1, vxt1, vzt1, vyt1, flconv, layerGroups, pp, "T4");
+                            make_mesh(xbp1, ybp1, zbp1, xbp3, ybp3, zbp3, xbp2, ybp2, zbp2, n1, vxt1, vzt1, vyt1, group, layerGroups, pp, "T4");
                         }
                     }
                     if (cond)
@@ -758,7 +754,7 @@ namespace GM_330
                             vxt1 = -(ztp1 - zbp1) / n1;
                             vzt1 = -(ztp3 - zbp3) / n1;
                             vyt23 = -(ztp2 - zbp2) / n1;
-                            make_mesh(xtp1, ytp1, ztp1, xtp3, ytp3, ztp3, xtp2, ytp2, ztp2, n1, vxt1, vzt1, vyt23, flconv, layerGroups, pp, "W6");
+                            make_mesh(xtp1, ytp1, ztp1, xtp3, ytp3, ztp3, xtp2, ytp2, ztp2, n1, vxt1, vzt1, vyt23, group, layerGroups, pp, "W6");
                         }
                         else
                         {
@@ -770,13 +766,13 @@ namespace GM_330
                                 zb_tri = ztp3 - vzt23;
                                 vxt1 = -(ztp3 - zb_tri);
                                 vzt1 = -(ztp2 - zt_bi);
-                                make_mesh(xtp3, ytp3, ztp3, xtp2, ytp2, ztp2, xtp1, ytp1, ztp1, 1, vxt1, vzt1, 0, flconv, layerGroups, pp, "P5");
+                                make_mesh(xtp3, ytp3, ztp3, xtp2, ytp2, ztp2, xtp1, ytp1, ztp1, 1, vxt1, vzt1, 0, group, layerGroups, pp, "P5");
                                 xt_bi = zt_bi;
                                 xb_tri = zb_tri;
                                 vxt1 = -(ztp1 - zbp1) / n1;
                                 vzt1 = -(xb_tri - zbp3) / n1;
                                 vyt23 = -(xt_bi - zbp2) / n1;
-                                make_mesh(xtp1, ytp1, ztp1, xtp3, ytp3, xb_tri, xtp2, ytp2, xt_bi, n1, vxt1, vzt1, vyt23, flconv, layerGroups, pp, "W6");
+                                make_mesh(xtp1, ytp1, ztp1, xtp3, ytp3, xb_tri, xtp2, ytp2, xt_bi, n1, vxt1, vzt1, vyt23, group, layerGroups, pp, "W6");
                             }
                             if (kind == 22)
                             {
@@ -786,13 +782,13 @@ namespace GM_330
                                 zb_tri = ztp3 - vzt23;
                                 vxt1 = -(ztp1 - zt_bi);
                                 vzt1 = -(ztp3 - zb_tri);
-                                make_mesh(xtp1, ytp1, ztp1, xtp3, ytp3, ztp3, xtp2, ytp2, ztp2, 1, vxt1, vzt1, 0, flconv, layerGroups, pp, "P5");
+                                make_mesh(xtp1, ytp1, ztp1, xtp3, ytp3, ztp3, xtp2, ytp2, ztp2, 1, vxt1, vzt1, 0, group, layerGroups, pp, "P5");
                                 xt_bi = zt_bi;
                                 xb_tri = zb_tri;
                                 vxt23 = -(xt_bi - zbp1) / n2;
                                 vzt23 = -(xb_tri - zbp3) / n2;
                                 vyt23 = -(ztp2 - zbp2) / n2;
-                                make_mesh(xtp1, ytp1, xt_bi, xtp3, ytp3, xb_tri, xtp2, ytp2, ztp2, n2, vxt23, vzt23, vyt23, flconv, layerGroups, pp, "W6");
+                                make_mesh(xtp1, ytp1, xt_bi, xtp3, ytp3, xb_tri, xtp2, ytp2, ztp2, n2, vxt23, vzt23, vyt23, group, layerGroups, pp, "W6");
                             }
                             if (kind == 33)
                             {
@@ -802,49 +798,49 @@ namespace GM_330
                                 zb_tri = ztp2 - vzt23;
                                 vxt1 = -(ztp2 - zb_tri);
                                 vzt1 = -(ztp1 - zt_bi);
-                                make_mesh(xtp2, ytp2, ztp2, xtp1, ytp1, ztp1, xtp3, ytp3, ztp3, 1, vxt1, vzt1, 0, flconv, layerGroups, pp, "P5");
+                                make_mesh(xtp2, ytp2, ztp2, xtp1, ytp1, ztp1, xtp3, ytp3, ztp3, 1, vxt1, vzt1, 0, group, layerGroups, pp, "P5");
                                 xt_bi = zt_bi;
                                 xb_tri = zb_tri;
                                 vxt23 = -(xt_bi - zbp1) / n3;
                                 vzt23 = -(ztp3 - zbp3) / n3;
                                 vyt23 = -(xb_tri - zbp2) / n3;
-                                make_mesh(xtp1, ytp1, xt_bi, xtp3, ytp3, ztp3, xtp2, ytp2, xb_tri, n3, vxt23, vzt23, vyt23, flconv, layerGroups, pp, "W6");
+                                make_mesh(xtp1, ytp1, xt_bi, xtp3, ytp3, ztp3, xtp2, ytp2, xb_tri, n3, vxt23, vzt23, vyt23, group, layerGroups, pp, "W6");
                             }
                             if (kind == 12)
                             {
                                 vzt23 = (ztp3 - zbp3) / n3;
                                 zb_tri = ztp3 - vzt23;
                                 vxt1 = ztp3 - zb_tri;
-                                make_mesh(xtp3, ytp3, zb_tri, xtp2, ytp2, ztp2, xtp1, ytp1, ztp1, 1, vxt1, 0, 0, flconv, layerGroups, pp, "T4");
+                                make_mesh(xtp3, ytp3, zb_tri, xtp2, ytp2, ztp2, xtp1, ytp1, ztp1, 1, vxt1, 0, 0, group, layerGroups, pp, "T4");
                                 xb_tri = zb_tri;
                                 vxt1 = -(ztp1 - zbp1) / n1;
                                 vzt1 = -(xb_tri - zbp3) / n1;
                                 vyt23 = -(ztp2 - zbp2) / n1;
-                                make_mesh(xtp1, ytp1, ztp1, xtp3, ytp3, xb_tri, xtp2, ytp2, ztp2, n1, vxt1, vzt1, vyt23, flconv, layerGroups, pp, "W6");
+                                make_mesh(xtp1, ytp1, ztp1, xtp3, ytp3, xb_tri, xtp2, ytp2, ztp2, n1, vxt1, vzt1, vyt23, group, layerGroups, pp, "W6");
                             }
                             if (kind == 13)
                             {
                                 vzt23 = (ztp2 - zbp2) / n2;
                                 zt_bi = ztp2 - vzt23;
                                 vxt1 = ztp2 - zt_bi;
-                                make_mesh(xtp2, ytp2, zt_bi, xtp1, ytp1, ztp1, xtp3, ytp3, ztp3, 1, vxt1, 0, 0, flconv, layerGroups, pp, "T4");
+                                make_mesh(xtp2, ytp2, zt_bi, xtp1, ytp1, ztp1, xtp3, ytp3, ztp3, 1, vxt1, 0, 0, group, layerGroups, pp, "T4");
                                 xt_bi = zt_bi;
                                 vxt1 = -(ztp1 - zbp1) / n3;
                                 vzt1 = -(ztp3 - zbp3) / n3;
                                 vyt23 = -(xt_bi - zbp2) / n3;
-                                make_mesh(xtp1, ytp1, ztp1, xtp3, ytp3, ztp3, xtp2, ytp2, xt_bi, n3, vxt1, vzt1, vyt23, flconv, layerGroups, pp, "W6");
+                                make_mesh(xtp1, ytp1, ztp1, xtp3, ytp3, ztp3, xtp2, ytp2, xt_bi, n3, vxt1, vzt1, vyt23, group, layerGroups, pp, "W6");
                             }
                             if (kind == 23)
                             {
                                 vyt23 = (ztp1 - zbp1) / n1;
                                 zt_bi = ztp1 - vyt23;
                                 vxt1 = ztp1 - zt_bi;
-                                make_mesh(xtp1, ytp1, zt_bi, xtp3, ytp3, ztp3, xtp2, ytp2, ztp2, 1, vxt1, 0, 0, flconv, layerGroups, pp, "T4");
+                                make_mesh(xtp1, ytp1, zt_bi, xtp3, ytp3, ztp3, xtp2, ytp2, ztp2, 1, vxt1, 0, 0, group, layerGroups, pp, "T4");
                                 xt_bi = zt_bi;
                                 vxt23 = -(xt_bi - zbp1) / n2;
                                 vzt23 = -(ztp3 - zbp3) / n2;
                                 vyt23 = -(ztp2 - zbp2) / n2;
-                                make_mesh(xtp1, ytp1, xt_bi, xtp3, ytp3, ztp3, xtp2, ytp2, ztp2, n2, vxt23, vzt23, vyt23, flconv, layerGroups, pp, "W6");
+                                make_mesh(xtp1, ytp1, xt_bi, xtp3, ytp3, ztp3, xtp2, ytp2, ztp2, n2, vxt23, vzt23, vyt23, group, layerGroups, pp, "W6");
                             }
                         }
                     }
@@ -853,7 +849,7 @@ namespace GM_330
                 if (merge)
                 {
                     Console.WriteLine("Merging...");
-                    merge_v2(flconv, layerGroups, pp);
+                    merge_v2(group, layerGroups, pp);
                 }
                 mu_fl2g[pp] = new fl3d();
                 if (nCor == 0) { mu_fl2g[pp].fi3d[nLine] = "No_G"; }
