@@ -654,12 +654,9 @@ namespace GM_330
                     if (refine == true)
                     {
 
-                        dist = Math.Pow((Math.Pow((x0 - x1), 2) + Math.Pow((y0 - y1), 2)), 0.5);
-                        len01 = dist;
-                        dist = Math.Pow((Math.Pow((x0 - x3), 2) + Math.Pow((y0 - y3), 2)), 0.5);
-                        len03 = dist;
-                        dist = Math.Pow((Math.Pow((x3 - x1), 2) + Math.Pow((y3 - y1), 2)), 0.5);
-                        len13 = dist;
+                        len01 = Math.Pow((Math.Pow((x0 - x1), 2) + Math.Pow((y0 - y1), 2)), 0.5);
+                        len03 = Math.Pow((Math.Pow((x0 - x3), 2) + Math.Pow((y0 - y3), 2)), 0.5);
+                        len13 = Math.Pow((Math.Pow((x3 - x1), 2) + Math.Pow((y3 - y1), 2)), 0.5);
 
                         if (len13 > len03 && len13 > len01)
                         {

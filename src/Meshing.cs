@@ -182,8 +182,7 @@ namespace GM_330
                 }
             }
             string path1 = output + "_mesh.gmm";
-            CaRa heights = new CaRa();
-            heights = CalcRatio(zmin, zmax, hei, rat);
+            CaRa heights = CalcRatio(zmin, zmax, hei, rat);
             nLayers = heights.nzo;
 
             if (nLayers <= 0)
