@@ -346,23 +346,23 @@ namespace GM_330
                         len12 = Math.Pow(Math.Pow(xbp1 - xbp2, 2) + Math.Pow(ybp1 - ybp2, 2), .5);
                         len13 = Math.Pow(Math.Pow(xbp1 - xbp3, 2) + Math.Pow(ybp1 - ybp3, 2), .5);
                         len23 = Math.Pow(Math.Pow(xbp3 - xbp2, 2) + Math.Pow(ybp3 - ybp2, 2), .5);
-                        if (len23 > len13)
+                        if (len23 >= len13)
                         {
-                            if (len23 > len12)
+                            if (len23 >= len12)
                             {
                                 longSide = 1;
                             }
                         }
-                        if (len13 > len23)
+                        if (len13 >= len23)
                         {
-                            if (len13 > len12)
+                            if (len13 >= len12)
                             {
                                 longSide = 2;
                             }
                         }
-                        if (len12 > len23)
+                        if (len12 >= len23)
                         {
-                            if (len12 > len13)
+                            if (len12 >= len13)
                             {
                                 longSide = 3;
                             }
@@ -851,7 +851,7 @@ namespace GM_330
                     merge_v2(group, layerGroups, pp);
                 }
                 mu_fl2g[pp] = new fl3d();
-                if (nCor == 0) { mu_fl2g[pp].fi3d[nLine] = "No_G"; }
+                if (nCor == 0) { mu_fl2g[pp].fi3d[nLine] = "No_G"; nLine = nLine + 1; }
                 else
                 {
                     for (int c1 = 0; c1 < nCor; c1 = c1 + 1)

@@ -46,6 +46,21 @@ public class ZoneTests
         Assert.Equal(100 * 100 * 10, g.Volume, 6);
     }
 
+    [Fact]
+    public void Command3_MergeJoinsTrianglesWithTwoEqualLongestSides()
+    {
+        // Each triangle of the parallelogram has two longest sides; the merge needs the shared one picked in both, whatever came before.
+        using var gm = new Gm();
+        gm.Write("bot.gmm", "20 0 0", "0 0 0", "10 20 0", "10 20 0", "30 20 0", "20 0 0");
+        gm.Write("top.gmm", "20 0 10", "0 0 10", "10 20 10", "10 20 10", "30 20 10", "20 0 10");
+        gm.Run(Meshing("10", "false", "true", "0", "10", "0", "none", "0", "1"));
+        var g = gm.ReadGrid("out_Grid.FLAC3D");
+        Assert.Equal(1, g.Count("B8"));
+        Assert.Single(g.Zones);
+        Assert.True(g.AllPositive);
+        Assert.Equal(4000, g.Volume, 6);
+    }
+
     [Theory]
     [InlineData("false")]
     [InlineData("true")]
@@ -102,6 +117,16 @@ public class ZoneTests
         gm.Run(Meshing("2", "false", "false", "10000000000", "-10000000000", "0", "none", "0", "1"));
         Assert.Equal(gm.Read("top.gmm"), gm.Read("out_mesh.gmm"));
         Assert.Empty(gm.Read("out_Grid.FLAC3D"));
+    }
+
+    [Fact]
+    public void Command3_LayersAboveTheTopAreMarkedWithNoPointsAndNoZones()
+    {
+        using var gm = BottomAndTop((x, y) => 10);
+        gm.Run(Meshing("5", "false", "false", "0", "20", "0", "none", "0", "1"));
+        var g = gm.ReadGrid("out_Grid.FLAC3D");
+        Assert.Equal(2 * 50, g.Zones.Count);
+        Assert.Equal(new[] { "No_G", "No_Z", "No_G", "No_Z" }, g.Lines[^4..]);
     }
 
     [Theory]
