@@ -455,7 +455,7 @@ namespace GM_330
             {
                 for (k = 0; k < nTop; k++)
                 {
-                    if (top[k].p0.cid == 1 && top[k].p3.cid == 1 && top[k].p3.cid == 1)
+                    if (top[k].p0.cid == 1 || top[k].p1.cid == 1 || top[k].p3.cid == 1)
                     {
                         avg0 = 0;
                         count0 = 0;
@@ -518,7 +518,7 @@ namespace GM_330
                             avg0 = avg0 / count0;
                         }
 
-                        if (avg0 != 0)
+                        if (avg0 != 0 && top[k].p0.cid == 1)
                         {
                             for (n = 0; n < nTop; n++)
                             {
@@ -542,7 +542,7 @@ namespace GM_330
                             avg1 = avg1 / count1;
                         }
 
-                        if (avg1 != 0)
+                        if (avg1 != 0 && top[k].p1.cid == 1)
                         {
                             for (n = 0; n < nTop; n++)
                             {
@@ -566,7 +566,7 @@ namespace GM_330
                             avg3 = avg3 / count3;
                         }
 
-                        if (avg3 != 0)
+                        if (avg3 != 0 && top[k].p3.cid == 1)
                         {
                             for (n = 0; n < nTop; n++)
                             {
@@ -1700,7 +1700,10 @@ namespace GM_330
                         if (zones[i].nam == "P5")
                             sw2.WriteLine("Z" + " " + zones[i].nam + " " + zones[i].zoid + ", " + zones[i].p0 + ", " + zones[i].p1 + ", " + zones[i].p2 + ", " + zones[i].p3 + ", " + zones[i].p4);
                     }
-                    sw2.WriteLine("ZGROUP" + " " + "'" + zones[0].gro1 + "'" + " slot 1");
+                    if (nZones > 0)
+                    {
+                        sw2.WriteLine("ZGROUP" + " " + "'" + zones[0].gro1 + "'" + " slot 1");
+                    }
                     groupCount = 0;
                     line = "";
                     for (int i = 0; i < nZones; i++)

@@ -220,4 +220,27 @@ public class ZoneTests
         Assert.Equal(4 * 4 * 1200 / 3.0, g.Volume, 6);
         Assert.Equal(import, gm.Read("h\\hfiner_hf.dat")[0]);
     }
+
+    [Fact]
+    public void Command14_PolygonAroundOneVertexRaisesEachOfItsCopiesAlike()
+    {
+        using var gm = new Gm();
+        gm.FlatMesh("g", 10);
+        gm.Write("g.gmm", gm.Points("g.gmm").Select(p => p[0] + " " + p[1] + " " + (10 + p[0] * p[1] / 200)).ToArray());
+        gm.Run("14", "g", "h", "hf", "4", "false", "false", "100", "2", "0.1", "false", "35", "35", "45", "35", "45", "45", "35", "45");
+        var z = gm.ZAt("h\\hfiner_hf.gmm", 40, 40);
+        Assert.True(z > 18);
+        Assert.Single(gm.ReadGrid("h\\hfiner_hf_Grid.FLAC3D").Points.Values, p => p[0] == 40 && p[1] == 40 && p[2] == z);
+    }
+
+    [Fact]
+    public void Command14_PolygonAroundNoVertexLeavesTheMeshAndWritesNoZones()
+    {
+        using var gm = new Gm();
+        gm.FlatMesh("g", 10);
+        gm.Run("14", "g", "h", "he", "4", "false", "false", "100", "2", "1", "false", "42", "42", "58", "42", "58", "58", "42", "58");
+        Assert.Equal(gm.Read("g.gmm"), gm.Read("h\\hfiner_he.gmm"));
+        Assert.Empty(gm.ReadGrid("h\\hfiner_he_Grid.FLAC3D").Zones);
+        Assert.Equal("zone import \"hfiner_he_Grid.FLAC3D\"", gm.Read("h\\hfiner_he.dat")[0]);
+    }
 }
