@@ -487,17 +487,17 @@ namespace GM_330
 
                         len13 = Math.Pow(Math.Pow(x3 - x1, 2) + Math.Pow(y3 - y1, 2), 0.5);
 
-                        if (len13 > len03 && len13 > len01)
+                        if (len13 >= len03 && len13 >= len01)
                         {
                             longSide = 1;
                         }
 
-                        if (len03 > len13 && len03 > len01)
+                        if (len03 >= len13 && len03 >= len01)
                         {
                             longSide = 2;
                         }
 
-                        if (len01 > len13 && len01 > len03)
+                        if (len01 >= len13 && len01 >= len03)
                         {
                             longSide = 3;
                         }
@@ -2455,17 +2455,17 @@ namespace GM_330
 
                         len13 = Math.Pow(Math.Pow(x3 - x1, 2) + Math.Pow(y3 - y1, 2), 0.5);
 
-                        if (len13 > len03 && len13 > len01)
+                        if (len13 >= len03 && len13 >= len01)
                         {
                             longSide = 1;
                         }
 
-                        if (len03 > len13 && len03 > len01)
+                        if (len03 >= len13 && len03 >= len01)
                         {
                             longSide = 2;
                         }
 
-                        if (len01 > len13 && len01 > len03)
+                        if (len01 >= len13 && len01 >= len03)
                         {
                             longSide = 3;
                         }

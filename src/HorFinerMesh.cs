@@ -658,15 +658,15 @@ namespace GM_330
                         len03 = Math.Pow((Math.Pow((x0 - x3), 2) + Math.Pow((y0 - y3), 2)), 0.5);
                         len13 = Math.Pow((Math.Pow((x3 - x1), 2) + Math.Pow((y3 - y1), 2)), 0.5);
 
-                        if (len13 > len03 && len13 > len01)
+                        if (len13 >= len03 && len13 >= len01)
                         {
                             longSide = 1;
                         }
-                        if (len03 > len13 && len03 > len01)
+                        if (len03 >= len13 && len03 >= len01)
                         {
                             longSide = 2;
                         }
-                        if (len01 > len13 && len01 > len03)
+                        if (len01 >= len13 && len01 >= len03)
                         {
                             longSide = 3;
                         }
