@@ -471,7 +471,7 @@ namespace GM_330
       if (d < 0) { m_norm = -1; }
       if (!(dx10 == 0 && dy10 == 0) && !(dx12 == 0 && dy12 == 0))
       {
-        val += m_norm * Math.Acos((dx10 * dx12 + dy10 * dy12) / (Math.Pow(Math.Pow(dx10, 2) + Math.Pow(dy10, 2), 0.5) * Math.Pow(Math.Pow(dx12, 2) + Math.Pow(dy12, 2), 0.5)));
+        val += m_norm * Math.Acos(Math.Max(-1, Math.Min(1, (dx10 * dx12 + dy10 * dy12) / (Math.Pow(Math.Pow(dx10, 2) + Math.Pow(dy10, 2), 0.5) * Math.Pow(Math.Pow(dx12, 2) + Math.Pow(dy12, 2), 0.5)))));
       }
     }
     if (Math.Pow(Math.Pow(val, 2), 0.5) > 0.1)

@@ -124,6 +124,16 @@ public class SurfaceTests
         Assert.Equal(corners, p.Where(v => v[2] == 15).Select(v => (v[0], v[1])).Distinct().Count());
     }
 
+    [Fact]
+    public void Command6_TriangleWhoseCentreLiesOnTheLineOfAnEdgeIsRaised()
+    {
+        // The centre (53.3, 46.7) of the triangle 40 40, 60 40, 60 60 lies on the line of the polygon's edge 20 40 - 30 42.
+        using var gm = new Gm();
+        gm.FlatMesh("g", 0);
+        gm.Run("6", "g", "5", "20", "40", "30", "42", "70", "30", "70", "70", "20", "70", "15", "false");
+        Assert.Contains(gm.Points("g_mse.gmm").Chunk(3), t => t[0][0] == 40 && t[0][1] == 40 && t[1][0] == 60 && t[1][1] == 40 && t.All(p => p[2] == 15));
+    }
+
     [Theory]
     [InlineData("yes", "exc", 10, -10, -10, 0, 10)]
     [InlineData("yes", "fill", 0, 16, 16, 6, 0)]

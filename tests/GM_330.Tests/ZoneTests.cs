@@ -201,6 +201,15 @@ public class ZoneTests
         Assert.Equal(new[] { "end", echo, "@add_inter" }, dat[^4..^1]);
     }
 
+    [Fact]
+    public void Command13_FaceWhoseCentreLiesOnTheLineOfAnEdgeGetsAnInterface()
+    {
+        using var gm = new Gm();
+        gm.FlatMesh("g", 10);
+        gm.Run("13", "g", "5", "20", "40", "30", "42", "70", "30", "70", "70", "20", "70", "7", "2", "false");
+        Assert.Contains("   zo_po=zone.containing(53.333333333333336,46.666666666666664,9.9)", gm.Read("g_add_interface.dat"));
+    }
+
     [Theory]
     [InlineData("false", "2", 14, "zone import \"hfiner_hf_Grid.FLAC3D\"")]
     [InlineData("false", "1", 14, "impgrid \"hfiner_hf_Grid.FLAC3D\"")]
