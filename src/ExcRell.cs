@@ -455,7 +455,7 @@ namespace GM_330
                     {
                         if ((dx2 != 0) || (dy2 != 0))
                         {
-                            windAngle = windAngle + sign * (Math.Acos((dx1 * dx2 + dy1 * dy2) / ((Math.Pow(Math.Pow(dx1, 2.0) + Math.Pow(dy1, 2.0), 0.5)) * (Math.Pow((Math.Pow(dx2, 2.0) + Math.Pow(dy2, 2.0)), 0.5)))));
+                            windAngle = windAngle + sign * (Math.Acos(Math.Max(-1, Math.Min(1, (dx1 * dx2 + dy1 * dy2) / ((Math.Pow(Math.Pow(dx1, 2.0) + Math.Pow(dy1, 2.0), 0.5)) * (Math.Pow((Math.Pow(dx2, 2.0) + Math.Pow(dy2, 2.0)), 0.5)))))));
                         }
                     }
                 }
@@ -566,7 +566,7 @@ namespace GM_330
                         {
                             if ((dx2 != 0) || (dy2 != 0))
                             {
-                                windAngle = windAngle + sign * (Math.Acos((dx1 * dx2 + dy1 * dy2) / ((Math.Pow(Math.Pow(dx1, 2.0) + Math.Pow(dy1, 2.0), 0.5)) * (Math.Pow((Math.Pow(dx2, 2.0) + Math.Pow(dy2, 2.0)), 0.5)))));
+                                windAngle = windAngle + sign * (Math.Acos(Math.Max(-1, Math.Min(1, (dx1 * dx2 + dy1 * dy2) / ((Math.Pow(Math.Pow(dx1, 2.0) + Math.Pow(dy1, 2.0), 0.5)) * (Math.Pow((Math.Pow(dx2, 2.0) + Math.Pow(dy2, 2.0)), 0.5)))))));
                             }
                         }
                         dx1 = (outer[j + 1].cox - px);
@@ -627,7 +627,7 @@ namespace GM_330
                         {
                             if ((dx2 != 0) || (dy2 != 0))
                             {
-                                windAngle = windAngle + sign * (Math.Acos((dx1 * dx2 + dy1 * dy2) / ((Math.Pow(Math.Pow(dx1, 2.0) + Math.Pow(dy1, 2.0), 0.5)) * (Math.Pow((Math.Pow(dx2, 2.0) + Math.Pow(dy2, 2.0)), 0.5)))));
+                                windAngle = windAngle + sign * (Math.Acos(Math.Max(-1, Math.Min(1, (dx1 * dx2 + dy1 * dy2) / ((Math.Pow(Math.Pow(dx1, 2.0) + Math.Pow(dy1, 2.0), 0.5)) * (Math.Pow((Math.Pow(dx2, 2.0) + Math.Pow(dy2, 2.0)), 0.5)))))));
                             }
                         }
                         dx1 = (list_cor_in_o[j + 1].cox - px);
@@ -688,7 +688,7 @@ namespace GM_330
                         {
                             if ((dx2 != 0) || (dy2 != 0))
                             {
-                                windAngle = windAngle + sign * (Math.Acos((dx1 * dx2 + dy1 * dy2) / ((Math.Pow(Math.Pow(dx1, 2.0) + Math.Pow(dy1, 2.0), 0.5)) * (Math.Pow((Math.Pow(dx2, 2.0) + Math.Pow(dy2, 2.0)), 0.5)))));
+                                windAngle = windAngle + sign * (Math.Acos(Math.Max(-1, Math.Min(1, (dx1 * dx2 + dy1 * dy2) / ((Math.Pow(Math.Pow(dx1, 2.0) + Math.Pow(dy1, 2.0), 0.5)) * (Math.Pow((Math.Pow(dx2, 2.0) + Math.Pow(dy2, 2.0)), 0.5)))))));
                             }
                         }
                         dx1 = (list_cor_in_o[j].cox - px);
@@ -749,7 +749,7 @@ namespace GM_330
                         {
                             if ((dx2 != 0) || (dy2 != 0))
                             {
-                                windAngle = windAngle + sign * (Math.Acos((dx1 * dx2 + dy1 * dy2) / ((Math.Pow(Math.Pow(dx1, 2.0) + Math.Pow(dy1, 2.0), 0.5)) * (Math.Pow((Math.Pow(dx2, 2.0) + Math.Pow(dy2, 2.0)), 0.5)))));
+                                windAngle = windAngle + sign * (Math.Acos(Math.Max(-1, Math.Min(1, (dx1 * dx2 + dy1 * dy2) / ((Math.Pow(Math.Pow(dx1, 2.0) + Math.Pow(dy1, 2.0), 0.5)) * (Math.Pow((Math.Pow(dx2, 2.0) + Math.Pow(dy2, 2.0)), 0.5)))))));
                             }
                         }
                         if ((Math.Pow(Math.Pow(windAngle, 2), 0.5)) > 0.1)

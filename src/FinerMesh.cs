@@ -187,7 +187,7 @@ namespace GM_330
                     {
                         if (dx1 != 0 || dy1 != 0)
                         {
-                            angle = angle + sign * (Math.Acos((dx0 * dx1 + dy0 * dy1) / (Math.Pow(Math.Pow(dx0, 2) + Math.Pow(dy0, 2), 0.5) * Math.Pow(Math.Pow(dx1, 2) + Math.Pow(dy1, 2), 0.5))));
+                            angle = angle + sign * (Math.Acos(Math.Max(-1, Math.Min(1, (dx0 * dx1 + dy0 * dy1) / (Math.Pow(Math.Pow(dx0, 2) + Math.Pow(dy0, 2), 0.5) * Math.Pow(Math.Pow(dx1, 2) + Math.Pow(dy1, 2), 0.5))))));
                         }
                     }
                 }
@@ -278,7 +278,7 @@ namespace GM_330
                     {
                         if (dx1 != 0 || dy1 != 0)
                         {
-                            angle = angle + sign * (Math.Acos((dx0 * dx1 + dy0 * dy1) / (Math.Pow(Math.Pow(dx0, 2) + Math.Pow(dy0, 2), 0.5) * Math.Pow(Math.Pow(dx1, 2) + Math.Pow(dy1, 2), 0.5))));
+                            angle = angle + sign * (Math.Acos(Math.Max(-1, Math.Min(1, (dx0 * dx1 + dy0 * dy1) / (Math.Pow(Math.Pow(dx0, 2) + Math.Pow(dy0, 2), 0.5) * Math.Pow(Math.Pow(dx1, 2) + Math.Pow(dy1, 2), 0.5))))));
                         }
                     }
                 }
@@ -369,7 +369,7 @@ namespace GM_330
                     {
                         if (dx1 != 0 || dy1 != 0)
                         {
-                            angle = angle + sign * (Math.Acos((dx0 * dx1 + dy0 * dy1) / (Math.Pow(Math.Pow(dx0, 2) + Math.Pow(dy0, 2), 0.5) * Math.Pow(Math.Pow(dx1, 2) + Math.Pow(dy1, 2), 0.5))));
+                            angle = angle + sign * (Math.Acos(Math.Max(-1, Math.Min(1, (dx0 * dx1 + dy0 * dy1) / (Math.Pow(Math.Pow(dx0, 2) + Math.Pow(dy0, 2), 0.5) * Math.Pow(Math.Pow(dx1, 2) + Math.Pow(dy1, 2), 0.5))))));
                         }
                     }
                 }

@@ -230,7 +230,7 @@ namespace GM_330
                     if (cross < 0) { sign = -1; }
                     if (((dx0 == 0) && (dy0 == 0)) == false && ((dx1 == 0) && (dy1 == 0)) == false)
                     {
-                        angle = angle + sign * Math.Acos((dx0 * dx1 + dy0 * dy1) / (Math.Pow((Math.Pow(dx0, 2) + Math.Pow(dy0, 2)), 0.5) * Math.Pow((Math.Pow(dx1, 2) + Math.Pow(dy1, 2)), 0.5)));
+                        angle = angle + sign * Math.Acos(Math.Max(-1, Math.Min(1, (dx0 * dx1 + dy0 * dy1) / (Math.Pow((Math.Pow(dx0, 2) + Math.Pow(dy0, 2)), 0.5) * Math.Pow((Math.Pow(dx1, 2) + Math.Pow(dy1, 2)), 0.5)))));
                     }
                 }
 
@@ -324,7 +324,7 @@ namespace GM_330
                     if (cross < 0) { sign = -1; }
                     if (((dx0 == 0) && (dy0 == 0)) == false && ((dx1 == 0) && (dy1 == 0)) == false)
                     {
-                        angle = angle + sign * Math.Acos((dx0 * dx1 + dy0 * dy1) / (Math.Pow((Math.Pow(dx0, 2) + Math.Pow(dy0, 2)), 0.5) * Math.Pow((Math.Pow(dx1, 2) + Math.Pow(dy1, 2)), 0.5)));
+                        angle = angle + sign * Math.Acos(Math.Max(-1, Math.Min(1, (dx0 * dx1 + dy0 * dy1) / (Math.Pow((Math.Pow(dx0, 2) + Math.Pow(dy0, 2)), 0.5) * Math.Pow((Math.Pow(dx1, 2) + Math.Pow(dy1, 2)), 0.5)))));
                     }
 
                 }
@@ -418,7 +418,7 @@ namespace GM_330
                     if (cross < 0) { sign = -1; }
                     if (((dx0 == 0) && (dy0 == 0)) == false && ((dx1 == 0) && (dy1 == 0)) == false)
                     {
-                        angle = angle + sign * Math.Acos((dx0 * dx1 + dy0 * dy1) / (Math.Pow((Math.Pow(dx0, 2) + Math.Pow(dy0, 2)), 0.5) * Math.Pow((Math.Pow(dx1, 2) + Math.Pow(dy1, 2)), 0.5)));
+                        angle = angle + sign * Math.Acos(Math.Max(-1, Math.Min(1, (dx0 * dx1 + dy0 * dy1) / (Math.Pow((Math.Pow(dx0, 2) + Math.Pow(dy0, 2)), 0.5) * Math.Pow((Math.Pow(dx1, 2) + Math.Pow(dy1, 2)), 0.5)))));
                     }
 
                 }
