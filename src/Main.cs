@@ -28,6 +28,14 @@ namespace GM_330
 
             System.Globalization.CultureInfo.DefaultThreadCurrentCulture = System.Globalization.CultureInfo.InvariantCulture;
 
+            if (args.Length == 0)
+            {
+                Console.WriteLine("Wrong number of input parameters...");
+                Console.WriteLine("Press return...");
+                Console.ReadKey();
+                return;
+            }
+
             argument = args[0];
 
 

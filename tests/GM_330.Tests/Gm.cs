@@ -19,6 +19,14 @@ public sealed class Gm : IDisposable
 
     public string Run(params string[] args)
     {
+        var (output, error, code) = Start(args);
+        Assert.True(code == 0, error);
+        return output;
+    }
+
+    // Starts GM_330 and waits for it to end: what it printed, its errors and its exit code.
+    public (string Output, string Error, int Code) Start(params string[] args)
+    {
         var psi = new ProcessStartInfo(Environment.ProcessPath) { WorkingDirectory = Dir, RedirectStandardOutput = true, RedirectStandardError = true };
         if (Locale != null) psi.Environment["LC_ALL"] = Locale;
         psi.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "GM_330.dll"));
@@ -27,8 +35,7 @@ public sealed class Gm : IDisposable
         var output = p.StandardOutput.ReadToEndAsync();
         var error = p.StandardError.ReadToEnd();
         Assert.True(p.WaitForExit(120000), "GM_330 did not end");
-        Assert.True(p.ExitCode == 0, error);
-        return output.Result;
+        return (output.Result, error, p.ExitCode);
     }
 
     // A flat mesh made by command 1: 20 by 20 cells over 0..100, two triangles a cell, at z.

@@ -3,6 +3,15 @@ namespace GM_330.Tests;
 public class SurfaceTests
 {
     [Fact]
+    public void Start_WithoutArgumentsPrintsTheWrongNumberMessage()
+    {
+        using var gm = new Gm();
+        var (output, error, _) = gm.Start();
+        Assert.StartsWith("Wrong number of input parameters...", output);
+        Assert.DoesNotContain("IndexOutOfRangeException", error);
+    }
+
+    [Fact]
     public void Command1_FlatMeshCoversThePointsAtTheLastLinesElevation()
     {
         using var gm = new Gm();
